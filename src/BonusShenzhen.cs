@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class BonusShenzhen : BonusHandler {
+       
+
+    static BonusShenzhen mInstance;
+   
+	public static BonusShenzhen Instance
+    {
+        get {
+
+            if (mInstance == null)
+            {
+                GameObject singletion = GameObject.Find("MonoSingletionRoot");
+				mInstance = singletion.AddComponent<BonusShenzhen>();
+                // BonusLV 0, 1, 2 give 5, 8 and 10 free spins.
+                mInstance.BehaviourList.Add(new SpinBehaviour(5));
+                mInstance.BehaviourList.Add(new SpinBehaviour(8));
+                mInstance.BehaviourList.Add(new SpinBehaviour(10));
+            }
+            return mInstance;
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class L3BonusObserver:BonusObserver {
+
+    public L3BonusObserver()
+    {
+        slotID = "slot03";
+    }
+
+    public override bool CheckIfHaveBonus(string[,] results, bool checkToAddBonus = false)
+    {
+
+        bool haveBonus = false;
+
+        int bonusCount = 0;
+        string test;
+        foreach (string s in results)
+        {
+            test = s;
+            if (string.Equals(test, BonusManager.BonusImgName))
+            {
+                bonusCount++;
+            }
+        }
+
+        // Three symbols give level 0, four give 1, and five or more give 2.
+        haveBonus = bonusCount >= 3;
+        if (haveBonus)
+        {
+            BonusManager.BonusLevl = bonusCount >= 5 ? 2 : bonusCount - 3; 
+        }
+        return haveBonus;
+    }
+
+    public override void ProcessBonus()
+    {
+        
+    }
+
+    public override void StartBonus()
+    {
+        
+    }
+}

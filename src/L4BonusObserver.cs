@@ -1,0 +1,60 @@
+using UnityEngine;
+
+public class L4BonusObserver : BonusObserver {
+
+    public L4BonusObserver()
+    {
+        slotID = "slot04";
+    }
+
+    public override bool CheckIfHaveBonus(string[,] results, bool checkToAddBonus = false)
+    {
+        bool haveBonus = false;
+
+        int bonusCount = 0;
+
+        // Only played lines count; payRules must hold at least PlayedLines rows of five row
+        // indices, one per reel.
+        for (int i = 0; i < BetController.PlayedLines; i++)
+        {
+            int temp = 0;
+
+            int[] row = SlotPayTable.payRules[i];
+
+            for (int j = 0; j < 5; j++)
+            {
+                string test = results[row[j], j];
+
+                if (string.Equals(test, BonusManager.BonusImgName))
+                {
+                    temp++;
+                }
+                // Counts matches anywhere on the line, not only consecutive ones; a later
+                // qualifying line overwrites bonusCount, even with a lower count.
+                if (temp >= 3)
+                {
+                    bonusCount = temp;
+                }
+
+
+            }
+        }
+        haveBonus = bonusCount >= 3;
+        if (haveBonus)
+        {
+            BonusManager.BonusLevl = bonusCount >= 5 ? 2 : bonusCount - 3; 
+        }
+        return haveBonus;
+
+    }
+
+    public override void ProcessBonus()
+    {
+        
+    }
+
+    public override void StartBonus()
+    {
+        
+    }
+}

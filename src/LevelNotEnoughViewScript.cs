@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LevelNotEnoughViewScript : MonoBehaviour {
+
+    public Text title;
+    public Text detail;
+
+}

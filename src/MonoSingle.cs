@@ -1,0 +1,10 @@
+public class MonoSingle :UnityEngine.MonoBehaviour
+{
+    /// <summary>
+    /// Keeps this object alive across scene loads.
+    /// </summary>
+    void Awake()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+}
