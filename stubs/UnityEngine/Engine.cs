@@ -40,6 +40,9 @@ namespace UnityEngine
             public float repeat;
         }
 
+        /// <summary>Every live scene object, in creation order (the host looks paths up here).</summary>
+        public static IEnumerable<GameObject> AllObjects { get { return objects.Where(g => !g.destroyed).ToArray(); } }
+
         internal static bool Deferring { get { return deferDepth > 0; } }
 
         public static void Log(string line)
