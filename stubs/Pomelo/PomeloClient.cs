@@ -188,7 +188,7 @@ namespace pomeloUnityClient
 				try {
 					item.call();
 				} catch (Exception e) {
-					Debug.LogError(e.ToString());
+					Debug.LogException(e);
 				}
 			}
 		}
