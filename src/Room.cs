@@ -1255,7 +1255,7 @@ public class Room : MonoBehaviour {
 			p = ZBTexasPokeGame.getInstance ().player;
 		} else {
 			p = new PlayerData (false);
-			p.setBasicInfo (data.id, data.playerName, data.grade, data.headimg, 0, 0);
+			p.setBasicInfo (data.id, data.playerName, data.grade, data.headimg, 0, 0, 0);
 		}
 		p.setActiveMoney (data.chips);
 		p.activeInfo.position = data.position;

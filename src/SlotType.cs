@@ -8,8 +8,9 @@ public class SlotType : MonoBehaviour {
 
     public enum PlayType
     {
-        One=0,Two,Three,Four,Five,Six,
+        One=0,Two,Three,Four,Five,Six,Simple,
     };
+    public static class STYPE { public const PlayType CLASSIC = PlayType.Simple; }
 
     private PlayType _type;
     private static SlotType mInsta = null;
