@@ -317,8 +317,8 @@ namespace ZBTexasPoker
 								Debug.LogError ("logInGame already log in");
 								if (ZBTexasPokeGame.getInstance ().ignoreAlreadyLogin) {
 									ZBTexasPokeGame.getInstance().resetReconnect ();
-									TexasPokerAction action = new TexasPokerAction ("ReLogedIn");
-									messageQueue.Enqueue (action);
+									TexasPokerAction reLogedIn = new TexasPokerAction ("ReLogedIn");
+									messageQueue.Enqueue (reLogedIn);
 								} else if (ZBTexasPokeGame.getInstance ().currentSceneName == "Loading"){
 									ZBTexasPokeGame.getInstance().sendKickOffMyself = true;
 									pclient.request("connector.entryHandler.manulKickSomebody",requestdata,delegate(JsonObject kickData) {
