@@ -26,9 +26,9 @@ public class GameLoadingScript : MonoBehaviour
 
     IEnumerator loadNextScene()
     {
-        // The half-second wait lets the splash image show before the home scene starts loading.
+        // The half-second wait lets the splash image show before the sign-in scene starts loading.
         yield return new WaitForSeconds(0.5f);
-        SceneManager.LoadSceneAsync("HomePage");
+        SceneManager.LoadSceneAsync("Loading");
     }
 
 

@@ -286,7 +286,8 @@ namespace UnityEngine
         static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-        public static Object Load(string path) { return Load(path, typeof(GameObject)); }
+        /// <summary>Untyped: the text asset when a data file is there, else a placeholder prefab.</summary>
+        public static Object Load(string path) { return Load(path, typeof(TextAsset)) ?? Load(path, typeof(GameObject)); }
 
         public static Object Load(string path, Type type)
         {
@@ -398,9 +399,9 @@ namespace UnityEngine
     }
 }
 
-// Namespaces the game imports and takes nothing from.
-namespace UnityEngine.Networking { }
-namespace UnityEngine.SocialPlatforms { }
+// Namespaces the game imports and takes nothing from (a namespace needs a type to be seen).
+namespace UnityEngine.Networking { internal static class NamespaceMarker { } }
+namespace UnityEngine.SocialPlatforms { internal static class NamespaceMarker { } }
 
 namespace UnityEngine.SceneManagement
 {
