@@ -239,13 +239,15 @@ namespace DG.Tweening
                     items[i].tween.Rewind();
                 appliedLoop++;
             }
+            bool end = local >= duration;
             float time = duration > 0f ? Evaluate(ease, local / duration) * duration : 0f;
             foreach (Item item in items)
             {
                 float t = time - item.at;
-                if (t < 0f)
-                    continue;
-                item.tween.Goto(Math.Min(t, item.tween.FullDuration));
+                if (end)
+                    item.tween.Goto(item.tween.FullDuration);
+                else if (t >= 0f)
+                    item.tween.Goto(Math.Min(t, item.tween.FullDuration));
             }
         }
 
