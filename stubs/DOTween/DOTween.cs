@@ -1,6 +1,7 @@
 // Stand-in for DOTween (Demigiant, namespace DG.Tweening): the DOTween class and the settings and control
 // extensions. The root tweens are played once a frame from UnityEngine.Engine.OnFrame, in scaled time or,
-// after SetUpdate(true), in unscaled time; Engine.Resetting drops them all.
+// after SetUpdate(true), in unscaled time; Engine.Resetting drops them all. An exception in a tween or its
+// OnComplete is logged and the other tweens go on.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -81,7 +82,15 @@ namespace DG.Tweening
                 }
                 if (!t.isPlaying)
                     continue;
-                t.Advance(t.isIndependentUpdate ? unscaledDt : dt);
+                try
+                {
+                    t.Advance(t.isIndependentUpdate ? unscaledDt : dt);
+                }
+                catch (System.Exception e)
+                {
+                    Debug.LogException(e);
+                    t.isComplete = true;
+                }
                 if (t.isComplete && !t.isKilled)
                 {
                     t.isKilled = true;

@@ -67,8 +67,16 @@ namespace DG.Tweening
             if (done)
             {
                 isComplete = true;
-                if (onComplete != null)
+                if (onComplete == null)
+                    return;
+                try
+                {
                     onComplete();
+                }
+                catch (Exception e)
+                {
+                    UnityEngine.Debug.LogException(e);
+                }
             }
         }
 

@@ -10,7 +10,7 @@ public class TweenRotation : MonoBehaviour
     public Vector3 from;
     public Vector3 to;
     public float duration = 1f;
-    public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
+    public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
     public List<EventDelegate> onFinished = new List<EventDelegate>();
     public string callWhenFinished;
 
