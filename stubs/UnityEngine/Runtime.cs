@@ -310,7 +310,8 @@ namespace UnityEngine
 
     /// <summary>
     /// Binding: a component on a placeholder gets, for each null serialized GameObject or component
-    /// field, a new placeholder child named after the field, carrying that component.
+    /// field, a new placeholder child named after the field, carrying that component; a field whose
+    /// name ends in "prefab" gets a blank placeholder prefab instead (an asset, outside the scene).
     /// </summary>
     internal static class Binder
     {
@@ -337,9 +338,19 @@ namespace UnityEngine
                 Type ft = f.FieldType;
                 if (ft != typeof(GameObject) && !CanMake(ft)) continue;
                 if (f.GetValue(c) is Object current && current) continue;
+                bool prefab = f.Name.EndsWith("prefab", StringComparison.OrdinalIgnoreCase);
                 if (ft == typeof(GameObject))
                 {
-                    f.SetValue(c, Engine.MakePlaceholderChild(c.transform, f.Name).gameObject);
+                    f.SetValue(c, prefab ? new GameObject(f.Name, true) { isPlaceholder = true } : Engine.MakePlaceholderChild(c.transform, f.Name).gameObject);
+                    continue;
+                }
+                if (prefab)
+                {
+                    // A field named for a prefab holds an asset, not scene content: a blank placeholder prefab.
+                    var asset = new GameObject(f.Name, true) { isPlaceholder = true };
+                    Component part = typeof(Transform).IsAssignableFrom(ft) ? asset.transform : asset.AddComponent(ft);
+                    f.SetValue(c, part);
+                    if (Engine.Deferring && !(part is Transform)) Bind(part);
                     continue;
                 }
                 if (typeof(MonoBehaviour).IsAssignableFrom(ft))
