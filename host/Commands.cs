@@ -93,9 +93,15 @@ namespace Host
         static void Click(GameObject go)
         {
             Toggle toggle = go.GetComponents<Toggle>().FirstOrDefault();
-            if (toggle != null) { toggle.isOn = !toggle.isOn; return; }
             Button button = go.GetComponents<Button>().FirstOrDefault();
-            if (button == null) throw new ArgumentException("no Button or Toggle at " + PathOf(go));
+            if (toggle == null && button == null) throw new ArgumentException("no Button or Toggle at " + PathOf(go));
+            // As in Unity, a press on an inactive or non-interactable control does nothing.
+            if (!go.activeInHierarchy || !(toggle != null ? toggle.IsInteractable() : button.IsInteractable()))
+            {
+                Console.WriteLine("host: " + PathOf(go) + " is not interactable");
+                return;
+            }
+            if (toggle != null) { toggle.isOn = !toggle.isOn; return; }
             button.onClick.Invoke();
         }
 
