@@ -82,7 +82,25 @@ namespace Host
         {
             SingletonRoot();
             Transform canvas = Canvas();
-            Add<GamePageUIManager>("GamePageUIManager", canvas);
+            var ui = Add<GamePageUIManager>("GamePageUIManager", canvas);
+            TaskPanel(ui);
+        }
+
+        /// <summary>The table's daily task panel: its buttons' persistent calls (collect a task, the chest).</summary>
+        static void TaskPanel(GamePageUIManager ui)
+        {
+            DailyPanel daily = ui.dailyPanel = Add<DailyPanel>("dailyPanel", ui.transform);
+            var items = new TaskItemPanel[4];
+            for (int i = 0; i < 4; i++)
+            {
+                int n = i + 1;
+                items[i] = Add<TaskItemPanel>("taskItem" + n, daily.transform);
+                items[i].rewardBtn = Add<Button>("rewardBtn", items[i].transform);
+                items[i].rewardBtn.onClick.AddListener(() => daily.getReward(n));
+            }
+            daily.taskItem1 = items[0]; daily.taskItem2 = items[1]; daily.taskItem3 = items[2]; daily.taskItem4 = items[3];
+            daily.countingBtn = Add<Button>("countingBtn", daily.transform);
+            daily.countingBtn.onClick.AddListener(daily.getCountDownReward);
         }
 
         static void Slots()
