@@ -65,7 +65,18 @@ namespace Host
             Transform canvas = Canvas();
             var language = Add<LoadingPageLanguageManager>("LoadingPage", canvas);
             language.english = Sprites("login_guest", "login_facebook", "loading_text", "loading");
-            language.gameObject.AddComponent<LodingPageUIManager>();
+            var page = language.gameObject.AddComponent<LodingPageUIManager>();
+            page.failAlert = Alert("failAlert", language.transform, "Sign-in failed, please try again.");
+            page.failAlertBanned = Alert("failAlertBanned", language.transform, "Your account is banned.");
+        }
+
+        /// <summary>An alert the scene holds hidden until the game shows it, with its words.</summary>
+        static GameObject Alert(string name, Transform parent, string words)
+        {
+            GameObject alert = GameObject.Placeholder(name, parent);
+            Add<Text>("msg", alert.transform).text = words;
+            alert.SetActive(false);
+            return alert;
         }
 
         static void Home()
@@ -75,6 +86,7 @@ namespace Host
             var home = Add<HomePageUIManager>("HomePageUIManager", canvas);
             home.mCanvas = canvas.gameObject;
             var language = home.gameObject.AddComponent<HomePageLanguageManager>();
+            Add<SettingDialogHolder>("settingDialog", canvas).gameObject.SetActive(false);
             language.english = Sprites("free_coins", "play_now", "holdem", "sit_n_go", "free_chips", "store", "table_play_now", "sng_play_now", "gift_title");
         }
 
