@@ -42,8 +42,8 @@ namespace Tests
         void Start(int seed)
         {
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
-            ResetStatics();
             Engine.Reset();
+            ResetStatics();
             Engine.LogSink = Log.Add;
             UnityEngine.Random.InitState(seed);
             Host.Scenes.Start();

@@ -11,15 +11,6 @@ namespace Tests
 
         static LoginRequest Request(string json) { return JsonUtility.FromJson<LoginRequest>(json); }
 
-        /// <summary>GameRun.Restart, with the old objects gone first: their OnDestroy would mark the
-        /// statics just put back as of a game that has quit.</summary>
-        static void Restart(GameRun run)
-        {
-            PlayerPrefs.Save();
-            Engine.Reset();
-            run.Restart();
-        }
-
         static GameRun AtSignIn(GameRun run) { return run.Do("wait 1", GameRun.Gate, "wait 0.5"); }
 
         [Fact]
@@ -72,7 +63,7 @@ namespace Tests
             using (var run = new GameRun())
             {
                 run.SignInAsGuest();
-                Restart(run);
+                run.Restart();
                 AtSignIn(run).Do(GameRun.LoginReply(), "wait 2");
                 LoginRequest login = Request(run.SentOn(Login).Single());
                 Assert.Equal(SystemInfo.deviceUniqueIdentifier, login.username);
@@ -141,7 +132,7 @@ namespace Tests
                 Assert.False(ZBTexasPokeGame.getInstance().isLogin());
                 run.Do("wait 3");
                 Assert.Single(run.SentOn(Login));
-                Restart(run);
+                run.Restart();
                 AtSignIn(run).Do("wait 3");
                 Assert.Empty(run.SentOn(Login));
                 Assert.True(run.Active("LoadingPage/guestBtn"));
@@ -196,7 +187,7 @@ namespace Tests
                 Assert.Equal("Loading", run.Scene);
                 Assert.Contains("Canvas/dialogPrefab(Clone)/title: Disconnected", run.Texts());
                 Assert.False(ZBTexasPokeGame.getInstance().isLogin());
-                Restart(run);
+                run.Restart();
                 AtSignIn(run).Do("wait 2");
                 Assert.DoesNotContain(run.Texts(), t => t.Contains("Disconnected"));
                 Assert.Empty(run.SentOn(Login));
