@@ -23,7 +23,7 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
-        static readonly List<KeyValuePair<float, Object>> destroyQueue = new List<KeyValuePair<float, Object>>();
+        static readonly List<KeyValuePair<double, Object>> destroyQueue = new List<KeyValuePair<double, Object>>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string, bool), MethodInfo> methodCache = new Dictionary<(Type, string, bool), MethodInfo>();
         static int deferDepth;
@@ -36,7 +36,7 @@ namespace UnityEngine
         {
             public MonoBehaviour owner;
             public string method;
-            public float time;
+            public double time;
             public float repeat;
         }
 
@@ -88,7 +88,7 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            Time.Advance(FrameTime);
+            Time.Advance(1.0 / 30.0);
             foreach (MonoBehaviour mb in Behaviours())
                 if (!mb.started && mb.awoken && mb.enabled && mb.gameObject.activeInHierarchy)
                 {
@@ -212,13 +212,13 @@ namespace UnityEngine
 
         internal static void QueueDestroy(Object obj, float delay)
         {
-            destroyQueue.Add(new KeyValuePair<float, Object>(Time.time + delay, obj));
+            destroyQueue.Add(new KeyValuePair<double, Object>(Time.rawTime + delay, obj));
         }
 
         static void RunDestroys()
         {
             foreach (var entry in destroyQueue.ToArray())
-                if (entry.Key <= Time.time)
+                if (entry.Key <= Time.preciseTime)
                 {
                     destroyQueue.Remove(entry);
                     if (entry.Value) DestroyNow(entry.Value);
@@ -296,15 +296,15 @@ namespace UnityEngine
 
         internal static void ScheduleInvoke(MonoBehaviour owner, string method, float delay, float repeat)
         {
-            invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + delay, repeat = repeat });
+            invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.rawTime + delay, repeat = repeat });
         }
 
         static void RunInvokes()
         {
             foreach (InvokeEntry e in invokes.OrderBy(i => i.time).ToArray())
             {
-                if (e.time > Time.time || !invokes.Contains(e)) continue;
-                if (e.repeat > 0) e.time += e.repeat; else invokes.Remove(e);
+                if (e.time > Time.preciseTime || !invokes.Contains(e)) continue;
+                if (e.repeat > 0) e.time = e.time + e.repeat; else invokes.Remove(e);
                 if (e.owner && e.owner.gameObject.activeInHierarchy) Message(e.owner, e.method);
             }
         }

@@ -56,7 +56,7 @@ namespace UnityEngine
         internal bool done;
         internal object wait;
         internal int yieldFrame;
-        internal float resumeAt;
+        internal double resumeAt;
     }
 
     internal static class Coroutines
@@ -91,7 +91,7 @@ namespace UnityEngine
             }
             object y = c.routine.Current;
             c.yieldFrame = Time.frameCount;
-            if (y is WaitForSeconds w) { c.wait = w; c.resumeAt = Time.time + w.seconds; }
+            if (y is WaitForSeconds w) { c.wait = w; c.resumeAt = Time.rawTime + w.seconds; }
             else if (y is IEnumerator e && !(y is CustomYieldInstruction)) c.wait = Start(c.owner, e, null);
             else c.wait = y;
         }
@@ -107,7 +107,7 @@ namespace UnityEngine
             switch (c.wait)
             {
                 case WaitForEndOfFrame _: return endOfFrame;
-                case WaitForSeconds _: return !endOfFrame && Time.time >= c.resumeAt;
+                case WaitForSeconds _: return !endOfFrame && Time.preciseTime >= c.resumeAt;
                 case Coroutine inner: return inner.done;
                 case AsyncOperation op: return op.isDone;
                 case CustomYieldInstruction custom: return !custom.keepWaiting;
@@ -134,28 +134,33 @@ namespace UnityEngine
 
     public static class Time
     {
-        static float scaledTime, unscaledTimeValue, delta, unscaledDelta;
+        // Kept in double so that whole seconds are whole numbers of frames.
+        static double scaledTime, unscaledTimeValue;
+        static float delta, unscaledDelta;
         static int frames;
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
         public static float maximumDeltaTime = 0.3333333f;
 
-        public static float time { get { return scaledTime; } }
+        public static float time { get { return (float)scaledTime; } }
+        /// <summary>The scaled time, a hair ahead so that a wait of whole frames ends on its frame.</summary>
+        internal static double preciseTime { get { return scaledTime + 1e-7; } }
+        internal static double rawTime { get { return scaledTime; } }
         public static float deltaTime { get { return delta; } }
         public static float unscaledDeltaTime { get { return unscaledDelta; } }
-        public static float unscaledTime { get { return unscaledTimeValue; } }
-        public static float realtimeSinceStartup { get { return unscaledTimeValue; } }
-        public static float timeSinceLevelLoad { get { return scaledTime; } }
+        public static float unscaledTime { get { return (float)unscaledTimeValue; } }
+        public static float realtimeSinceStartup { get { return (float)unscaledTimeValue; } }
+        public static float timeSinceLevelLoad { get { return (float)scaledTime; } }
         public static float smoothDeltaTime { get { return delta; } }
         public static int frameCount { get { return frames; } }
 
-        internal static void Advance(float dt)
+        internal static void Advance(double dt)
         {
             frames++;
-            unscaledDelta = dt;
-            delta = dt * timeScale;
+            unscaledDelta = (float)dt;
+            delta = (float)(dt * timeScale);
             unscaledTimeValue += dt;
-            scaledTime += delta;
+            scaledTime += dt * timeScale;
         }
 
         internal static void ResetClock()
