@@ -24,6 +24,7 @@ namespace Host
                 case "send": Send(rest); break;
                 case "click": Click(Resolve(rest)); break;
                 case "set": Set(rest); break;
+                case "mouse": Mouse(rest); break;
                 case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); break;
                 case "show": Show(rest); break;
                 case "reply": { string[] a = Split2(rest); pomeloUnityClient.PomeloServer.Reply(a[0], a[1]); break; }
@@ -52,12 +53,16 @@ namespace Host
             return p;
         }
 
-        /// <summary>The object at PATH: a full path from a root, or the end of one; active objects first.</summary>
+        /// <summary>The object at PATH: a full path from a root, or the end of one; active objects first;
+        /// PATH#N is the Nth of the objects at PATH (clones share a name), oldest first.</summary>
         public static GameObject Resolve(string path)
         {
-            path = path.Trim('/');
+            int hash = path.LastIndexOf('#'), n;
+            if (hash < 0 || !int.TryParse(path.Substring(hash + 1), out n)) { n = 1; hash = path.Length; }
+            path = path.Substring(0, hash).Trim('/');
             var matches = Engine.AllObjects.Where(g => { string p = PathOf(g); return p == path || p.EndsWith("/" + path); }).ToList();
-            GameObject go = matches.FirstOrDefault(g => g.activeInHierarchy) ?? matches.FirstOrDefault();
+            matches = matches.Where(g => g.activeInHierarchy).Concat(matches.Where(g => !g.activeInHierarchy)).ToList();
+            GameObject go = matches.ElementAtOrDefault(n - 1);
             if (go == null) throw new ArgumentException("no object at " + path);
             return go;
         }
@@ -77,6 +82,15 @@ namespace Host
             else if (double.TryParse(a[2], NumberStyles.Float, CultureInfo.InvariantCulture, out double number))
                 arg = parameter == null || parameter == typeof(string) ? (object)a[2] : Convert.ChangeType(number, parameter, CultureInfo.InvariantCulture);
             go.SendMessage(a[1], arg);
+        }
+
+        /// <summary>The mouse goes to the screen point X Y; "down" or "up" also presses or releases its left button there.</summary>
+        static void Mouse(string rest)
+        {
+            string[] a = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            var point = new Vector3(float.Parse(a[0], CultureInfo.InvariantCulture), float.Parse(a[1], CultureInfo.InvariantCulture), 0);
+            if (a.Length > 2) Input.SetMouse(0, a[2] == "down", point);
+            else Input.mousePosition = point;
         }
 
         static MethodInfo FindMethod(Type type, string name)
