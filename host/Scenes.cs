@@ -76,6 +76,8 @@ namespace Host
             home.mCanvas = canvas.gameObject;
             var language = home.gameObject.AddComponent<HomePageLanguageManager>();
             language.english = Sprites("free_coins", "play_now", "holdem", "sit_n_go", "free_chips", "store", "table_play_now", "sng_play_now", "gift_title");
+            // The lobby's roulette button (issue 12).
+            Add<Button>("RouletteButton", canvas).onClick.AddListener(() => UISwitchManager.Instance.loadRoulette());
         }
 
         static void MainGame()
@@ -100,12 +102,80 @@ namespace Host
         {
             SingletonRoot();
             Transform canvas = Canvas();
-            Add<Camera>("Main Camera").gameObject.tag = "MainCamera";
-            Add<GameController>("GameController", canvas);
-            Add<OldNumberController>("OldNumberPanel", canvas);
-            Add<SpinController>("zhuanpan", canvas).gameObject.tag = "zhuanpan";
-            Add<RectTransform>("MoveTriggerPanel", canvas).gameObject.tag = "MoveTriggerPanel";
-            Add<RouletteSwitchController>("RouletteSwitchController", canvas);
+            // The camera's view is the screen's pixels and the chip panel sits at the origin: a screen
+            // point is the same point in the panel, where the number grid's cells start at (0, 0).
+            Camera camera = Add<Camera>("Main Camera");
+            camera.gameObject.tag = "MainCamera";
+            camera.orthographicSize = Screen.height / 2f;
+            camera.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+            var panel = Add<RectTransform>("MoveTriggerPanel", canvas);
+            panel.gameObject.tag = "MoveTriggerPanel";
+            // The chip a chip button makes: 40 units across, its value label and its image.
+            GameObject chip = Resources.Load<GameObject>("trigglePrefab");
+            chip.GetComponent<RectTransform>().sizeDelta = new Vector2(40, 40);
+            var trigger = chip.AddComponent<MoveTrigger>();
+            trigger.graphic = chip.AddComponent<Image>();
+            trigger.choumaText = Add<Text>("choumaText", chip.transform);
+            var game = Add<GameController>("GameController", canvas);
+            game.mainCamera = camera;
+            game.MoveTriggerRect = panel;
+            game.canvasRect = canvas.GetComponent<RectTransform>();
+            game.trigglePrefab = chip;
+            game.MaxBet = 1000;
+            game.NotBetMessagePanel = Inactive("NotBetMessagePanel", canvas);
+            game.OutOfMoneyMessagePanel = Inactive("OutOfMoneyMessagePanel", canvas);
+            game.allWinLight = new[] { Add<Image>("WinLight", canvas), Add<Image>("WinLight0", canvas), Add<Image>("WinLight00", canvas) };
+            var history = Add<OldNumberController>("OldNumberPanel", canvas);
+            history.GetComponent<RectTransform>().sizeDelta = new Vector2(421, 40);
+            var masks = Add<MaskUI>("GreenMask", canvas);
+            masks.AllMasks = new GameObject[38];
+            for (int i = 0; i < 38; i++) masks.AllMasks[i] = GameObject.Placeholder("Mask" + i, masks.transform);
+            game.maskController = masks.gameObject.AddComponent<MaskController>();
+            // The wheel shows while it spins; its result label sits on a panel of its own.
+            game.zhuanpan = Inactive("zhuanpan", canvas);
+            game.zhuanpan.tag = "zhuanpan";
+            var wheel = game.zhuanpan.AddComponent<SpinController>();
+            wheel.spinView = game.zhuanpan;
+            wheel.resuleText = Add<Text>("resultText", GameObject.Placeholder("ResultPanel", wheel.transform).transform);
+            Add<BallPanelScript>("BallPanel", wheel.transform);
+            // Bet areas: the number grid, 0 and 00, and the areas named by their numbers.
+            Transform table = GameObject.Placeholder("Table", canvas).transform;
+            Area(table, "Numbers", "AllNumber");
+            Area(table, "Zero", "0");
+            Area(table, "DoubleZero", "00");
+            Area(table, "BothZeros", "000");
+            Area(table, "Red", "red");
+            Area(table, "Black", "black");
+            Area(table, "Odd", "odd");
+            Area(table, "Even", "even");
+            Area(table, "Low", "continue", 0, 17);
+            Area(table, "High", "continue", 18, 35);
+            for (int i = 0; i < 3; i++)
+            {
+                Area(table, "Dozen" + (i + 1), "continue", 12 * i, 12 * i + 11);
+                Area(table, "Column" + (i + 1), "dengcha", i);
+            }
+            Transform chips = GameObject.Placeholder("ChipPanel", canvas).transform;
+            foreach (int bet in new[] { 10, 50, 100, 500 }) Add<BetButton>("Chip" + bet, chips).Bets = bet;
+            Add<BetButton>("AllIn", chips).isAllInButton = true;
+            var switcher = Add<RouletteSwitchController>("RouletteSwitchController", canvas);
+            switcher.levelupPanel = Resources.Load<GameObject>("levelupPanel");
+        }
+
+        static GameObject Inactive(string name, Transform parent)
+        {
+            GameObject go = GameObject.Placeholder(name, parent);
+            go.SetActive(false);
+            return go;
+        }
+
+        static void Area(Transform table, string name, string range, int min = 0, int max = 0)
+        {
+            var area = Add<BetAreaCollider>(name, table);
+            area.numberRange = range;
+            area.min = min;
+            area.max = max;
+            area.gameObject.AddComponent<BoxCollider2D>();
         }
     }
 }
