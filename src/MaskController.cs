@@ -25,8 +25,8 @@ public class MaskController : MonoBehaviour
         BetDic.Add("00", new int[] { 37 });
         BetDic.Add("000", new int[] { 36, 37 });
         //red
-        BetDic.Add("red", new int[] { 0, 2, 4, 6, 8, 9, 11, 13, 15, 17, 18, 20, 22, 24, 26, 27, 29, 31, 33, 35 });
-        BetDic.Add("black", new int[] { 1, 3, 5, 7, 10, 12, 14, 16, 19, 21, 23, 25, 28, 30, 32, 34 });
+        BetDic.Add("red", new int[] { 0, 2, 4, 6, 8, 11, 13, 15, 17, 18, 20, 22, 24, 26, 29, 31, 33, 35 });
+        BetDic.Add("black", new int[] { 1, 3, 5, 7, 9, 10, 12, 14, 16, 19, 21, 23, 25, 27, 28, 30, 32, 34 });
     }
 
 
