@@ -40,6 +40,7 @@ public class RouletteSwitchController : MonoBehaviour
         t.gameObject.SetActive(true);
         SlotState.getInstance().ClearEvent();
         MonoSingletion<PlayerDataSlot>.Instance.OnLevelUp -= showLevelUpUI;
+        ZBTexasPoker.ZBTexasPokeGame.getInstance().player.updateMoney(MonoSingletion<PlayerDataSlot>.Instance.Money - ZBTexasPoker.ZBTexasPokeGame.getInstance().player.getTotalMoney());
         Resources.UnloadUnusedAssets();
         SceneManager.LoadScene(scene);
     }

@@ -283,6 +283,7 @@ public class UISwitchManager : MonoBehaviour
         Transform loadingTransform = canvas.transform.Find("Loading");
         // The Loading view is shown over the current scene while the roulette scene loads.
         loadingTransform.gameObject.SetActive(true);
+        MonoSingletion<PlayerDataSlot>.Instance.setStartUpMoney(ZBTexasPoker.ZBTexasPokeGame.getInstance().player.getTotalMoney());
         SceneManager.LoadSceneAsync("roulette");
     }
     #endregion
