@@ -51,14 +51,14 @@ public class PlayerDataSlot: MonoSingletion<PlayerDataSlot> {
     }
 
     /// <summary>
-    /// This reads the field, not Level, so it stays 0 until Level has been read or set once. At 0
-    /// every experience value reaches the threshold.
+    /// Reads Level first, which reloads the field from PlayerPrefs, so the threshold is the saved
+    /// level's.
     /// </summary>
     public float LevelupEX
     {
         get { //密度曲线
             float correspondEX = 0;
-            if (level < 5)
+            if (Level < 5)
             {
                 switch (level)
                 {
@@ -141,12 +141,12 @@ public class PlayerDataSlot: MonoSingletion<PlayerDataSlot> {
             if (updatePlayerExperience != null) {
                 updatePlayerExperience();
             }
-            updatePlayerData();
+            if (updatePlayerData != null) updatePlayerData();
         }
     }
 
     /// <summary>
-    /// This raises no event itself; the Experience setter notifies listeners after it returns.
+    /// Raises OnLevelUp; the Experience setter notifies the other listeners after it returns.
     /// </summary>
     private void levelup()
     {
@@ -157,6 +157,7 @@ public class PlayerDataSlot: MonoSingletion<PlayerDataSlot> {
         {
             SlotState.getInstance().State = SlotState.gameState.Normal;
         }
+        if (OnLevelUp != null) OnLevelUp();
     }
 
     //启动金币
