@@ -160,6 +160,7 @@ namespace Host
             Add<BetButton>("AllIn", chips).isAllInButton = true;
             var switcher = Add<RouletteSwitchController>("RouletteSwitchController", canvas);
             switcher.levelupPanel = Resources.Load<GameObject>("levelupPanel");
+            Add<Text>("title", switcher.levelupPanel.transform).text = "LEVEL UP";
         }
 
         static GameObject Inactive(string name, Transform parent)
