@@ -337,6 +337,8 @@ namespace UnityEngine
             {
                 Type ft = f.FieldType;
                 if (ft != typeof(GameObject) && !CanMake(ft)) continue;
+                // A field hidden from the Inspector cannot be set in a scene or prefab: it stays null.
+                if (f.IsDefined(typeof(HideInInspector), false)) continue;
                 if (f.GetValue(c) is Object current && current) continue;
                 bool prefab = f.Name.EndsWith("prefab", StringComparison.OrdinalIgnoreCase);
                 if (ft == typeof(GameObject))
