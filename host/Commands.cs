@@ -52,12 +52,16 @@ namespace Host
             return p;
         }
 
-        /// <summary>The object at PATH: a full path from a root, or the end of one; active objects first.</summary>
+        /// <summary>The object at PATH: a full path from a root, or the end of one; active objects first;
+        /// PATH#N is the Nth of the objects at PATH (clones share a name), oldest first.</summary>
         public static GameObject Resolve(string path)
         {
-            path = path.Trim('/');
+            int hash = path.LastIndexOf('#'), n;
+            if (hash < 0 || !int.TryParse(path.Substring(hash + 1), out n)) { n = 1; hash = path.Length; }
+            path = path.Substring(0, hash).Trim('/');
             var matches = Engine.AllObjects.Where(g => { string p = PathOf(g); return p == path || p.EndsWith("/" + path); }).ToList();
-            GameObject go = matches.FirstOrDefault(g => g.activeInHierarchy) ?? matches.FirstOrDefault();
+            matches = matches.Where(g => g.activeInHierarchy).Concat(matches.Where(g => !g.activeInHierarchy)).ToList();
+            GameObject go = matches.ElementAtOrDefault(n - 1);
             if (go == null) throw new ArgumentException("no object at " + path);
             return go;
         }

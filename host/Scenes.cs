@@ -76,6 +76,34 @@ namespace Host
             home.mCanvas = canvas.gameObject;
             var language = home.gameObject.AddComponent<HomePageLanguageManager>();
             language.english = Sprites("free_coins", "play_now", "holdem", "sit_n_go", "free_chips", "store", "table_play_now", "sng_play_now", "gift_title");
+            HomeSocial(home, canvas);
+        }
+
+        /// <summary>Home's social dialogs (issue 8): friends and chat, gifts, leaderboard, profile.</summary>
+        static void HomeSocial(HomePageUIManager home, Transform canvas)
+        {
+            home.bottomBar = Add<PlayerInfoHolder>("bottomBar", home.transform).gameObject;
+            var friends = Add<FriendDialogManager>("friendPanel", home.transform);
+            friends.friendTab = Add<FriendsInfoHolder>("friendTab", friends.transform).gameObject;
+            friends.messageTab = Add<FriendsRequestHolder>("messageTab", friends.transform).gameObject;
+            friends.messageTab.SetActive(false);
+            friends.chatTab = Add<ChatInfoHolder>("chatTab", friends.transform);
+            friends.chatTab.gameObject.SetActive(false);
+            home.friendPanel = friends.gameObject;
+            home.friendPanel.SetActive(false);
+            home.giftPanel = Add<GiftDialogHolder>("giftPanel", home.transform).gameObject;
+            home.giftPanel.SetActive(false);
+            Add<LeaderBoardHolder>("leaderBoard", canvas);
+            // A prefab with an array: a template on an inactive shelf, so that each clone starts active.
+            Transform shelf = GameObject.Placeholder("prefabs").transform;
+            shelf.gameObject.SetActive(false);
+            home.personalPrefab = Add<PersonalPanelHolder>("personalPanel", shelf);
+            home.personalPrefab.bestHand = Array.ConvertAll(new int[5], i => Add<Image>("card", home.personalPrefab.transform));
+            // Stopgap until the Home builder (issue 7) sizes the sign dialog's day sprites: Home's Start stops there.
+            home.signDialog = Add<SignDialog>("signDialog", home.transform);
+            home.signDialog.gameObject.SetActive(false);
+            home.signDialog.signItemPrefab = Add<SignItem>("signItem", shelf);
+            home.signDialog.signItemPrefab.daySprites = Sprites("day1", "day2", "day3", "day4", "day5", "day6", "day7");
         }
 
         static void MainGame()

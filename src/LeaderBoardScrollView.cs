@@ -70,9 +70,7 @@ public class LeaderBoardScrollView : MonoBehaviour {
             morningstarItem.setRankChange();
             meItem = morningstarItem;
 
-            // This assumes the list holds at least five entries; a shorter list would index past
-            // its end.
-            for (int i = 0; i < 5; i++) {
+            for (int i = 0; i < 5 && i < worminglist.Count; i++) {
                 LeaderBoardItemHolder item = GameObject.Instantiate(itemPrefab) as LeaderBoardItemHolder;
 
                 PlayerData data = worminglist[i];
