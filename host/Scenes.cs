@@ -98,6 +98,8 @@ namespace Host
             Transform shelf = GameObject.Placeholder("prefabs").transform;
             shelf.gameObject.SetActive(false);
             home.personalPrefab = Add<PersonalPanelHolder>("personalPanel", shelf);
+            home.personalPrefab.userName = Add<Text>("userName", home.personalPrefab.transform);
+            Add<Button>("editName", home.personalPrefab.userName.transform);
             home.personalPrefab.bestHand = Array.ConvertAll(new int[5], i => Add<Image>("card", home.personalPrefab.transform));
             // Stopgap until the Home builder (issue 7) sizes the sign dialog's day sprites: Home's Start stops there.
             home.signDialog = Add<SignDialog>("signDialog", home.transform);

@@ -166,6 +166,7 @@ public class FriendsInfoHolder : MonoBehaviour {
 		}
 		if (relayout) {
 			reLayoutListItems ();
+			subtitle.text = LanguageService.Instance.GetStringByKey ("Home.Feiends.ActiveBuddies", "Active buddies") + " " + ZBTexasPokeGame.getInstance ().getFriendList ().FindAll (f => f.basicInfo.lastOnline < 0).Count + "/" + friends_items.Count;
 		}
 
 		// The placeholder follows the item count after each change.

@@ -1155,7 +1155,7 @@ namespace ZBTexasPoker {
 
         public void showAreFriendsMsg(string nickname, string headImage) {
             if (uimanager == null) {
-                uimanager = GameObject.Find("GamePageUIManager").GetComponent<GamePageUIManager>();
+                uimanager = GameObject.Find("GamePageUIManager")?.GetComponent<GamePageUIManager>();
             }
             if (uimanager == null) {
                 return;
@@ -2815,7 +2815,7 @@ namespace ZBTexasPoker {
             sendUpdateMoneyWithNoAlert(data.award, TYPE_REWARD);
             if (uimanager == null)
             {
-                uimanager = GameObject.Find("GamePageUIManager").GetComponent<GamePageUIManager>();
+                uimanager = GameObject.Find("GamePageUIManager")?.GetComponent<GamePageUIManager>();
             }
             if (uimanager == null)
             {
