@@ -126,11 +126,12 @@ public class ChatInfoHolder : MonoBehaviour {
     }
 
     /// <summary>
-    /// A new message goes to the bottom at its own height and every existing item shifts up by that
+    /// A new message with the chat target goes to the bottom at its own height and every existing item shifts up by that
     /// height.
     /// </summary>
     public void onChatListAdded(int type, ChatData chat)
     {
+        if (chat.playerid != chatTarget.getId() && chat.to != chatTarget.getId()) return;
         ChatItemHolder newitem = Instantiate(chatItemPrefab, chatContent.position, Quaternion.identity);
         newitem.setChatData(chat, chat.playerid == ZBTexasPokeGame.getInstance().player.getId() ? mySprite : targetSprite);
         RectTransform myTransform = newitem.GetComponent<RectTransform>();
