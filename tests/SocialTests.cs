@@ -153,5 +153,122 @@ namespace Tests
                 Assert.Empty(run.Exceptions);
             }
         }
+
+        [Theory]
+        [InlineData(0)]
+        [InlineData(1)]
+        [InlineData(7)]
+        public void WorldListsOfAnyLengthBuildTheOwnRowAndAtMostFiveMore(int count)
+        {
+            string rows = string.Join(",", Enumerable.Range(1, count).Select(i => "{\"id\":\"w" + i + "\",\"nickname\":\"P" + i + "\",\"weekwin\":" + (100 - i) + ",\"weekchips\":" + (1000 - i) + ",\"headimg\":\"avatar1\"}"));
+            string top = "reply chat.chatHandler.getTopNUsers {\"topnplayers\":[],\"myrank\":0,\"topnweekwin\":[" + rows + "],\"myrankweekwin\":9,\"topnweekchips\":[" + rows + "],\"myrankweekchips\":9}";
+            using (var run = Home(top: top))
+            {
+                foreach (string list in new[] { "worldWeeklyScrollView/content", "worldScrollView/content" })
+                    Assert.Equal(1 + System.Math.Min(count, 5), run.Texts(list).Count(t => t.Contains("/playername")));
+                Assert.Empty(run.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void OnlyANewRequestFromAKnownPlayerToThePlayerIsCountedAndARefusalTellsNoServer()
+        {
+            using (var run = Home())
+            {
+                foreach (string from in new[] { "f1", "x9", "w1", "w1" })
+                    run.Do("push onAddFriendRequest {\"body\":{\"username\":\"" + from + "\",\"target\":\"u1\"}}");
+                run.Do("push onAddFriendRequest {\"body\":{\"username\":\"w2\",\"target\":\"u9\"}}", "wait 0.5");
+                Assert.Equal("1", run.Text("bottomBar/messageCount"));
+                run.Do("send HomePageUIManager toggleDialogPanel friendPanel", "send friendPanel onMessageTabToggle 1", "wait 0.5",
+                    "send messageTab/content/listItemPrefab(Clone) onDeleteBtn", "wait 0.5");
+                Assert.Equal("Buddy Request (0)", run.Text("messageTab/subtitle"));
+                Assert.False(run.Active("friendPanel/messageCount"));
+                Assert.Empty(run.SentOn("chat.chatHandler.addFriendPair"));
+                Assert.Empty(run.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void AfterOnYouAreFriendsAtHomeTheNextFriendListHasTheNewFriend()
+        {
+            using (var run = Home())
+            {
+                run.Do("push onYouAreFriends {\"body\":{\"nickname\":\"Carol\",\"headimg\":\"avatar7\"}}", "wait 0.2",
+                    "send HomePageUIManager toggleDialogPanel friendPanel", "wait 0.2",
+                    "reply chat.chatHandler.getFriends {\"friends\":[" + Alice + "," + Carol.Substring(Carol.IndexOf(":{") + 1).TrimEnd('}') + "}]}", "wait 0.5");
+                Assert.Contains(run.Texts("leaderBoard/friendWeeklyContent"), t => t.EndsWith("/playername: Carol"));
+                run.Do("send HomePageUIManager toggleDialogPanel friendPanel", "send HomePageUIManager toggleDialogPanel friendPanel", "wait 0.5");
+                Assert.Equal(new[] { "Alice", "Carol" }, run.Texts("list_parent").Where(t => t.Contains("/playerName")).Select(t => t.Split(": ")[1]));
+                Assert.Empty(run.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void AnEmptyFriendListShowsThePlaceholder()
+        {
+            using (var run = Home("reply chat.chatHandler.getFriends {\"friends\":[]}"))
+            {
+                run.Do("send HomePageUIManager toggleDialogPanel friendPanel", "wait 0.2", "reply chat.chatHandler.getFriends {\"friends\":[]}", "wait 0.5");
+                Assert.Equal("Active buddies 0/0", run.Text("friendTab/subtitle"));
+                Assert.True(run.Active("friendTab/friendPlaceHolder"));
+                Assert.Empty(run.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void ServerErrorsLeaveFriendsNameAndAvatarAsTheyWere()
+        {
+            const string Error = " {\"error\":\"fail\"}";
+            using (var run = Home())
+            {
+                run.Do("send HomePageUIManager toggleDialogPanel friendPanel", "wait 0.5", "send " + FriendRow + "#2 onDeleteBtn",
+                    "send friendTab deleteConfirmed", "wait 0.1", "reply chat.chatHandler.deleteFriendPair" + Error, "wait 0.5",
+                    "send HomePageUIManager toggleDialogPanel friendPanel",
+                    "send HomePageUIManager openLocalPlayerInfoDialog", "wait 0.1", Me, "wait 0.5",
+                    "send personalPanel(Clone) showNameEditor", "set personalPanel(Clone)/nameEditor Ace", "send personalPanel(Clone) updateName", "wait 0.1",
+                    "reply chat.chatHandler.updateNickname" + Error, "send personalPanel(Clone) changeHeadImage", "wait 0.5",
+                    "send decorationShopPrefab(Clone)/content/itemPrefab(Clone)#3 onBuyBtn", "wait 0.1", "reply chat.chatHandler.updateHeadImage" + Error, "wait 0.5");
+                Assert.Equal(2, ZBTexasPokeGame.getInstance().getFriendList().Count);
+                Assert.Equal("Guest", Player.getName());
+                Assert.Equal("Guest", run.Text("bottomBar/playername"));
+                Assert.Equal("avatar5", Player.getProfileImage());
+                Assert.Empty(run.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void TheSentGiftIsRememberedAcrossARestartAndACollectedSenderIsNotOfferedAgain()
+        {
+            using (var run = Home())
+            {
+                run.Do("send leaderBoard/content/itemPrefab(Clone)#2 onSendGiftBtn", "wait 0.1", "reply chat.chatHandler.sendMessage {}",
+                    "push onUserChat {\"body\":{\"msg\":\"<moneygift>\",\"username\":\"f1\",\"target\":\"u1\"}}", "wait 0.5",
+                    "send HomePageUIManager toggleDialogPanel giftPanel", "wait 0.1", "send giftPanel/content/giftItemPrefab(Clone) onButtonClick 0",
+                    "wait 0.1", "reply game.tableHandler.updateChips {}", "wait 0.5");
+                PlayerPrefs.Save();
+                Engine.Reset(); // the old objects go first, as the process ends (see the sign-in tests)
+                run.Restart();
+                run.Do("wait 1", GameRun.Gate, "wait 0.5", GameRun.LoginReply(), "wait 2", Friends, Top, "wait 2");
+                run.Sent.Clear();
+                run.Do("send leaderBoard/content/itemPrefab(Clone)#2 onSendGiftBtn", "wait 0.1",
+                    "send HomePageUIManager toggleDialogPanel giftPanel", "wait 0.1");
+                Assert.Empty(run.SentOn("chat.chatHandler.sendMessage"));
+                Assert.DoesNotContain(run.Texts("giftPanel"), t => t.Contains("from Alice"));
+            }
+        }
+
+        [Fact]
+        public void TheOpenChatTakesNoMessageOfAnotherFriendAndNoEmptyOne()
+        {
+            using (var run = Home())
+            {
+                run.Do("send HomePageUIManager toggleDialogPanel friendPanel", "wait 0.5", "send " + FriendRow + " onChatBtn", "wait 0.5",
+                    "push onUserChat {\"body\":{\"msg\":\"Hi from Bob\",\"username\":\"f2\",\"target\":\"u1\"}}", "wait 0.2",
+                    "send chatTab sendMsg <>", "wait 0.2");
+                Assert.Empty(run.Texts("chatContent"));
+                Assert.Empty(run.SentOn("chat.chatHandler.sendMessage"));
+                Assert.Empty(run.Exceptions);
+            }
+        }
     }
 }
