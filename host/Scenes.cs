@@ -82,7 +82,7 @@ namespace Host
         /// <summary>Home's social dialogs (issue 8): friends and chat, gifts, leaderboard, profile.</summary>
         static void HomeSocial(HomePageUIManager home, Transform canvas)
         {
-            home.bottomBar = Add<PlayerInfoHolder>("bottomBar", home.transform).gameObject;
+            home.bottomBar = Add<PlayerInfoHolder>("bottomBar", home.transform).gameObject; // issue 7's HomeLobby makes it too: keep one
             var friends = Add<FriendDialogManager>("friendPanel", home.transform);
             friends.friendTab = Add<FriendsInfoHolder>("friendTab", friends.transform).gameObject;
             friends.messageTab = Add<FriendsRequestHolder>("messageTab", friends.transform).gameObject;
@@ -101,7 +101,7 @@ namespace Host
             home.personalPrefab.userName = Add<Text>("userName", home.personalPrefab.transform);
             Add<Button>("editName", home.personalPrefab.userName.transform);
             home.personalPrefab.bestHand = Array.ConvertAll(new int[5], i => Add<Image>("card", home.personalPrefab.transform));
-            // Stopgap until the Home builder (issue 7) sizes the sign dialog's day sprites: Home's Start stops there.
+            // Stopgap until issue 7's HomeLobby (which holds the same sign dialog) is merged: without the day sprites Home's Start stops.
             home.signDialog = Add<SignDialog>("signDialog", home.transform);
             home.signDialog.gameObject.SetActive(false);
             home.signDialog.signItemPrefab = Add<SignItem>("signItem", shelf);
