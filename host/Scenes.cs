@@ -90,6 +90,36 @@ namespace Host
             language.english = Sprites("free_coins", "play_now", "holdem", "sit_n_go", "free_chips", "store", "table_play_now", "sng_play_now", "gift_title");
             // The lobby's roulette button (issue 12).
             Add<Button>("RouletteButton", canvas).onClick.AddListener(() => UISwitchManager.Instance.loadRoulette());
+            HomeSocial(home, canvas);
+        }
+
+        /// <summary>Home's social dialogs (issue 8): friends and chat, gifts, leaderboard, profile.</summary>
+        static void HomeSocial(HomePageUIManager home, Transform canvas)
+        {
+            home.bottomBar = Add<PlayerInfoHolder>("bottomBar", home.transform).gameObject; // issue 7's HomeLobby makes it too: keep one
+            var friends = Add<FriendDialogManager>("friendPanel", home.transform);
+            friends.friendTab = Add<FriendsInfoHolder>("friendTab", friends.transform).gameObject;
+            friends.messageTab = Add<FriendsRequestHolder>("messageTab", friends.transform).gameObject;
+            friends.messageTab.SetActive(false);
+            friends.chatTab = Add<ChatInfoHolder>("chatTab", friends.transform);
+            friends.chatTab.gameObject.SetActive(false);
+            home.friendPanel = friends.gameObject;
+            home.friendPanel.SetActive(false);
+            home.giftPanel = Add<GiftDialogHolder>("giftPanel", home.transform).gameObject;
+            home.giftPanel.SetActive(false);
+            Add<LeaderBoardHolder>("leaderBoard", canvas);
+            // A prefab with an array: a template on an inactive shelf, so that each clone starts active.
+            Transform shelf = GameObject.Placeholder("prefabs").transform;
+            shelf.gameObject.SetActive(false);
+            home.personalPrefab = Add<PersonalPanelHolder>("personalPanel", shelf);
+            home.personalPrefab.userName = Add<Text>("userName", home.personalPrefab.transform);
+            Add<Button>("editName", home.personalPrefab.userName.transform);
+            home.personalPrefab.bestHand = Array.ConvertAll(new int[5], i => Add<Image>("card", home.personalPrefab.transform));
+            // Stopgap until issue 7's HomeLobby (which holds the same sign dialog) is merged: without the day sprites Home's Start stops.
+            home.signDialog = Add<SignDialog>("signDialog", home.transform);
+            home.signDialog.gameObject.SetActive(false);
+            home.signDialog.signItemPrefab = Add<SignItem>("signItem", shelf);
+            home.signDialog.signItemPrefab.daySprites = Sprites("day1", "day2", "day3", "day4", "day5", "day6", "day7");
         }
 
         static void MainGame()
