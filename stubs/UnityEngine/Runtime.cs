@@ -330,7 +330,8 @@ namespace UnityEngine
 
         internal static void Bind(Component c)
         {
-            if (c == null || c.destroyed || level > 8) return;
+            // The engine's own components (a Toggle's group, say) start with their references empty, as in Unity.
+            if (c == null || c.destroyed || level > 8 || c.GetType().Assembly == typeof(Binder).Assembly) return;
             level++;
             try { BindFields(c); }
             finally { level--; }
