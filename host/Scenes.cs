@@ -76,6 +76,45 @@ namespace Host
             home.mCanvas = canvas.gameObject;
             var language = home.gameObject.AddComponent<HomePageLanguageManager>();
             language.english = Sprites("free_coins", "play_now", "holdem", "sit_n_go", "free_chips", "store", "table_play_now", "sng_play_now", "gift_title");
+            HomeLobby(home, canvas);
+        }
+
+        /// <summary>Home's lobby (issue 7): player bar, daily sign-in, free gift and mega bonus, offers, settings.</summary>
+        static void HomeLobby(HomePageUIManager home, Transform canvas)
+        {
+            home.bottomBar = Add<PlayerInfoHolder>("bottomBar", home.transform).gameObject;
+            // Prefabs with arrays: templates on an inactive shelf, so that each clone starts active.
+            Transform shelf = GameObject.Placeholder("lobbyPrefabs").transform;
+            shelf.gameObject.SetActive(false);
+            home.signDialog = Inactive<SignDialog>("signDialog", home.transform);
+            home.signDialog.signItemPrefab = Add<SignItem>("signItem", shelf);
+            home.signDialog.signItemPrefab.daySprites = Sprites("day1", "day2", "day3", "day4", "day5", "day6", "day7");
+            home.discountDialog = Inactive<DiscountDialog>("discountDialog", home.transform);
+            var gift = Add<FreeGiftCounter>("freeGift", home.transform);
+            gift.dailyBonus = Inactive<DailyBonusController>("dailyBonus", canvas);
+            var mega = Add<MegeBonusCountDown>("megaBonus", home.transform);
+            mega.ProcessImages = Array.ConvertAll(new int[5], i => GameObject.Placeholder("process" + i, mega.transform));
+            mega.bigBonusPanel = Inactive<BigBonusPanel>("bigBonusPanel", canvas).gameObject;
+            mega.RewardScript = Inactive<RewardAnimationController>("reward", canvas);
+            mega.RewardObject = mega.RewardScript.gameObject;
+            Add<OnSaleBtnScript>("onSaleBtn", home.transform);
+            Inactive<LimitedSaleController>("limitedSale", canvas);
+            var settings = Inactive<SettingDialogHolder>("settingDialog", canvas);
+            settings.musicToggle = Add<Toggle>("musicToggle", settings.transform);
+            settings.musicToggle.onValueChanged.AddListener(settings.onMusic);
+            settings.vibrateToggle = Add<Toggle>("vibrateToggle", settings.transform);
+            settings.vibrateToggle.onValueChanged.AddListener(settings.onVibrate);
+            settings.indicatorToggle = Add<Toggle>("indicatorToggle", settings.transform);
+            settings.indicatorToggle.onValueChanged.AddListener(settings.onIndicator);
+            Inactive<SettingPageManager>("settingPage", canvas);
+        }
+
+        /// <summary>A dialog the scene holds hidden until the game opens it.</summary>
+        static T Inactive<T>(string name, Transform parent) where T : Component
+        {
+            T part = Add<T>(name, parent);
+            part.gameObject.SetActive(false);
+            return part;
         }
 
         static void MainGame()
