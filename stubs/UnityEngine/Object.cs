@@ -195,8 +195,11 @@ namespace UnityEngine
             if (destroyed) return null;
             foreach (Component c in components)
                 if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            if (addOnPlaceholder && isPlaceholder && Binder.CanMake(type)) return AddComponent(type, true);
-            return null;
+            if (!addOnPlaceholder || !isPlaceholder || !Binder.CanMake(type)) return null;
+            Component made = AddComponent(type, true);
+            // The unwritten prefab's art: a blank sprite named after it (as Resources.Load gives missing art).
+            if (made is SpriteRenderer renderer) renderer.sprite = Sprite.Blank(name);
+            return made;
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
