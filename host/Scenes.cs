@@ -93,20 +93,27 @@ namespace Host
             var gift = Add<FreeGiftCounter>("freeGift", home.transform);
             gift.dailyBonus = Inactive<DailyBonusController>("dailyBonus", canvas);
             var mega = Add<MegeBonusCountDown>("megaBonus", home.transform);
-            mega.ProcessImages = Array.ConvertAll(new int[5], i => GameObject.Placeholder("process" + i, mega.transform));
+            mega.ProcessImages = Array.ConvertAll(new int[5], i => GameObject.Placeholder("processImage", mega.transform));
             mega.bigBonusPanel = Inactive<BigBonusPanel>("bigBonusPanel", canvas).gameObject;
             mega.RewardScript = Inactive<RewardAnimationController>("reward", canvas);
             mega.RewardObject = mega.RewardScript.gameObject;
             Add<OnSaleBtnScript>("onSaleBtn", home.transform);
             Inactive<LimitedSaleController>("limitedSale", canvas);
             var settings = Inactive<SettingDialogHolder>("settingDialog", canvas);
-            settings.musicToggle = Add<Toggle>("musicToggle", settings.transform);
-            settings.musicToggle.onValueChanged.AddListener(settings.onMusic);
-            settings.vibrateToggle = Add<Toggle>("vibrateToggle", settings.transform);
-            settings.vibrateToggle.onValueChanged.AddListener(settings.onVibrate);
-            settings.indicatorToggle = Add<Toggle>("indicatorToggle", settings.transform);
-            settings.indicatorToggle.onValueChanged.AddListener(settings.onIndicator);
+            settings.musicToggle = Switch("musicToggle", settings.transform, settings.onMusic);
+            settings.vibrateToggle = Switch("vibrateToggle", settings.transform, settings.onVibrate);
+            settings.indicatorToggle = Switch("indicatorToggle", settings.transform, settings.onIndicator);
             Inactive<SettingPageManager>("settingPage", canvas);
+        }
+
+        /// <summary>A toggle in no group (a placeholder's would get a bound one) that calls CHANGED.</summary>
+        static Toggle Switch(string name, Transform parent, UnityEngine.Events.UnityAction<bool> changed)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            Toggle toggle = go.AddComponent<Toggle>();
+            toggle.onValueChanged.AddListener(changed);
+            return toggle;
         }
 
         /// <summary>A dialog the scene holds hidden until the game opens it.</summary>
