@@ -83,6 +83,11 @@ namespace Host
         static void HomeLobby(HomePageUIManager home, Transform canvas)
         {
             home.bottomBar = Add<PlayerInfoHolder>("bottomBar", home.transform).gameObject;
+            home.tableEditor = Inactive<TableEditor>("tableEditor", home.transform);
+            home.sngTableEditor = Inactive<SNGTableEditor>("sngTableEditor", home.transform);
+            home.loading = Inactive<RectTransform>("loading", home.transform).gameObject;
+            home.loadingSlot = Inactive<RectTransform>("loadingSlot", home.transform).gameObject;
+            home.mask = Inactive<RectTransform>("mask", home.transform).gameObject;
             // Prefabs with arrays: templates on an inactive shelf, so that each clone starts active.
             Transform shelf = GameObject.Placeholder("lobbyPrefabs").transform;
             shelf.gameObject.SetActive(false);

@@ -224,11 +224,12 @@ public class PlayerDataSlot: MonoSingletion<PlayerDataSlot> {
 
     public bool SoundOn
     {
-        // The setter discards its value; the state comes only from SettingDialogHolder.
+        // The state is the one SettingDialogHolder keeps.
         get {
             return SettingDialogHolder.isMusicOn();
         }
         set {
+            PlayerPrefs.SetInt(SettingDialogHolder.MUSIC, value ? 1 : 0);
         }
     }
 

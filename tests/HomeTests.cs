@@ -67,6 +67,7 @@ namespace Tests
                 Assert.False(run.Active("signDialog"));
                 run.Do("send HomePageUIManager onClickShowSignDialog", "send signDialog onSignButtonClick", "wait 0.5");
                 Assert.Empty(run.SentOn("game.tableHandler.updateChips"));
+                Assert.Empty(run.Exceptions);
             }
         }
 
@@ -132,6 +133,7 @@ namespace Tests
                 Assert.Matches("^(6:00:00|5:59:5)", run.Text("freeGift/countDown"));
                 run.Do("send freeGift getFreeGift", "wait 0.5");
                 Assert.False(run.Active("dailyBonus"));
+                Assert.Empty(run.Exceptions);
             }
         }
 
@@ -163,6 +165,7 @@ namespace Tests
                 long before = PlayerDataSlot.Instance.Money;
                 run.Do("send bigBonusPanel comfirmOk", "wait 4");
                 Assert.Contains(PlayerDataSlot.Instance.Money - before, Turntable());
+                Assert.Empty(run.Exceptions);
             }
         }
 
@@ -239,6 +242,7 @@ namespace Tests
                 Assert.Equal("$5K", Chips(run));
                 run.Do("send shopDialogPrefab(Clone) closeDialog", "wait 0.5");
                 Assert.True(run.Active("Canvas/base_layer"));
+                Assert.Empty(run.Exceptions);
             }
         }
 
@@ -306,6 +310,20 @@ namespace Tests
                 played = audio.timesPlayed;
                 run.Do("click settingDialog/musicToggle", "send signDialog closeDialog");
                 Assert.Equal(played + 1, audio.timesPlayed);
+                Assert.Empty(run.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void SoundButtonOfTheSettingsPageSwitchesMusic()
+        {
+            using (var run = new GameRun())
+            {
+                SignIn(run).Do("send HomePageUIManager toggleDialogPanel settingPage", "send settingPage changeSoundMode");
+                Assert.False(SettingDialogHolder.isMusicOn());
+                Assert.Equal("soundoff", UnityEngine.Object.FindObjectOfType<SettingPageManager>().soundButton.GetComponent<UnityEngine.UI.Image>().sprite.name);
+                run.Do("send settingPage changeSoundMode");
+                Assert.True(SettingDialogHolder.isMusicOn());
             }
         }
 
@@ -324,6 +342,7 @@ namespace Tests
                 run.Do("send RouletteSwitchController switchToScene Home", "wait 1");
                 Assert.Equal("Home", run.Scene);
                 run.Do("send signDialog closeDialog", "send HomePageUIManager onBtnPlayNow", "wait 0.5");
+                Assert.True(run.Active("HomePageUIManager/loading"));
                 Assert.Contains("\"roomType\":2", run.SentOn("game.tableHandler.quickJoinTable").Single());
                 run.Do("reply game.tableHandler.quickJoinTable {\"tid\":\"t1\",\"buyin\":1000}", "wait 1");
                 Assert.Equal("MainGame", run.Scene);
