@@ -41,6 +41,7 @@ namespace Tests
                 Assert.Equal("$5K", Chips(run));
                 Assert.Equal("Lv.1", run.Text("bottomBar/levelbar/levelText"));
                 Assert.Equal("avatar5", UnityEngine.Object.FindObjectOfType<PlayerInfoHolder>().head.sprite.name);
+                Assert.Equal("play_now", UnityEngine.Object.FindObjectOfType<HomePageLanguageManager>().playNow.GetComponent<UnityEngine.UI.Image>().sprite.name);
                 Assert.Equal("{\"id\":\"u1\"}", run.SentOn("chat.chatHandler.getFriends").Single());
                 Assert.Equal("{\"topn\":100}", run.SentOn("chat.chatHandler.getTopNUsers").Single());
                 Assert.Empty(run.Exceptions);
