@@ -86,17 +86,16 @@ namespace Host
             var home = Add<HomePageUIManager>("HomePageUIManager", canvas);
             home.mCanvas = canvas.gameObject;
             var language = home.gameObject.AddComponent<HomePageLanguageManager>();
-            Add<SettingDialogHolder>("settingDialog", canvas).gameObject.SetActive(false);
             language.english = Sprites("free_coins", "play_now", "holdem", "sit_n_go", "free_chips", "store", "table_play_now", "sng_play_now", "gift_title");
             // The lobby's roulette button (issue 12).
             Add<Button>("RouletteButton", canvas).onClick.AddListener(() => UISwitchManager.Instance.loadRoulette());
+            HomeLobby(home, canvas);
             HomeSocial(home, canvas);
         }
 
         /// <summary>Home's social dialogs (issue 8): friends and chat, gifts, leaderboard, profile.</summary>
         static void HomeSocial(HomePageUIManager home, Transform canvas)
         {
-            home.bottomBar = Add<PlayerInfoHolder>("bottomBar", home.transform).gameObject; // issue 7's HomeLobby makes it too: keep one
             var friends = Add<FriendDialogManager>("friendPanel", home.transform);
             friends.friendTab = Add<FriendsInfoHolder>("friendTab", friends.transform).gameObject;
             friends.messageTab = Add<FriendsRequestHolder>("messageTab", friends.transform).gameObject;
@@ -115,11 +114,56 @@ namespace Host
             home.personalPrefab.userName = Add<Text>("userName", home.personalPrefab.transform);
             Add<Button>("editName", home.personalPrefab.userName.transform);
             home.personalPrefab.bestHand = Array.ConvertAll(new int[5], i => Add<Image>("card", home.personalPrefab.transform));
-            // Stopgap until issue 7's HomeLobby (which holds the same sign dialog) is merged: without the day sprites Home's Start stops.
-            home.signDialog = Add<SignDialog>("signDialog", home.transform);
-            home.signDialog.gameObject.SetActive(false);
+        }
+
+        /// <summary>Home's lobby (issue 7): player bar, daily sign-in, free gift and mega bonus, offers, settings.</summary>
+        static void HomeLobby(HomePageUIManager home, Transform canvas)
+        {
+            home.bottomBar = Add<PlayerInfoHolder>("bottomBar", home.transform).gameObject;
+            home.tableEditor = Inactive<TableEditor>("tableEditor", home.transform);
+            home.sngTableEditor = Inactive<SNGTableEditor>("sngTableEditor", home.transform);
+            home.loading = Inactive<RectTransform>("loading", home.transform).gameObject;
+            home.loadingSlot = Inactive<RectTransform>("loadingSlot", home.transform).gameObject;
+            home.mask = Inactive<RectTransform>("mask", home.transform).gameObject;
+            // Prefabs with arrays: templates on an inactive shelf, so that each clone starts active.
+            Transform shelf = GameObject.Placeholder("lobbyPrefabs").transform;
+            shelf.gameObject.SetActive(false);
+            home.signDialog = Inactive<SignDialog>("signDialog", home.transform);
             home.signDialog.signItemPrefab = Add<SignItem>("signItem", shelf);
             home.signDialog.signItemPrefab.daySprites = Sprites("day1", "day2", "day3", "day4", "day5", "day6", "day7");
+            home.discountDialog = Inactive<DiscountDialog>("discountDialog", home.transform);
+            var gift = Add<FreeGiftCounter>("freeGift", home.transform);
+            gift.dailyBonus = Inactive<DailyBonusController>("dailyBonus", canvas);
+            var mega = Add<MegeBonusCountDown>("megaBonus", home.transform);
+            mega.ProcessImages = Array.ConvertAll(new int[5], i => GameObject.Placeholder("processImage", mega.transform));
+            mega.bigBonusPanel = Inactive<BigBonusPanel>("bigBonusPanel", canvas).gameObject;
+            mega.RewardScript = Inactive<RewardAnimationController>("reward", canvas);
+            mega.RewardObject = mega.RewardScript.gameObject;
+            Add<OnSaleBtnScript>("onSaleBtn", home.transform);
+            Inactive<LimitedSaleController>("limitedSale", canvas);
+            var settings = Inactive<SettingDialogHolder>("settingDialog", canvas);
+            settings.musicToggle = Switch("musicToggle", settings.transform, settings.onMusic);
+            settings.vibrateToggle = Switch("vibrateToggle", settings.transform, settings.onVibrate);
+            settings.indicatorToggle = Switch("indicatorToggle", settings.transform, settings.onIndicator);
+            Inactive<SettingPageManager>("settingPage", canvas);
+        }
+
+        /// <summary>A toggle in no group (a placeholder's would get a bound one) that calls CHANGED.</summary>
+        static Toggle Switch(string name, Transform parent, UnityEngine.Events.UnityAction<bool> changed)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            Toggle toggle = go.AddComponent<Toggle>();
+            toggle.onValueChanged.AddListener(changed);
+            return toggle;
+        }
+
+        /// <summary>A dialog the scene holds hidden until the game opens it.</summary>
+        static T Inactive<T>(string name, Transform parent) where T : Component
+        {
+            T part = Add<T>(name, parent);
+            part.gameObject.SetActive(false);
+            return part;
         }
 
         static void MainGame()
