@@ -172,7 +172,11 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component AddComponent(Type type)
+        /// <summary>Game code's AddComponent: the new component's fields stay as declared, as in Unity.</summary>
+        public Component AddComponent(Type type) { return AddComponent(type, false); }
+
+        /// <summary>BIND: the component stands for unwritten content of this placeholder (DESIGN.md), so it is bound.</summary>
+        internal Component AddComponent(Type type, bool bind)
         {
             if (type == typeof(Transform) || type == typeof(RectTransform)) return transformValue;
             var c = (Component)Activator.CreateInstance(type, true);
@@ -180,8 +184,8 @@ namespace UnityEngine
             components.Add(c);
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (rt != null && GetComponent(rt, false) == null) AddComponent(rt);
-            if (isPlaceholder && !Engine.Deferring) Binder.Bind(c);
+                    if (rt != null && GetComponent(rt, false) == null) AddComponent(rt, bind);
+            if (bind && isPlaceholder && !Engine.Deferring) Binder.Bind(c);
             if (c is Behaviour && activeInHierarchy && !Engine.Deferring) Engine.ActivateComponent(c);
             return c;
         }
@@ -191,7 +195,7 @@ namespace UnityEngine
             if (destroyed) return null;
             foreach (Component c in components)
                 if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            if (addOnPlaceholder && isPlaceholder && Binder.CanMake(type)) return AddComponent(type);
+            if (addOnPlaceholder && isPlaceholder && Binder.CanMake(type)) return AddComponent(type, true);
             return null;
         }
 

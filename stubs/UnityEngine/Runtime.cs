@@ -348,7 +348,7 @@ namespace UnityEngine
                 {
                     // A field named for a prefab holds an asset, not scene content: a blank placeholder prefab.
                     var asset = new GameObject(f.Name, true) { isPlaceholder = true };
-                    Component part = typeof(Transform).IsAssignableFrom(ft) ? asset.transform : asset.AddComponent(ft);
+                    Component part = typeof(Transform).IsAssignableFrom(ft) ? asset.transform : asset.AddComponent(ft, true);
                     f.SetValue(c, part);
                     if (Engine.Deferring && !(part is Transform)) Bind(part);
                     continue;
@@ -363,7 +363,7 @@ namespace UnityEngine
                 Transform child = Engine.MakePlaceholderChild(c.transform, f.Name);
                 if (typeof(Transform).IsAssignableFrom(ft)) { f.SetValue(c, child); continue; }
                 bool deferring = Engine.Deferring;
-                Component made = child.gameObject.AddComponent(ft);
+                Component made = child.gameObject.AddComponent(ft, true);
                 f.SetValue(c, made);
                 if (deferring) Bind(made);
             }
