@@ -90,10 +90,48 @@ namespace Host
             SingletonRoot();
             Transform canvas = Canvas();
             Add<Setting>("GameSetting");
-            Add<slotMachine>("slotMachine", canvas);
-            Add<BetController>("betManager", canvas);
-            Add<GameHandler>("Player", canvas);
+            var slot = Add<slotMachine>("slotMachine", canvas);
+            var bet = Add<BetController>("betManager", canvas);
+            var player = Add<GameHandler>("Player", canvas);
+            var spin = Add<SpinManager>("SpinManager", canvas);
+            var paylines = Add<PaylineControl>("PaylineController", canvas);
+            var score = Add<AnimateScoreTextScript>("scoreText", canvas);
             Add<UISwitchController>("GamePageUIController", canvas);
+            Add<PlayerDataController>("PlayerData", canvas);
+            Add<CountDown>("FreeCoins", canvas).getFreeCoins = Hidden("getFreeCoins", canvas);
+            var canvasScript = canvas.gameObject.AddComponent<CanvasScript>();
+            canvasScript.RewardAnimateLayer = Hidden("RewardAnimateLayer", canvas);
+            canvasScript.RewardScript = Add<RewardAnimationController>("Reward", canvasScript.RewardAnimateLayer.transform);
+            // The reels, and what the machine's parts hold of each other in the scene.
+            slot.panels = new GameObject[5];
+            for (int i = 0; i < 5; i++) slot.panels[i] = Add<Line>("reel" + (i + 1), slot.transform).gameObject;
+            slot.gameHandler = bet.gameHandler = spin.gameHandler = player;
+            slot._betControler = bet;
+            slot.PayLineController = paylines;
+            paylines.Slot = slot;
+            paylines.allLines = new Sprite[20];
+            for (int i = 0; i < 20; i++) paylines.allLines[i] = Resources.Load<Sprite>("payline" + (i + 1));
+            slot.animateScore = score;
+            score.gameObject.tag = "scoreText";
+            score.springs = new GameObject[5];
+            for (int i = 0; i < 5; i++) score.springs[i] = Hidden("spring" + i, score.transform);
+            slot.buttonMaterialImage = Add<Image>("spinButton", canvas);
+            slot.ButtonNeedChangeColor = new[] { slot.buttonMaterialImage, Add<Image>("betButton", canvas), Add<Image>("lineButton", canvas) };
+            foreach (Image image in slot.ButtonNeedChangeColor) image.material = new Material();
+            bet.SelImg = new Sprite[1];
+            slot.bigWin = Hidden("bigWin", slot.transform);
+            slot.hugeWin = Hidden("hugeWin", slot.transform);
+            slot.fiveOfAKind = Hidden("fiveOfAKind", slot.transform);
+            player.bonusText = Hidden("bonusText", canvas);
+            spin.OutOfMoneyPanel = Hidden("OutOfMoneyPanel", canvas);
+        }
+
+        /// <summary>An inactive placeholder, as a popup or effect waits in its scene.</summary>
+        static GameObject Hidden(string name, Transform parent)
+        {
+            GameObject go = GameObject.Placeholder(name, parent);
+            go.SetActive(false);
+            return go;
         }
 
         static void Roulette()

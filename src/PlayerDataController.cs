@@ -11,6 +11,17 @@ public class PlayerDataController : MonoBehaviour {
 
     public Text moneyDisplay;
 
+    void Start()
+    {
+        MonoSingletion<PlayerDataSlot>.Instance.updatePlayerData += updateLevelDisplay;
+        updateLevelDisplay();
+    }
+
+    void OnDestroy()
+    {
+        MonoSingletion<PlayerDataSlot>.Instance.updatePlayerData -= updateLevelDisplay;
+    }
+
     private void updateLevelDisplay()
     {
         moneyDisplay.text = ZBTexasPokeGame.getShotStrForSlot(MonoSingletion<PlayerDataSlot>.Instance.Money);

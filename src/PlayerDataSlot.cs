@@ -146,7 +146,7 @@ public class PlayerDataSlot: MonoSingletion<PlayerDataSlot> {
     }
 
     /// <summary>
-    /// This raises no event itself; the Experience setter notifies listeners after it returns.
+    /// Raises OnLevelUp; the Experience setter notifies the data listeners after it returns.
     /// </summary>
     private void levelup()
     {
@@ -156,6 +156,10 @@ public class PlayerDataSlot: MonoSingletion<PlayerDataSlot> {
         if (SlotState.getInstance().State != SlotState.gameState.Bonus && SlotState.getInstance().State != SlotState.gameState.AutoSpin)
         {
             SlotState.getInstance().State = SlotState.gameState.Normal;
+        }
+        if (OnLevelUp != null)
+        {
+            OnLevelUp();
         }
     }
 
