@@ -119,6 +119,7 @@ namespace Host
             slot.ButtonNeedChangeColor = new[] { slot.buttonMaterialImage, Add<Image>("betButton", canvas), Add<Image>("lineButton", canvas) };
             foreach (Image image in slot.ButtonNeedChangeColor) image.material = new Material();
             bet.SelImg = new Sprite[1];
+            bet.LINE_PLAYED = 20;
             slot.bigWin = Hidden("bigWin", slot.transform);
             slot.hugeWin = Hidden("hugeWin", slot.transform);
             slot.fiveOfAKind = Hidden("fiveOfAKind", slot.transform);
