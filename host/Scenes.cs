@@ -96,7 +96,9 @@ namespace Host
             var spin = Add<SpinManager>("SpinManager", canvas);
             var paylines = Add<PaylineControl>("PaylineController", canvas);
             var score = Add<AnimateScoreTextScript>("scoreText", canvas);
-            Add<UISwitchController>("GamePageUIController", canvas);
+            GameObject levelUp = Resources.Load<GameObject>("levelupPanel");
+            Add<UISwitchController>("GamePageUIController", canvas).levelupPanel = levelUp;
+            Add<RouletteSwitchController>("LevelUp", canvas).levelupPanel = levelUp;
             Add<PlayerDataController>("PlayerData", canvas);
             Add<CountDown>("FreeCoins", canvas).getFreeCoins = Hidden("getFreeCoins", canvas);
             var canvasScript = canvas.gameObject.AddComponent<CanvasScript>();
