@@ -83,6 +83,7 @@ namespace Tests
                 Assert.True(prepared > 0);
                 Assert.Equal(prepared, Slot.scoreGetThisRound);
                 Assert.NotEmpty(Slot.winLines);
+                Assert.Equal(Slot.winLines, Slot.PayLineController.wonLineIndex); // the won lines are shown in turn
                 Assert.Equal(4900 + prepared, Money);
                 Assert.Equal(ZBTexasPokeGame.getShotStrForSlot(prepared), run.Text("winScoreText"));
                 Assert.Equal(SlotState.gameState.Normal, State);
@@ -216,6 +217,84 @@ namespace Tests
             {
                 Assert.False(run.Active("getFreeCoins"));
                 Assert.Matches("^(10:00|09:5[0-9])$", run.Text("FreeCoins/nogoruJiGan"));
+            }
+        }
+
+        [Theory]
+        [InlineData("seven seven seven cherry cherry", 40)]
+        [InlineData("seven wild seven seven wild", 1000)] // a wild stands for the first reel's symbol
+        [InlineData("bar wild cherry cherry cherry", 4)]
+        [InlineData("cherry cherry cherry cherry lemon", 25)]
+        [InlineData("wild seven seven seven seven", 0)] // a line starting with a wild pays nothing
+        [InlineData("seven cherry seven seven seven", 0)] // nor one whose second reel differs
+        public void ALineScoresItsRunFromTheLeftWithWilds(string line, int pays)
+        {
+            using (var run = EnterSlot())
+            {
+                run.Do(Spin, Release, "wait 10");
+                string[] names = line.Split(' ');
+                var icons = SceneInfoManager.Instance.iconList;
+                Slot.scoreGetThisRound = 0;
+                PreSpinController.PreviousMoneyCanGet = 0;
+                for (int reel = 0; reel < 5; reel++)
+                {
+                    Slot.strResults[1, reel] = names[reel];
+                    PreSpinController.PreviousResult[1, reel] = icons.IndexOf(names[reel]);
+                }
+                Slot.checkBetPoint(SlotPayTable.payRules[0], 0);
+                Assert.Equal(pays * 50, Slot.scoreGetThisRound); // the bet per line is 50
+                // The prepared result is scored by the same rules, on icon indices.
+                PreSpinController.getMoneyPreviously(SlotPayTable.payRules[0]);
+                Assert.Equal(pays * 50, PreSpinController.PreviousMoneyCanGet);
+            }
+        }
+
+        [Theory]
+        [InlineData(2, 0)]
+        [InlineData(3, 5)]
+        [InlineData(4, 7)]
+        [InlineData(6, 12)]
+        public void BonusSymbolsAnywhereGiveFreeSpinsByTheirCount(int symbols, int freeSpins)
+        {
+            using (EnterSlot())
+            {
+                var names = new string[3, 5];
+                var indices = new int[3, 5];
+                for (int i = 0; i < 15; i++)
+                {
+                    names[i % 3, i / 3] = i < symbols ? "bonus" : "cherry";
+                    indices[i % 3, i / 3] = i < symbols ? 9 : 0;
+                }
+                Assert.Equal(freeSpins > 0, Slot.OverWatch.CheckIfHaveBonus(names, true));
+                Assert.Equal(freeSpins > 0, BonusManager.getInstance().CheckPreviousResultHaveBonus(indices));
+                if (freeSpins == 0) return;
+                BonusHandler handler = UISwitchManager.Instance.bonusHandler;
+                handler.BonusLV = BonusManager.BonusLevl;
+                Assert.Equal(freeSpins, ((SpinBehaviour)handler.ActionBehaviour).RepeatTimes);
+            }
+        }
+
+        [Theory]
+        [InlineData("Hard", 0, 0, 12)]
+        [InlineData("Normal", 0, 1, 12)]
+        [InlineData("Easy", 1, 2, 12)]
+        [InlineData("Better", 7, 10, 15)]
+        [InlineData("Best", 20, 35, 15)]
+        public void PreSpinRedrawsIntoItsBandOfBetsOrStopsAtItsLimit(string way, int low, int high, int limit)
+        {
+            using (EnterSlot(5000)) // 20 lines of 5: a total bet of 100
+            {
+                var simulate = typeof(PreSpinController).GetMethod("SimulateIn" + way + "Way");
+                int inBand = 0;
+                for (int i = 0; i < 50; i++)
+                {
+                    simulate.Invoke(null, null);
+                    long win = PreSpinController.PreviousMoneyCanGet;
+                    bool ok = win >= low * 100 && win <= high * 100;
+                    Assert.True(ok || PreSpinController.MaxCheckRepeat == limit);
+                    if (ok) inBand++;
+                }
+                Assert.True(inBand >= 40);
             }
         }
     }
