@@ -96,6 +96,7 @@ namespace Host
             var spin = Add<SpinManager>("SpinManager", canvas);
             var paylines = Add<PaylineControl>("PaylineController", canvas);
             var score = Add<AnimateScoreTextScript>("scoreText", canvas);
+            // The level-up popup (a prefab): RouletteSwitchController shows it on PlayerDataSlot.OnLevelUp.
             GameObject levelUp = Resources.Load<GameObject>("levelupPanel");
             Add<UISwitchController>("GamePageUIController", canvas).levelupPanel = levelUp;
             Add<RouletteSwitchController>("LevelUp", canvas).levelupPanel = levelUp;
