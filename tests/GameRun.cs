@@ -26,17 +26,37 @@ namespace Tests
             Start(seed);
         }
 
-        static Dictionary<FieldInfo, object> initialStatics;
+        static List<(FieldInfo field, object value, object[] items)> initialStatics;
 
-        /// <summary>A new process starts with the game's static fields as they were first: put them back.</summary>
+        /// <summary>A new process starts with the game's static fields (and the lists they hold) as they were first: put them back.</summary>
         static void ResetStatics()
         {
-            var fields = typeof(ZBTexasPoker.ZBTexasPokeGame).Assembly.GetTypes()
-                .Where(t => !t.ContainsGenericParameters)
-                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                .Where(f => !f.IsLiteral && !f.IsInitOnly);
-            if (initialStatics == null) initialStatics = fields.ToDictionary(f => f, f => f.GetValue(null));
-            foreach (var entry in initialStatics) entry.Key.SetValue(null, entry.Value);
+            if (initialStatics == null)
+                initialStatics = typeof(ZBTexasPoker.ZBTexasPokeGame).Assembly.GetTypes()
+                    .Where(t => !t.ContainsGenericParameters)
+                    .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    .Where(f => !f.IsLiteral)
+                    .Select(f => { object v = f.GetValue(null); return (f, v, Items(v)); })
+                    .ToList();
+            foreach (var (field, value, items) in initialStatics)
+            {
+                if (!field.IsInitOnly) field.SetValue(null, value);
+                if (value is System.Collections.IList list && !list.IsFixedSize) { list.Clear(); foreach (object i in items) list.Add(i); }
+                else if (value is System.Collections.IDictionary map)
+                {
+                    map.Clear();
+                    foreach (System.Collections.DictionaryEntry e in items) map.Add(e.Key, e.Value);
+                }
+            }
+        }
+
+        static object[] Items(object value)
+        {
+            var items = new List<object>();
+            if (value is System.Collections.IDictionary map)
+                for (var e = map.GetEnumerator(); e.MoveNext();) items.Add(e.Entry);
+            else if (value is System.Collections.IList list) foreach (object i in list) items.Add(i);
+            return items.ToArray();
         }
 
         void Start(int seed)
