@@ -337,6 +337,8 @@ namespace UnityEngine
             {
                 Type ft = f.FieldType;
                 if (ft != typeof(GameObject) && !CanMake(ft)) continue;
+                // The engine's own state (m_Group of a Toggle...) stays null unless the scene sets it.
+                if (f.Name.StartsWith("m_")) continue;
                 if (f.GetValue(c) is Object current && current) continue;
                 bool prefab = f.Name.EndsWith("prefab", StringComparison.OrdinalIgnoreCase);
                 if (ft == typeof(GameObject))
