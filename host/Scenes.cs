@@ -82,7 +82,33 @@ namespace Host
         {
             SingletonRoot();
             Transform canvas = Canvas();
-            Add<GamePageUIManager>("GamePageUIManager", canvas);
+            var ui = Add<GamePageUIManager>("GamePageUIManager", canvas);
+            ui.mCanvas = canvas.gameObject;
+            // The table: nine seats, five board places, the seat prefab and the game log.
+            var room = Add<Room>("Room", canvas);
+            room.manager = ui;
+            room.playerslots = new System.Collections.Generic.List<Transform>();
+            for (int i = 0; i < 9; i++)
+            {
+                // Round an oval clockwise from the player's own seat at the bottom.
+                Transform seat = GameObject.Placeholder("seat" + i, room.transform).transform;
+                seat.localPosition = new Vector3(-450 * Mathf.Sin(i * 0.698f), -180 * Mathf.Cos(i * 0.698f), 0);
+                room.playerslots.Add(seat);
+            }
+            room.cardPosition = new Transform[5];
+            for (int i = 0; i < 5; i++) room.cardPosition[i] = GameObject.Placeholder("board" + i, room.transform).transform;
+            room.playerPrefabs = Resources.Load<GameObject>("prefab/player").transform;
+            GameObject.Placeholder("deal_point", canvas);
+            ui.gameActionWindow = room.gameActionWindow = GameObject.Placeholder("game_log", canvas);
+            room.allGameActionChat = GameObject.Placeholder("content", ui.gameActionWindow.transform);
+            // The player's buttons, shown on the player's turn: wait choices, actions, raise slider.
+            ui.waitBtnGroup = room.waitBtnGroup = Add<WaitBtnGroup>("waiting_group", canvas);
+            var actions = room.actionBtnGroup = Add<ActionBtnGroup>("action_group", canvas);
+            ui.actionBtnGroup = actions.gameObject;
+            var raise = actions.callPanel = Add<CallPanel>("call_panel", actions.transform);
+            raise.callSlider = Add<Slider>("slider", raise.transform);
+            raise.callSlider.onValueChanged.AddListener(raise.onSliderValueChanged);
+            foreach (var hidden in new Component[] { ui.waitBtnGroup, actions, raise }) hidden.gameObject.SetActive(false);
         }
 
         static void Slots()

@@ -313,6 +313,8 @@ public class Room : MonoBehaviour {
 			// and IN_PROGRESS. Otherwise the table is shown empty until the next deal.
 			if(!state.gameOver && !state.allinend && state.game.roundName != "GameEnd" && state.state == "IN_PROGRESS"){
 				currentRoom.startTheGame ();
+				currentRoom.currentPot = state.game.pot;
+				updateRoomInfo ();
 				tryUpdateDealer (state);
 				
 				for (int i = 0 , count= state.players.Length; i < count; i++) {
@@ -2223,8 +2225,7 @@ public class Room : MonoBehaviour {
 				judgementImg.sprite = goodBet;
 			}
 		}
-		// This scales this component's own transform, not the judgement image.
-		transform.localScale = new Vector3 (0, 1, 1);
+		judgementImg.transform.localScale = new Vector3 (0, 1, 1);
 		judgementImg.transform.DOScaleX (1, 0.3f);
 		StartCoroutine (delayHideJudgement ());
 	}
