@@ -26,7 +26,15 @@ namespace Host
             Engine.RegisterScene("MainGame", MainGame);
             Engine.RegisterScene("slots", Slots);
             Engine.RegisterScene("roulette", Roulette);
+            // The buy-in dialog prefab (Home's table chooser and the table use it): its slider
+            // counts big blinds, 10 to 200.
+            BuyinDialog = Resources.Load<GameObject>("prefab/buyin_dialog").AddComponent<BuyinEditor>();
+            BuyinDialog.slider.wholeNumbers = true;
+            BuyinDialog.slider.maxValue = 200;
+            BuyinDialog.slider.minValue = 10;
         }
+
+        static BuyinEditor BuyinDialog;
 
         /// <summary>A placeholder object named NAME under PARENT carrying T.</summary>
         public static T Add<T>(string name, Transform parent = null) where T : Component
@@ -76,6 +84,24 @@ namespace Host
             home.mCanvas = canvas.gameObject;
             var language = home.gameObject.AddComponent<HomePageLanguageManager>();
             language.english = Sprites("free_coins", "play_now", "holdem", "sit_n_go", "free_chips", "store", "table_play_now", "sng_play_now", "gift_title");
+            // Entering a table (issue 9): the table and Sit & Go choosers start closed; their
+            // sliders pick a room type (0-19) and a Sit & Go buy-in (0-7).
+            home.tableEditor = Add<TableEditor>("table_editor", canvas);
+            home.tableEditor.buyinEditorPrefab = BuyinDialog;
+            home.sngTableEditor = Add<SNGTableEditor>("sng_table_editor", canvas);
+            home.tableEditor.buyinSlide = RoomSlider(home.tableEditor.transform, 19, home.tableEditor.onSliderValueChnage);
+            home.sngTableEditor.buyinSlide = RoomSlider(home.sngTableEditor.transform, 7, home.sngTableEditor.onSliderValueChnage);
+            home.tableEditor.gameObject.SetActive(false);
+            home.sngTableEditor.gameObject.SetActive(false);
+        }
+
+        static Slider RoomSlider(Transform parent, int max, UnityEngine.Events.UnityAction<float> changed)
+        {
+            var slider = Add<Slider>("slider", parent);
+            slider.wholeNumbers = true;
+            slider.maxValue = max;
+            slider.onValueChanged.AddListener(changed);
+            return slider;
         }
 
         static void MainGame()
@@ -98,6 +124,7 @@ namespace Host
             room.cardPosition = new Transform[5];
             for (int i = 0; i < 5; i++) room.cardPosition[i] = GameObject.Placeholder("board" + i, room.transform).transform;
             room.playerPrefabs = Resources.Load<GameObject>("prefab/player").transform;
+            room.buyinEditorPrefab = BuyinDialog;
             GameObject.Placeholder("deal_point", canvas);
             ui.gameActionWindow = room.gameActionWindow = GameObject.Placeholder("game_log", canvas);
             room.allGameActionChat = GameObject.Placeholder("content", ui.gameActionWindow.transform);

@@ -669,6 +669,10 @@ namespace ZBTexasPoker {
                             roomHolder.OnDealWithBuyIn(data);
                         }
                     }
+                    else if (action.actionName == "BuyInFailed")
+                    {
+                        showBuyInFailedDialog();
+                    }
                     else if (action.actionName == "ReconnectFailed")
                     {
                         reconnetJoinGameFailed();
