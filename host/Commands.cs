@@ -71,7 +71,7 @@ namespace Host
                 .Select(c => FindMethod(c.GetType(), a[1]))
                 .Where(m => m != null).Select(m => m.GetParameters()[0].ParameterType).FirstOrDefault();
             object arg = a[2];
-            GameObject target = Engine.AllObjects.Any(g => PathOf(g).EndsWith(a[2])) ? Resolve(a[2]) : null;
+            GameObject target = Engine.AllObjects.Any(g => PathOf(g) == a[2] || PathOf(g).EndsWith("/" + a[2])) ? Resolve(a[2]) : null;
             if (target != null && parameter != null)
                 arg = parameter == typeof(GameObject) ? (object)target : target.GetComponent(parameter);
             else if (double.TryParse(a[2], NumberStyles.Float, CultureInfo.InvariantCulture, out double number))
