@@ -333,6 +333,8 @@ namespace UnityEngine
 
         static void BindFields(Component c)
         {
+            // The unwritten prefab's sprite is missing art: a blank sprite named after the object.
+            if (c is SpriteRenderer r && r.sprite == null) r.sprite = Sprite.Blank(c.gameObject.name);
             foreach (FieldInfo f in Cloner.SerializedFields(c.GetType()))
             {
                 Type ft = f.FieldType;
