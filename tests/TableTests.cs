@@ -1,0 +1,123 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using ZBTexasPoker;
+
+namespace Tests
+{
+    /// <summary>The Texas Hold'em table (issue 9), through the host's builders and the game's own code.</summary>
+    public class TableTests
+    {
+        public const string Ok = "{\"code\":200}";
+
+        public static string Seat(string id, string name, int pos, long chips, string cards = "", bool folded = false)
+        {
+            return "{\"id\":\"" + id + "\",\"playerName\":\"" + name + "\",\"grade\":1,\"headimg\":\"avatar3\",\"chips\":" + chips
+                + ",\"folded\":" + (folded ? "true" : "false") + ",\"cards\":[" + cards + "],\"position\":" + pos + ",\"gifts\":\"\"}";
+        }
+
+        public static string Act(string action, string id, long amount, long thistime)
+        {
+            return "{\"action\":\"" + action + "\",\"playerName\":\"" + id + "\",\"amount\":" + amount + ",\"thistime\":" + thistime + "}";
+        }
+
+        /// <summary>A table-state push, as TableEventResponse reads it.</summary>
+        public static string Table(string players, string toAdd = "", string round = "Deal", long pot = 0, string bets = "0,0,0",
+            string board = "", int cur = -1, bool dealing = false, bool over = false, int ts = 0, string actions = "",
+            string winners = "", string tid = "t1", long sb = 500, int maxPlayers = 9)
+        {
+            return "push onTableEvent {\"body\":{\"msg\":{\"state\":\"IN_PROGRESS\",\"tid\":\"" + tid + "\",\"smallBlind\":" + sb
+                + ",\"maxPlayers\":" + maxPlayers + ",\"gameMode\":\"normal\",\"players\":[" + players + "],\"playersToAdd\":[" + toAdd
+                + "],\"gameWinners\":[" + winners + "],\"game\":{\"roundName\":\"" + round + "\",\"pot\":" + pot + ",\"bets\":[" + bets
+                + "],\"board\":[" + board + "],\"blinds\":[0,1]},\"isDealing\":" + (dealing ? "true" : "false") + ",\"gameOver\":"
+                + (over ? "true" : "false") + ",\"timestamp\":" + ts + ",\"actions\":[" + actions + "],\"currentPlayer\":" + cur + "}}}";
+        }
+
+        public static readonly string Bob = Seat("b1", "Bob", 0, 9000, "\"KH\",\"7C\""), Ann = Seat("b2", "Ann", 1, 9000, "\"9S\",\"9D\"");
+
+        /// <summary>Signs in, presses Play Now, and the server seats the player to join Bob and Ann's hand on the flop.</summary>
+        public static GameRun AtTable(long chips = 100000, long buyin = 33333)
+        {
+            var run = new GameRun().SignInAsGuest(chips);
+            run.Log.Clear();
+            return run.Do("send HomePageUIManager onBtnPlayNow", "wait 0.5",
+                "reply game.tableHandler.quickJoinTable {\"tid\":\"t1\",\"buyin\":" + buyin + "}", "wait 1",
+                Table(Bob + "," + Ann, Seat("u1", "Guest", 2, buyin), "Flop", 2000, "0,0", "\"2S\",\"8D\",\"TC\"", cur: 0, ts: 1), "wait 1");
+        }
+
+        /// <summary>Bob and Ann's hand ends (Ann wins with a pair of nines), then a new hand deals the player in, first to act.</summary>
+        public static GameRun NewHand(GameRun run, long stack = 5000)
+        {
+            string win = "{\"id\":\"b2\",\"amount\":4000,\"winhandidxs\":[0,1,2,3,4],\"realwin\":2000,\"winhandtype\":\"One Pair\",\"winhandrank\":2}";
+            return run.Do(Table(Seat("b1", "Bob", 0, 8000, "\"KH\",\"7C\"") + "," + Seat("b2", "Ann", 1, 12000, "\"9S\",\"9D\""),
+                    Seat("u1", "Guest", 2, stack), "GameEnd", 4000, "0,0", "\"2S\",\"8D\",\"TC\",\"JH\",\"3C\"", over: true, ts: 2,
+                    actions: Act("bet", "b1", 1000, 1000) + "," + Act("call", "b2", 1000, 1000), winners: win), "wait 5",
+                Table(Seat("b1", "Bob", 0, 7500, "\"QS\",\"4H\"") + "," + Seat("b2", "Ann", 1, 11000, "\"5D\",\"6D\"") + ","
+                    + Seat("u1", "Guest", 2, stack, "\"AH\",\"AD\""), bets: "500,1000,0", cur: 2, dealing: true, ts: 3), "wait 3");
+        }
+
+        static Player SeatOf(string id)
+        {
+            return Object.FindObjectsOfType<Player>().Single(p => p.getPlayerData().getId() == id);
+        }
+
+        [Fact]
+        public void PlayNowEntersTheTableShownFromThePushedState()
+        {
+            using (var run = AtTable())
+            {
+                Assert.Equal("{\"roomType\":2,\"chips\":33333,\"version\":14}", run.SentOn("game.tableHandler.quickJoinTable").Single());
+                Assert.Equal("MainGame", run.Scene);
+                Assert.Equal(new[] { "Bob $9K", "Ann $9K", "Guest $33.3K" },
+                    new[] { "b1", "b2", "u1" }.Select(id => SeatOf(id).playername.text + " " + SeatOf(id).money.text));
+                Assert.Equal("2K", run.Text("Room/potText"));
+                Room room = Object.FindObjectOfType<Room>();
+                Assert.Equal(new[] { 1, 46, 35 }, room.cardPosition.Take(3).Select(t => t.GetComponentInChildren<Card>().getCard()));
+                Assert.Equal(PlayerStatus.InAction, SeatOf("b1").getPlayerData().getCurrentStatus());
+                Assert.True(SeatOf("b2").getPlayerData().isDealer());
+                Assert.Equal(100000 - 33333, ZBTexasPokeGame.getInstance().player.getTotalMoney());
+                Assert.Empty(run.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void ChosenTableJoinsByTypeWithTheBuyInPicked()
+        {
+            using (var run = new GameRun().SignInAsGuest(100000))
+            {
+                run.Do("send HomePageUIManager onBtnRoomSelect", "wait 0.5", "set table_editor/slider 2", "send table_editor onPlaynowBtn",
+                    "wait 0.5", "set buyin_dialog(Clone)/slider 20", "send buyin_dialog(Clone) onPlayNow", "wait 0.5",
+                    "reply game.tableHandler.joinTableByType {\"tid\":\"t2\"}", "wait 1");
+                Assert.Equal("{\"chips\":20000,\"smallBlind\":500,\"bigBlind\":1000,\"minBuyIn\":10000,\"maxBuyIn\":200000,\"gameMode\":\"fast\",\"autorebuy\":1,\"persons\":5}",
+                    run.SentOn("game.tableHandler.joinTableByType").Single());
+                Assert.Equal("MainGame", run.Scene);
+                Assert.Equal(20000, ZBTexasPokeGame.getInstance().player.getActiveMoney());
+            }
+        }
+
+        [Fact]
+        public void SitAndGoJoinsTheTournamentAndPaysTheTicket()
+        {
+            using (var run = new GameRun().SignInAsGuest(100000))
+            {
+                run.Do("send HomePageUIManager onSngBtnSelect", "wait 0.5", "send sng_table_editor onPlaynowBtn", "wait 0.5",
+                    "reply game.tableHandler.joinTournament {\"tid\":\"s1\"}", "wait 1");
+                Assert.Equal("{\"chips\":50000,\"persons\":5}", run.SentOn("game.tableHandler.joinTournament").Single());
+                Assert.Equal("MainGame", run.Scene);
+                Assert.Equal(50000, ZBTexasPokeGame.getInstance().player.getTotalMoney());
+            }
+        }
+
+        [Fact]
+        public void NotEnoughChipsShowsTheAlertInsteadOfJoining()
+        {
+            using (var run = new GameRun().SignInAsGuest(1000))
+            {
+                run.Do("send HomePageUIManager onBtnPlayNow", "wait 0.5");
+                Assert.Equal("Not enough chips", run.Text("simple_alert_dialog(Clone)/title"));
+                Assert.Empty(run.SentOn("game.tableHandler.quickJoinTable"));
+                Assert.Equal("Home", run.Scene);
+            }
+        }
+    }
+}
