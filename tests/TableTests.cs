@@ -119,5 +119,90 @@ namespace Tests
                 Assert.Equal("Home", run.Scene);
             }
         }
+
+        [Fact]
+        public void NewHandShowsOwnCardsStrengthBarAndTheTurnButtons()
+        {
+            using (var run = NewHand(AtTable()))
+            {
+                Player me = SeatOf("u1");
+                Assert.Equal(new[] { 13, 39 }, new[] { me.card1.getCard(), me.card2.getCard() });
+                Assert.Equal(1f, me.indicator.fillAmount);
+                Assert.True(run.Active("action_group"));
+                Assert.Equal("Call $1K", run.Text("action_group/passText"));
+                Assert.Equal(new[] { "$500", "$1K" }, new[] { "b1", "b2" }.Select(id => SeatOf(id).playerPot.callText.text));
+                Assert.Empty(run.Exceptions);
+            }
+        }
+
+        [Theory]
+        [InlineData("send action_group sendCheck", "{\"action\":\"call\",\"amt\":1000}")]
+        [InlineData("send action_group sendFold", "{\"action\":\"fold\",\"amt\":0}")]
+        [InlineData("send action_group sendRaise|set call_panel/slider 0.8|send action_group sendRaise", "{\"action\":\"bet\",\"amt\":2000}")]
+        [InlineData("send action_group sendRaise|send call_panel onAllIn|send action_group sendRaise", "{\"action\":\"bet\",\"amt\":4000}")]
+        public void ActingSendsTheActionAndAFailedReplyBringsTheButtonsBack(string commands, string sent)
+        {
+            using (var run = NewHand(AtTable()))
+            {
+                run.Do(commands.Split('|'));
+                run.Do("wait 0.5");
+                Assert.Equal(sent, run.SentOn("game.tableHandler.execute").Single());
+                Assert.False(run.Active("action_group"));
+                run.Do("reply game.tableHandler.execute {\"error\":\"bad-amount\"}", "wait 0.5");
+                Assert.True(run.Active("action_group"));
+            }
+        }
+
+        [Fact]
+        public void ShortStackRaiseGoesAllIn()
+        {
+            using (var run = NewHand(AtTable(), 1500))
+            {
+                run.Do("send action_group sendRaise", "wait 0.5");
+                Assert.Equal("{\"action\":\"allin\",\"amt\":0}", run.SentOn("game.tableHandler.execute").Single());
+            }
+        }
+
+        [Fact]
+        public void PreSelectedChoiceIsPlayedWhenTheTurnComes()
+        {
+            using (var run = NewHand(AtTable()))
+            {
+                run.Do("send action_group sendCheck", "wait 0.5", "reply game.tableHandler.execute " + Ok,
+                    Table(Seat("b1", "Bob", 0, 7500, "\"QS\",\"4H\"") + "," + Seat("b2", "Ann", 1, 11000, "\"5D\",\"6D\"") + ","
+                        + Seat("u1", "Guest", 2, 4000, "\"AH\",\"AD\""), bets: "500,1000,1000", cur: 0, ts: 4,
+                        actions: Act("call", "u1", 1000, 1000)), "wait 1");
+                Assert.True(run.Active("waiting_group"));
+                run.Do("set waiting_group/pass true",
+                    Table(Seat("b1", "Bob", 0, 7000, "\"QS\",\"4H\"") + "," + Seat("b2", "Ann", 1, 11000, "\"5D\",\"6D\"") + ","
+                        + Seat("u1", "Guest", 2, 4000, "\"AH\",\"AD\""), round: "Flop", pot: 3000, board: "\"AS\",\"7D\",\"2C\"", cur: 2,
+                        dealing: true, ts: 5, actions: Act("call", "u1", 1000, 1000) + "," + Act("call", "b1", 1000, 500)), "wait 3");
+                Assert.Equal("{\"action\":\"check\",\"amt\":0}", run.SentOn("game.tableHandler.execute").Last());
+                Assert.False(run.Active("action_group"));
+                Assert.False(run.Active("waiting_group"));
+            }
+        }
+
+        [Fact]
+        public void EndOfHandShowsTheWinnerTheHandNameTheChipsAndTheLog()
+        {
+            using (var run = AtTable())
+            {
+                string win = "{\"id\":\"b2\",\"amount\":4000,\"winhandidxs\":[0,1,2,3,4],\"realwin\":2000,\"winhandtype\":\"One Pair\",\"winhandrank\":2}";
+                run.Do(Table(Seat("b1", "Bob", 0, 8000, "\"KH\",\"7C\"") + "," + Seat("b2", "Ann", 1, 12000, "\"9S\",\"9D\""),
+                    Seat("u1", "Guest", 2, 33333), "GameEnd", 4000, "0,0", "\"2S\",\"8D\",\"TC\",\"JH\",\"3C\"", over: true, ts: 2,
+                    actions: Act("bet", "b1", 1000, 1000) + "," + Act("call", "b2", 1000, 1000), winners: win), "wait 2");
+                Assert.Equal("One Pair", run.Text("Room/winningCardType"));
+                Assert.True(run.Active("Room/winningCardType"));
+                Assert.Equal("$12K", SeatOf("b2").money.text);
+                Assert.Equal(PlayerStatus.WinGame, SeatOf("b2").getPlayerData().getCurrentStatus());
+                string log = run.Text("game_log/content");
+                Assert.Contains("Ann</b></color> Call $1K.", log);
+                Assert.Contains("Ann</b></color><color=#00ff00ff><b> Win $4K with One Pair.", log);
+                run.Do("wait 3");
+                Assert.False(run.Active("Room/winningCardType"));
+                Assert.Empty(run.Exceptions);
+            }
+        }
     }
 }
