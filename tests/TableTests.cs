@@ -204,5 +204,24 @@ namespace Tests
                 Assert.Empty(run.Exceptions);
             }
         }
+
+        [Fact]
+        public void GoodBetIsPraisedAndTheTableKeepsItsSize()
+        {
+            using (var run = NewHand(AtTable()))
+            {
+                string flop = "\"AS\",\"7D\",\"2C\"", calls = Act("call", "u1", 1000, 1000) + "," + Act("call", "b1", 1000, 500);
+                run.Do(Table(Seat("b1", "Bob", 0, 7000, "\"QS\",\"4H\"") + "," + Seat("b2", "Ann", 1, 11000, "\"5D\",\"6D\"") + ","
+                        + Seat("u1", "Guest", 2, 4000, "\"AH\",\"AD\""), round: "Flop", pot: 3000, board: flop, cur: 2, dealing: true, ts: 4, actions: calls), "wait 3",
+                    Table(Seat("b1", "Bob", 0, 7000, "\"QS\",\"4H\"") + "," + Seat("b2", "Ann", 1, 11000, "\"5D\",\"6D\"") + ","
+                        + Seat("u1", "Guest", 2, 3000, "\"AH\",\"AD\""), "", "Flop", 3000, "0,0,1000", flop, 0, ts: 5,
+                        actions: calls + "," + Act("bet", "u1", 1000, 1000)), "wait 0.5");
+                Room room = Object.FindObjectOfType<Room>();
+                Assert.True(room.judgementObj.activeSelf);
+                Assert.True(AI.lastRealPoint > 0.6f);
+                Assert.Equal(Vector3.one, room.transform.localScale);
+                Assert.Equal(1f, room.judgementImg.transform.localScale.x);
+            }
+        }
     }
 }
