@@ -223,5 +223,98 @@ namespace Tests
                 Assert.Equal(1f, room.judgementImg.transform.localScale.x);
             }
         }
+
+        [Fact]
+        public void StandUpThenARefusedBuyInShowsTheDialogAndRetrySitsDown()
+        {
+            using (var run = AtTable())
+            {
+                run.Do("send GamePageUIManager standUp", "wait 0.5", "reply game.tableHandler.standUp " + Ok,
+                    "push onStandUp {\"body\":{\"who\":\"u1\",\"selfflag\":0}}", "wait 1");
+                Assert.Equal("{\"id\":\"u1\"}", run.SentOn("game.tableHandler.standUp").Single());
+                Assert.True(ZBTexasPokeGame.getInstance().player.getStandUp());
+                Assert.Equal(100000, ZBTexasPokeGame.getInstance().player.getTotalMoney());
+                Assert.True(SeatOf("u1").sitDown.activeSelf);
+                run.Do("set buyin_dialog(Clone)/slider 20", "send buyin_dialog(Clone) onPlayNow", "wait 0.5",
+                    "reply game.tableHandler.joinGame {\"error\":\"seat-taken\"}", "wait 0.5");
+                Assert.Equal("Buy in failed", run.Text("simple_alert_dialog(Clone)/title"));
+                run.Do("send simple_alert_dialog(Clone) onDialogButton 1", "wait 0.5", "set buyin_dialog(Clone)/slider 30",
+                    "send buyin_dialog(Clone) onPlayNow", "wait 0.5", "reply game.tableHandler.joinGame " + Ok, "wait 0.5");
+                Assert.Equal(new[] { "{\"buyIn\":20000,\"position\":2,\"myseat\":true,\"tid\":\"\"}", "{\"buyIn\":30000,\"position\":2,\"myseat\":true,\"tid\":\"\"}" },
+                    run.SentOn("game.tableHandler.joinGame"));
+                Assert.False(SeatOf("u1").sitDown.activeSelf);
+                Assert.Equal("$30K", SeatOf("u1").money.text);
+                Assert.Equal(70000, ZBTexasPokeGame.getInstance().player.getTotalMoney());
+                Assert.Empty(run.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void RefusedBuyInToLobbyLeavesToHome()
+        {
+            using (var run = AtTable())
+            {
+                run.Do("push onStandUp {\"body\":{\"who\":\"u1\",\"selfflag\":0}}", "wait 1", "send buyin_dialog(Clone) onPlayNow", "wait 0.5",
+                    "reply game.tableHandler.joinGame {\"error\":\"full\"}", "wait 0.5", "send simple_alert_dialog(Clone) onDialogButton 0", "wait 1");
+                Assert.Single(run.SentOn("game.tableHandler.leaveTable"));
+                Assert.Equal("Home", run.Scene);
+            }
+        }
+
+        [Fact]
+        public void ChangeTableThenLeaveToHome()
+        {
+            using (var run = AtTable())
+            {
+                run.Do("send GamePageUIManager changeRoom", "wait 0.5", "reply game.tableHandler.changeTableQuickJoin {\"tid\":\"t3\",\"buyin\":30000}", "wait 1",
+                    Table(Seat("b7", "Cid", 0, 5000), Seat("u1", "Guest", 3, 30000), "Flop", 0, "0", tid: "t3", ts: 1), "wait 1");
+                Assert.Equal("{\"roomType\":2,\"chips\":22222,\"version\":14}", run.SentOn("game.tableHandler.changeTableQuickJoin").Single());
+                Assert.Equal(new[] { "b7", "u1" }, Object.FindObjectsOfType<Player>().Select(p => p.getPlayerData().getId()).OrderBy(id => id));
+                Assert.Equal(30000, ZBTexasPokeGame.getInstance().player.getActiveMoney());
+                run.Do("send GamePageUIManager quitRoom", "wait 0.5", "reply game.tableHandler.leaveTable " + Ok, "wait 1");
+                Assert.Equal("{\"id\":\"u1\"}", run.SentOn("game.tableHandler.leaveTable").Single());
+                Assert.Equal("Home", run.Scene);
+                Assert.Equal(100000, ZBTexasPokeGame.getInstance().player.getTotalMoney());
+                Assert.Single(run.SentOn("chat.chatHandler.getUserInfo"));
+            }
+        }
+
+        [Fact]
+        public void LostConnectionShowsThePanelSignsInAgainAndRejoins()
+        {
+            using (var run = AtTable())
+            {
+                run.Do("net -2 timeout", "wait 2.5");
+                Assert.True(run.Active("reconnect_panel(Clone)"));
+                run.Do("reply connector.entryHandler.manulKickSomebody " + Ok, "wait 0.5", GameRun.LoginReply(100000), "wait 1");
+                Assert.Equal("{\"buyIn\":33333,\"position\":2,\"myseat\":true,\"tid\":\"t1\"}", run.SentOn("game.tableHandler.reconnectJoinGame").Single());
+                Assert.Null(GameObject.Find("reconnect_panel(Clone)"));
+                run.Do("reply game.tableHandler.reconnectJoinGame " + Ok, "wait 1");
+                Assert.Equal("MainGame", run.Scene);
+            }
+        }
+
+        [Fact]
+        public void FailedRejoinLeavesToHome()
+        {
+            using (var run = AtTable())
+            {
+                run.Do("net -2 timeout", "wait 2.5", "reply connector.entryHandler.manulKickSomebody " + Ok, "wait 0.5", GameRun.LoginReply(100000),
+                    "wait 1", "reply game.tableHandler.reconnectJoinGame {\"error\":\"table-closed\"}", "wait 1");
+                Assert.Single(run.SentOn("game.tableHandler.leaveTable"));
+                Assert.Equal("Home", run.Scene);
+            }
+        }
+
+        [Fact]
+        public void ConnectionGivenUpGoesBackToSignIn()
+        {
+            using (var run = AtTable())
+            {
+                run.Do("net -1 closed", "wait 3");
+                Assert.Equal("Loading", run.Scene);
+                Assert.Equal("Disconnected", run.Text("dialogPrefab(Clone)/title"));
+            }
+        }
     }
 }
