@@ -316,5 +316,79 @@ namespace Tests
                 Assert.Equal("Disconnected", run.Text("dialogPrefab(Clone)/title"));
             }
         }
+
+        [Fact]
+        public void TableChatShowsBubblesOverTheSeats()
+        {
+            using (var run = AtTable())
+            {
+                run.Do("send GamePageUIManager sendChat hello", "wait 0.5", "reply chat.chatHandler.sendMessage " + Ok,
+                    "push onChat {\"body\":{\"msg\":\"hi there\",\"username\":\"b1\",\"target\":\"*\"}}", "wait 0.5");
+                Assert.Equal("{\"target\":\"table\",\"content\":\"hello\"}", run.SentOn("chat.chatHandler.sendMessage").Single());
+                Assert.Equal(new[] { "hello", "hi there" }, Object.FindObjectsOfType<ChatBubble>().Where(b => b.name.StartsWith("chatBubble")).Select(b => b.GetComponentInChildren<UnityEngine.UI.Text>().text));
+                Assert.EndsWith("[<color=#ffff00ff><b>Bob</b></color>]: hi there", run.Text("GamePageUIManager/chatContent"));
+                run.Do("wait 3");
+                Assert.DoesNotContain(Object.FindObjectsOfType<ChatBubble>(), b => b.name.StartsWith("chatBubble"));
+            }
+        }
+
+        [Fact]
+        public void TippingTheDealerAndSendingAGift()
+        {
+            using (var run = AtTable())
+            {
+                run.Do("send GamePageUIManager tipTheDealer", "wait 0.2");
+                Assert.Equal("{\"chips\":500}", run.SentOn("chat.chatHandler.dashang").Single());
+                Assert.EndsWith(", Guest", run.Text("dealerChatBubble/chatMsg"));
+                run.Do("wait 1", "push onDashang {\"body\":{\"who\":\"b2\",\"chips\":500}}", "wait 0.5");
+                Assert.EndsWith(", Ann", run.Text("dealerChatBubble/chatMsg"));
+                Assert.Contains("\"chips\":-500,\"type\":\"reward\"", run.SentOn("game.tableHandler.updateChips").Last());
+                run.Do("send player(Clone) sendGift", "wait 0.5", "send itemPrefab(Clone) onBuyBtn", "wait 0.5", "send buyItemDialogPrefab(Clone) leftBtnClick", "wait 0.5");
+                Assert.Equal("{\"target\":\"b1\",\"gifttype\":300,\"giftdays\":1}", run.SentOn("chat.chatHandler.sendGift").Single());
+                run.Do("push onGift {\"body\":{\"sendwho\":\"b1\",\"whosend\":\"u1\",\"gifttype\":300,\"giftdays\":1}}", "wait 0.5");
+                Assert.False(SeatOf("b1").giftbtn.activeSelf);
+                Assert.Contains("\"chips\":-500,\"type\":\"gift\"", run.SentOn("game.tableHandler.updateChips").Last());
+                run.Do("wait 2");
+                Assert.True(SeatOf("b1").giftbtn.activeSelf);
+                Assert.Equal("food_beer", SeatOf("b1").giftbtn.GetComponent<UnityEngine.UI.Image>().sprite.name);
+            }
+        }
+
+        static GameRun AtSitAndGo(int persons)
+        {
+            var run = new GameRun().SignInAsGuest(100000);
+            return run.Do("send HomePageUIManager onSngBtnSelect", "wait 0.5", persons == 9 ? "set sng_table_editor/fivePlayer true" : "wait 0",
+                "send sng_table_editor onPlaynowBtn", "wait 0.5", "reply game.tableHandler.joinTournament {\"tid\":\"s1\"}", "wait 1",
+                Table(Seat("b1", "Bob", 0, 1500, "\"KH\",\"7C\"") + "," + Seat("u1", "Guest", 1, 1500, "\"AH\",\"AD\""), bets: "10,20",
+                    cur: 1, ts: 1, tid: "s1", sb: 10, maxPlayers: persons), "wait 1");
+        }
+
+        [Fact]
+        public void WinningTheSitAndGoShowsTheResultAndPaysTheReward()
+        {
+            using (var run = AtSitAndGo(5))
+            {
+                run.Do("push onTournamentOut {\"body\":{\"rank\":1}}", "wait 1");
+                Assert.True(run.Active("GamePageUIManager/sngResultDialog"));
+                Assert.Equal("You finished in 1st place and won $200K chips.", run.Text("GamePageUIManager/sngMessage"));
+                Assert.Contains("\"chips\":200000,\"type\":\"sng\"", run.SentOn("game.tableHandler.updateChips").Single());
+                run.Do("reply game.tableHandler.updateChips " + Ok, "wait 0.5");
+                Assert.Equal(250000, ZBTexasPokeGame.getInstance().player.getTotalMoney());
+            }
+        }
+
+        [Theory]
+        [InlineData(5, 2, "You finished with 2 place. And lose your money!")]
+        [InlineData(9, 4, "You finished with 4 place. And lose your money!")]
+        public void KnockedOutOfTheSitAndGoShowsThanksAndPaysNothing(int persons, int rank, string message)
+        {
+            using (var run = AtSitAndGo(persons))
+            {
+                run.Do("push onTournamentOut {\"body\":{\"rank\":" + rank + "}}", "wait 1");
+                Assert.Equal("Thanks for playing", run.Text("GamePageUIManager/sngTitle"));
+                Assert.Equal(message, run.Text("GamePageUIManager/sngMessage"));
+                Assert.Empty(run.SentOn("game.tableHandler.updateChips"));
+            }
+        }
     }
 }
