@@ -390,5 +390,41 @@ namespace Tests
                 Assert.Empty(run.SentOn("game.tableHandler.updateChips"));
             }
         }
+
+        /// <summary>The offline table simulation: it paces itself by the clock, sped up here through Time.timeScale.</summary>
+        [Fact]
+        public void MockClientLogsInEntersARoomAndTheBotsPlayARound()
+        {
+            using (new GameRun())
+            {
+                Time.timeScale = 1000;
+                AbstractTexasPokerClient client = new MockTexasPokerClient();
+                var seen = new System.Collections.Generic.List<TexasPokerAction>();
+                System.Func<string, TexasPokerAction> until = name =>
+                {
+                    var watch = System.Diagnostics.Stopwatch.StartNew();
+                    while (watch.ElapsedMilliseconds < 5000)
+                    {
+                        TexasPokerAction a = client.getAction();
+                        if (a != null) seen.Add(a);
+                        if (a != null && a.actionName == name) return a;
+                        System.Threading.Thread.Sleep(1);
+                    }
+                    return null;
+                };
+                client.sendAction(new TexasPokerAction("Login") { actionData = "{\"username\":\"u1\",\"nickname\":\"Guest\"}" });
+                Assert.Equal("Guest", JsonUtility.FromJson<PlayerActionResponse>(until("LogedIn").actionData).nickname);
+                client.sendAction(new TexasPokerAction("EnterRoom") { actionData = "{\"roomType\":1,\"chips\":5000}" });
+                var room = JsonUtility.FromJson<EnterRoomActionResponse>(until("EnterRoom").actionData);
+                Assert.Equal(7, room.players.Length);
+                Assert.Equal(5000, room.buyin);
+                var end = JsonUtility.FromJson<EndRoundActionResponse>(until("EndRound").actionData);
+                Assert.NotEmpty(end.players);
+                Assert.Equal(new[] { "DealPlayerCard", "DealCommonCard", "DealCommonCard", "DealCommonCard" },
+                    seen.Select(a => a.actionName).Where(n => n.StartsWith("Deal")));
+                Assert.Contains("Fold", seen.Select(a => a.actionName));
+                Assert.Equal(3, JsonUtility.FromJson<DealCommonCardActionResponse>(seen.First(a => a.actionName == "DealCommonCard").actionData).cards.Length);
+            }
+        }
     }
 }
