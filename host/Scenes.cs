@@ -135,11 +135,12 @@ namespace Host
             var raise = actions.callPanel = Add<CallPanel>("call_panel", actions.transform);
             raise.callSlider = Add<Slider>("slider", raise.transform);
             raise.callSlider.onValueChanged.AddListener(raise.onSliderValueChanged);
-            // The panels the menu opens and the Sit & Go result start closed.
+            // The panels the menu opens (hand ranks too) and the Sit & Go result start closed.
             ui.menuBg = GameObject.Placeholder("menubg", canvas);
             ui.menuBgSNG = GameObject.Placeholder("menubg_sng", canvas);
             ui.sngResultDialog = GameObject.Placeholder("sngResultDialog", ui.transform);
-            foreach (GameObject hidden in new[] { ui.waitBtnGroup.gameObject, actions.gameObject, raise.gameObject, ui.menuBg, ui.menuBgSNG, ui.sngResultDialog })
+            GameObject hands = GameObject.Placeholder("handranks_dialog", canvas);
+            foreach (GameObject hidden in new[] { ui.waitBtnGroup.gameObject, actions.gameObject, raise.gameObject, ui.menuBg, ui.menuBgSNG, ui.sngResultDialog, hands })
                 hidden.SetActive(false);
         }
 
