@@ -426,5 +426,31 @@ namespace Tests
                 Assert.Equal(3, JsonUtility.FromJson<DealCommonCardActionResponse>(seen.First(a => a.actionName == "DealCommonCard").actionData).cards.Length);
             }
         }
+
+        [Fact]
+        public void TutorialGuidesANewPlayerFromPlayNowToTheFirstHand()
+        {
+            using (var run = new GameRun().SignInAsGuest(100000, played: 0))
+            {
+                Assert.True(ZBTexasPokeGame.getInstance().showTutorial);
+                Assert.True(run.Active("tutorial_mask/start_btn"));
+                run.Do("send HomePageUIManager onBtnPlayNow", "wait 0.5", "reply game.tableHandler.quickJoinTable {\"tid\":\"t1\",\"buyin\":33333}", "wait 1",
+                    Table(Bob + "," + Ann, Seat("u1", "Guest", 2, 33333), "Flop", 2000, "0,0", "\"2S\",\"8D\",\"TC\"", cur: 0, ts: 1), "wait 1");
+                Assert.True(run.Active("tutorial_mask/leftmenu"));
+                run.Do("send GamePageUIManager toggleMenuBg", "wait 0.2");
+                Assert.True(run.Active("tutorial_mask/hand"));
+                run.Do("send GamePageUIManager onOpenHandsDialog handranks_dialog", "wait 0.2");
+                Assert.True(run.Active("tutorial_mask/handranks_dialog"));
+                run.Do("wait 4");
+                Assert.Equal(GuideProcess.GuideProcessShowInstruction, TutorialManager.Instance.getCurrentGuideProcess());
+                NewHand(run);
+                Assert.Equal(GuideProcess.GuideProcessShowCards, TutorialManager.Instance.getCurrentGuideProcess());
+                Assert.True(run.Active("tutorial_mask/action_group"));
+                Assert.False(ZBTexasPokeGame.getInstance().showTutorial);
+                Assert.Equal(1, PlayerPrefs.GetInt("show_tutorial"));
+                run.Do("wait 5");
+                Assert.False(run.Active("tutorial_mask"));
+            }
+        }
     }
 }
