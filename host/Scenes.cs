@@ -26,7 +26,15 @@ namespace Host
             Engine.RegisterScene("MainGame", MainGame);
             Engine.RegisterScene("slots", Slots);
             Engine.RegisterScene("roulette", Roulette);
+            // The buy-in dialog prefab (Home's table chooser and the table use it): its slider
+            // counts big blinds, 10 to 200.
+            BuyinDialog = Resources.Load<GameObject>("prefab/buyin_dialog").GetComponent<BuyinEditor>();
+            BuyinDialog.slider.wholeNumbers = true;
+            BuyinDialog.slider.maxValue = 200;
+            BuyinDialog.slider.minValue = 10;
         }
+
+        static BuyinEditor BuyinDialog;
 
         /// <summary>A placeholder object named NAME under PARENT carrying T.</summary>
         public static T Add<T>(string name, Transform parent = null) where T : Component
@@ -91,6 +99,15 @@ namespace Host
             Add<Button>("RouletteButton", canvas).onClick.AddListener(() => UISwitchManager.Instance.loadRoulette());
             HomeLobby(home, canvas);
             HomeSocial(home, canvas);
+            // Entering a table (issue 9): the table and Sit & Go choosers start closed; their
+            // sliders pick a room type (0-19) and a Sit & Go buy-in (0-7).
+            home.tableEditor = Add<TableEditor>("table_editor", canvas);
+            home.tableEditor.buyinEditorPrefab = BuyinDialog;
+            home.sngTableEditor = Add<SNGTableEditor>("sng_table_editor", canvas);
+            home.tableEditor.buyinSlide = RoomSlider(home.tableEditor.transform, 19, home.tableEditor.onSliderValueChnage);
+            home.sngTableEditor.buyinSlide = RoomSlider(home.sngTableEditor.transform, 7, home.sngTableEditor.onSliderValueChnage);
+            home.tableEditor.gameObject.SetActive(false);
+            home.sngTableEditor.gameObject.SetActive(false);
         }
 
         /// <summary>Home's social dialogs (issue 8): friends and chat, gifts, leaderboard, profile.</summary>
@@ -120,8 +137,6 @@ namespace Host
         static void HomeLobby(HomePageUIManager home, Transform canvas)
         {
             home.bottomBar = Add<PlayerInfoHolder>("bottomBar", home.transform).gameObject;
-            home.tableEditor = Inactive<TableEditor>("tableEditor", home.transform);
-            home.sngTableEditor = Inactive<SNGTableEditor>("sngTableEditor", home.transform);
             home.loading = Inactive<RectTransform>("loading", home.transform).gameObject;
             home.loadingSlot = Inactive<RectTransform>("loadingSlot", home.transform).gameObject;
             home.mask = Inactive<RectTransform>("mask", home.transform).gameObject;
@@ -166,11 +181,53 @@ namespace Host
             return part;
         }
 
+        static Slider RoomSlider(Transform parent, int max, UnityEngine.Events.UnityAction<float> changed)
+        {
+            var slider = Add<Slider>("slider", parent);
+            slider.wholeNumbers = true;
+            slider.maxValue = max;
+            slider.onValueChanged.AddListener(changed);
+            return slider;
+        }
+
         static void MainGame()
         {
             SingletonRoot();
             Transform canvas = Canvas();
             var ui = Add<GamePageUIManager>("GamePageUIManager", canvas);
+            ui.mCanvas = canvas.gameObject;
+            // The table: nine seats, five board places, the seat prefab and the game log.
+            var room = Add<Room>("Room", canvas);
+            room.manager = ui;
+            room.playerslots = new System.Collections.Generic.List<Transform>();
+            for (int i = 0; i < 9; i++)
+            {
+                // Round an oval clockwise from the player's own seat at the bottom.
+                Transform seat = GameObject.Placeholder("seat" + i, room.transform).transform;
+                seat.localPosition = new Vector3(-450 * Mathf.Sin(i * 0.698f), -180 * Mathf.Cos(i * 0.698f), 0);
+                room.playerslots.Add(seat);
+            }
+            room.cardPosition = new Transform[5];
+            for (int i = 0; i < 5; i++) room.cardPosition[i] = GameObject.Placeholder("board" + i, room.transform).transform;
+            room.playerPrefabs = Resources.Load<GameObject>("prefab/player").transform;
+            room.buyinEditorPrefab = BuyinDialog;
+            GameObject.Placeholder("deal_point", canvas);
+            ui.gameActionWindow = room.gameActionWindow = GameObject.Placeholder("game_log", canvas);
+            room.allGameActionChat = GameObject.Placeholder("content", ui.gameActionWindow.transform);
+            // The player's buttons, shown on the player's turn: wait choices, actions, raise slider.
+            ui.waitBtnGroup = room.waitBtnGroup = Add<WaitBtnGroup>("waiting_group", canvas);
+            var actions = room.actionBtnGroup = Add<ActionBtnGroup>("action_group", canvas);
+            ui.actionBtnGroup = actions.gameObject;
+            var raise = actions.callPanel = Add<CallPanel>("call_panel", actions.transform);
+            raise.callSlider = Add<Slider>("slider", raise.transform);
+            raise.callSlider.onValueChanged.AddListener(raise.onSliderValueChanged);
+            // The panels the menu opens (hand ranks too) and the Sit & Go result start closed.
+            ui.menuBg = GameObject.Placeholder("menubg", canvas);
+            ui.menuBgSNG = GameObject.Placeholder("menubg_sng", canvas);
+            ui.sngResultDialog = GameObject.Placeholder("sngResultDialog", ui.transform);
+            GameObject hands = GameObject.Placeholder("handranks_dialog", canvas);
+            foreach (GameObject hidden in new[] { ui.waitBtnGroup.gameObject, actions.gameObject, raise.gameObject, ui.menuBg, ui.menuBgSNG, ui.sngResultDialog, hands })
+                hidden.SetActive(false);
             TaskPanel(ui);
         }
 
