@@ -70,6 +70,19 @@ namespace Tests
         }
 
         [Fact]
+        public void RequestFromAPlayerAtTheTableShowsTheBanner()
+        {
+            using (var run = TableTests.AtTable())
+            {
+                run.Do("reply chat.chatHandler.getFriends {\"friends\":[]}", "push onAddFriendRequest {\"body\":{\"username\":\"b2\",\"target\":\"u1\"}}", "wait 1");
+                Assert.Equal("Ann would like to add you as a poker buddy.", run.Text("topFriendPanelPrefab(Clone)/msgText"));
+                run.Do("send topFriendPanelPrefab(Clone) acceptFriend", "wait 0.1");
+                Assert.Equal("{\"pair1\":\"u1\",\"pair2\":\"b2\"}", run.SentOn("chat.chatHandler.addFriendPair").Single());
+                Assert.Empty(run.Exceptions);
+            }
+        }
+
+        [Fact]
         public void ChatWithAFriendSendsReceivesAndKeepsItsHistory()
         {
             using (var run = Home())
