@@ -6,32 +6,24 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-
     public sealed class Canvas : Behaviour
     {
         public bool overrideSorting;
         public int sortingOrder;
         public string sortingLayerName = "Default";
         public Camera worldCamera;
-        public RenderMode renderMode;
-        public float scaleFactor = 1f;
-        public float planeDistance = 100f;
     }
 
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
-        public bool ignoreParentGroups;
     }
 
     public sealed class CanvasRenderer : Component
     {
         [SerializeField] float m_Alpha = 1f;
         public void SetAlpha(float alpha) { m_Alpha = alpha; }
-        public float GetAlpha() { return m_Alpha; }
         public void SetColor(Color color) { m_Alpha = color.a; }
     }
 
@@ -39,8 +31,6 @@ namespace UnityEngine
     {
         public float orthographicSize = 5f;
         public bool orthographic = true;
-        public Color backgroundColor;
-        public float fieldOfView = 60f;
         public float depth;
 
         public static Camera main
@@ -59,20 +49,12 @@ namespace UnityEngine
             float unit = 2f * orthographicSize / Screen.height;
             return new Vector3(c.x + (p.x - Screen.width / 2f) * unit, c.y + (p.y - Screen.height / 2f) * unit, p.z);
         }
-
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            Vector3 c = transform.position;
-            float unit = 2f * orthographicSize / Screen.height;
-            return new Vector3((p.x - c.x) / unit + Screen.width / 2f, (p.y - c.y) / unit + Screen.height / 2f, p.z);
-        }
     }
 
     public abstract class Renderer : Component
     {
         public bool enabled = true;
         public Material material;
-        public Material sharedMaterial;
         public int sortingOrder;
         public string sortingLayerName = "Default";
     }
@@ -83,7 +65,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public class RuntimeAnimatorController : Object { }
@@ -95,9 +76,6 @@ namespace UnityEngine
         public float normalizedTime { get { return time; } }
         public float length { get { return 1f; } }
         public int fullPathHash { get { return hash; } }
-        public int shortNameHash { get { return hash; } }
-        public int nameHash { get { return hash; } }
-        public bool IsName(string name) { return Animator.StringToHash(name) == hash || Animator.StringToHash(name.Substring(name.LastIndexOf('.') + 1)) == hash; }
     }
 
     public sealed class Animator : Behaviour
@@ -106,8 +84,6 @@ namespace UnityEngine
         int stateHash;
         float stateStart;
         public float speed = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController;
-        public bool applyRootMotion;
 
         /// <summary>The name of the state it was last told to play (host and tests read it).</summary>
         public string currentState { get; private set; }
@@ -136,13 +112,8 @@ namespace UnityEngine
         public void SetBool(int id, bool value) { parameters[id] = value; }
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { object v; return parameters.TryGetValue(id, out v) && (bool)v; }
-        public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
-        public int GetInteger(string name) { object v; return parameters.TryGetValue(StringToHash(name), out v) ? (int)v : 0; }
         public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
         public float GetFloat(string name) { object v; return parameters.TryGetValue(StringToHash(name), out v) ? (float)v : 0f; }
-        public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
-        public void ResetTrigger(string name) { parameters.Remove(StringToHash(name)); }
-        public void Rebind() { parameters.Clear(); }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
@@ -162,10 +133,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
-        public bool mute;
         public bool loop;
-        public bool playOnAwake = true;
         public bool isPlaying { get; private set; }
         /// <summary>How many times a sound was started (tests read it: nothing is heard here).</summary>
         public int timesPlayed { get; private set; }
@@ -176,7 +144,6 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
-        public void UnPause() { isPlaying = clip != null; }
     }
 
     public sealed class AudioListener : Behaviour
@@ -198,11 +165,7 @@ namespace UnityEngine
     public sealed class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity;
-        public float gravityScale = 1f;
-        public bool isKinematic;
         public bool simulated = true;
-        public void AddForce(Vector2 force) { velocity += force; }
     }
 
     public class Collider : Component
@@ -228,13 +191,6 @@ namespace UnityEngine
             Vector3 world = cam == null ? new Vector3(screenPoint.x, screenPoint.y, 0) : cam.ScreenToWorldPoint(screenPoint);
             localPoint = rect.InverseTransformPoint(world);
             return true;
-        }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-        {
-            Vector2 local;
-            ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out local);
-            return rect.rect.Contains(local);
         }
     }
 }

@@ -27,7 +27,6 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return false; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static string identifier { get { return "com.example.casino"; } }
         public static string version { get { return "1.0"; } }
@@ -45,8 +44,6 @@ namespace UnityEngine
             }
         }
 
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-
         /// <summary>Ends the game: the host stops after this frame.</summary>
         public static void Quit()
         {
@@ -62,13 +59,11 @@ namespace UnityEngine
         public static int width = 1280;
         public static int height = 720;
         public static int sleepTimeout = SleepTimeout.SystemSetting;
-        public static float dpi { get { return 96f; } }
     }
 
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier { get { return "headless-device-0001"; } }
-        public static string deviceModel { get { return "Headless"; } }
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, A = 97, B = 98, C = 99, Home = 278, Mouse0 = 323 }
@@ -78,7 +73,6 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         static readonly HashSet<int> mouseDown = new HashSet<int>(), mouseHeld = new HashSet<int>(), mouseUp = new HashSet<int>();
         public static Vector3 mousePosition;
-        public static int touchCount { get { return 0; } }
 
         /// <summary>The host: the key is down for the next frame.</summary>
         public static void PressKey(KeyCode key) { down.Add(key); }
@@ -92,8 +86,6 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetMouseButtonDown(int button) { return mouseDown.Contains(button); }
         public static bool GetMouseButton(int button) { return mouseHeld.Contains(button); }
         public static bool GetMouseButtonUp(int button) { return mouseUp.Contains(button); }
@@ -150,8 +142,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
 
         public static void Save()
         {
@@ -173,7 +163,6 @@ namespace UnityEngine
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode;
     }
 
     /// <summary>Pixels are kept in memory; nothing is drawn.</summary>
@@ -199,8 +188,6 @@ namespace UnityEngine
         }
 
         public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
-        public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
-        public Color GetPixelBilinear(float u, float v) { return GetPixel((int)(u * width), (int)(v * height)); }
         public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
@@ -410,7 +397,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool isLoaded { get { return true; } }
     }
 
     public static class SceneManager

@@ -139,8 +139,6 @@ namespace UnityEngine
         static float delta, unscaledDelta;
         static int frames;
         public static float timeScale = 1f;
-        public static float fixedDeltaTime = 0.02f;
-        public static float maximumDeltaTime = 0.3333333f;
 
         public static float time { get { return (float)scaledTime; } }
         /// <summary>The scaled time, a hair ahead so that a wait of whole frames ends on its frame.</summary>
@@ -149,9 +147,6 @@ namespace UnityEngine
         public static float deltaTime { get { return delta; } }
         public static float unscaledDeltaTime { get { return unscaledDelta; } }
         public static float unscaledTime { get { return (float)unscaledTimeValue; } }
-        public static float realtimeSinceStartup { get { return (float)unscaledTimeValue; } }
-        public static float timeSinceLevelLoad { get { return (float)scaledTime; } }
-        public static float smoothDeltaTime { get { return delta; } }
         public static int frameCount { get { return frames; } }
 
         internal static void Advance(double dt)
@@ -171,21 +166,16 @@ namespace UnityEngine
         }
     }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
-
     public static class Debug
     {
         static string Line(object message) { return (message == null ? "Null" : message.ToString()).Replace("\r", "").Replace("\n", " | "); }
 
         public static void Log(object message) { Engine.Log(Line(message)); }
         public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Engine.Log("Warning: " + Line(message)); }
         public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
         public static void LogError(object message) { Engine.Log("Error: " + Line(message)); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 
         /// <summary>As Unity logs an exception: its type and message, then where it was thrown.</summary>
         public static void LogException(Exception exception)
@@ -201,8 +191,6 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void Break() { }
-        public static bool isDebugBuild { get { return false; } }
     }
 
     /// <summary>Instantiate: clones an object with its children and components, as Unity's serialization would.</summary>
