@@ -163,12 +163,10 @@ namespace Host
             Inactive<SettingPageManager>("settingPage", canvas);
         }
 
-        /// <summary>A toggle in no group (a placeholder's would get a bound one) that calls CHANGED.</summary>
+        /// <summary>A toggle that calls CHANGED, as the scene's persistent call would.</summary>
         static Toggle Switch(string name, Transform parent, UnityEngine.Events.UnityAction<bool> changed)
         {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            Toggle toggle = go.AddComponent<Toggle>();
+            Toggle toggle = Add<Toggle>(name, parent);
             toggle.onValueChanged.AddListener(changed);
             return toggle;
         }
@@ -264,9 +262,9 @@ namespace Host
             Add<UISwitchController>("GamePageUIController", canvas).levelupPanel = levelUp;
             Add<RouletteSwitchController>("LevelUp", canvas).levelupPanel = levelUp;
             Add<PlayerDataController>("PlayerData", canvas);
-            Add<CountDown>("FreeCoins", canvas).getFreeCoins = Hidden("getFreeCoins", canvas);
+            Add<CountDown>("FreeCoins", canvas).getFreeCoins = Inactive("getFreeCoins", canvas);
             var canvasScript = canvas.gameObject.AddComponent<CanvasScript>();
-            canvasScript.RewardAnimateLayer = Hidden("RewardAnimateLayer", canvas);
+            canvasScript.RewardAnimateLayer = Inactive("RewardAnimateLayer", canvas);
             canvasScript.RewardScript = Add<RewardAnimationController>("Reward", canvasScript.RewardAnimateLayer.transform);
             // The reels, and what the machine's parts hold of each other in the scene.
             slot.panels = new GameObject[5];
@@ -280,25 +278,17 @@ namespace Host
             slot.animateScore = score;
             score.gameObject.tag = "scoreText";
             score.springs = new GameObject[5];
-            for (int i = 0; i < 5; i++) score.springs[i] = Hidden("spring" + i, score.transform);
+            for (int i = 0; i < 5; i++) score.springs[i] = Inactive("spring" + i, score.transform);
             slot.buttonMaterialImage = Add<Image>("spinButton", canvas);
             slot.ButtonNeedChangeColor = new[] { slot.buttonMaterialImage, Add<Image>("betButton", canvas), Add<Image>("lineButton", canvas) };
             foreach (Image image in slot.ButtonNeedChangeColor) image.material = new Material();
             bet.SelImg = new Sprite[1];
             bet.LINE_PLAYED = 20;
-            slot.bigWin = Hidden("bigWin", slot.transform);
-            slot.hugeWin = Hidden("hugeWin", slot.transform);
-            slot.fiveOfAKind = Hidden("fiveOfAKind", slot.transform);
-            player.bonusText = Hidden("bonusText", canvas);
-            spin.OutOfMoneyPanel = Hidden("OutOfMoneyPanel", canvas);
-        }
-
-        /// <summary>An inactive placeholder, as a popup or effect waits in its scene.</summary>
-        static GameObject Hidden(string name, Transform parent)
-        {
-            GameObject go = GameObject.Placeholder(name, parent);
-            go.SetActive(false);
-            return go;
+            slot.bigWin = Inactive("bigWin", slot.transform);
+            slot.hugeWin = Inactive("hugeWin", slot.transform);
+            slot.fiveOfAKind = Inactive("fiveOfAKind", slot.transform);
+            player.bonusText = Inactive("bonusText", canvas);
+            spin.OutOfMoneyPanel = Inactive("OutOfMoneyPanel", canvas);
         }
 
         static void Roulette()
@@ -366,6 +356,7 @@ namespace Host
             Add<Text>("title", switcher.levelupPanel.transform).text = "LEVEL UP";
         }
 
+        /// <summary>An inactive placeholder, as a popup or effect waits in its scene.</summary>
         static GameObject Inactive(string name, Transform parent)
         {
             GameObject go = GameObject.Placeholder(name, parent);

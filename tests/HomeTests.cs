@@ -19,14 +19,6 @@ namespace Tests
             return run.Do("wait 1", GameRun.Gate, "wait 0.5", "send LoadingPage signInAsGuest", "wait 0.5", login, "wait 2");
         }
 
-        /// <summary>GameRun.Restart with the old objects gone first (their OnDestroy would touch the statics put back).</summary>
-        static void Restart(GameRun run)
-        {
-            PlayerPrefs.Save();
-            Engine.Reset();
-            run.Restart();
-        }
-
         static string Ago(double seconds) { return (DateTime.Now.Ticks - (long)(seconds * TimeSpan.TicksPerSecond)).ToString(); }
 
         static string Chips(GameRun run) { return run.Text("bottomBar/money"); }
@@ -63,7 +55,7 @@ namespace Tests
                 Assert.Equal("$5K", Chips(run));
                 run.Do(Ok, "wait 0.5");
                 Assert.Equal("$6K", Chips(run));
-                Restart(run);
+                run.Restart();
                 SignIn(run);
                 Assert.False(run.Active("signDialog"));
                 run.Do("send HomePageUIManager onClickShowSignDialog", "send signDialog onSignButtonClick", "wait 0.5");
@@ -159,7 +151,7 @@ namespace Tests
                 Assert.Equal(4, PlayerPrefs.GetInt("CountTimeForMegaBouns"));
 
                 PlayerPrefs.SetString("g_gift_lasttime", Ago(3 * 3600));
-                Restart(run);
+                run.Restart();
                 SignIn(run).Do("send signDialog closeDialog", "send megaBonus getFreeGift", "wait 1.5");
                 Assert.True(run.Active("bigBonusPanel"));
                 Assert.Equal(0, PlayerPrefs.GetInt("CountTimeForMegaBouns"));
@@ -301,7 +293,7 @@ namespace Tests
                 Assert.Equal(played, audio.timesPlayed);
                 Assert.False(SettingDialogHolder.isVibrateOn());
                 Assert.False(SettingDialogHolder.isIndicatorOn());
-                Restart(run);
+                run.Restart();
                 SignIn(run).Do("send HomePageUIManager toggleDialogPanel settingDialog", "wait 0.5");
                 var settings = UnityEngine.Object.FindObjectOfType<SettingDialogHolder>();
                 Assert.False(settings.musicToggle.isOn);

@@ -258,8 +258,6 @@ namespace Tests
                     "push onUserChat {\"body\":{\"msg\":\"<moneygift>\",\"username\":\"f1\",\"target\":\"u1\"}}", "wait 0.5",
                     "send HomePageUIManager toggleDialogPanel giftPanel", "wait 0.1", "send giftPanel/content/giftItemPrefab(Clone) onButtonClick 0",
                     "wait 0.1", "reply game.tableHandler.updateChips {}", "wait 0.5");
-                PlayerPrefs.Save();
-                Engine.Reset(); // the old objects go first, as the process ends (see the sign-in tests)
                 run.Restart();
                 run.Do("wait 1", GameRun.Gate, "wait 0.5", GameRun.LoginReply(), "wait 2", Friends, Top, "wait 2");
                 run.Sent.Clear();
