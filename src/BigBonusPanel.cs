@@ -90,6 +90,7 @@ public class BigBonusPanel : MonoBehaviour
         // stop them piling up on the wheel.
         Destroy(mNowTween);
         MonoSingletion<PlayerDataSlot>.Instance.Money += selectData.name;
+        ZBTexasPoker.ZBTexasPokeGame.getInstance().sendUpdateMoneyForSlot(0, selectData.name);
 
         int start = 0;
         // The prize is counted up over 30 steps, with the remainder added at the end. Example:

@@ -139,9 +139,10 @@ public class MegeBonusCountDown : MonoBehaviour
 
             prizeMoney += MonoSingletion<PlayerDataSlot>.Instance.MegaBonus();
             MonoSingletion<PlayerDataSlot>.Instance.Money = prizeMoney;
+            ZBTexasPoker.ZBTexasPokeGame.getInstance().sendUpdateMoneyForSlot(0, MonoSingletion<PlayerDataSlot>.Instance.MegaBonus());
 
-            // MegaBonus() is called twice, so the amount shown matches the amount added only if it
-            // returns the same value both times.
+            // MegaBonus() is called three times, so the amounts sent and shown match the amount added
+            // only if it returns the same value each time.
             RewardScript.GetNumber = MonoSingletion<PlayerDataSlot>.Instance.MegaBonus();
             RewardObject.SetActive(true);
         }
