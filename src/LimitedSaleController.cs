@@ -108,6 +108,7 @@ public class LimitedSaleController : MonoBehaviour {
     public void MaiMaiMai()
     {
         MonoSingletion<PlayerDataSlot>.Instance.BuyMoney = AllCoins[DiscountIndex + YouHuiLiDu];
+        ZBTexasPoker.ZBTexasPokeGame.getInstance().sendBuyChips(ZBTexasPoker.Purchaser.kProductIDConsumable[DiscountIndex]);
     }
 
     private void AfterPurchase()
