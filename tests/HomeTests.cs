@@ -163,6 +163,32 @@ namespace Tests
         }
 
         [Fact]
+        public void MegaBonusPrizesReachTheChipsOnTheReplyAndTheSlotMachine()
+        {
+            using (var run = new GameRun())
+            {
+                PlayerPrefs.SetString("g_gift_lasttime", Ago(3 * 3600));
+                PlayerPrefs.SetInt("CountTimeForMegaBouns", 3);
+                SignIn(run).Do("send signDialog closeDialog", "send megaBonus getFreeGift", "wait 1");
+                Assert.Contains("\"chips\":150,\"type\":\"slots\"", run.SentOn("game.tableHandler.updateChips").Single());
+                run.Do(Ok, "wait 1");
+                Assert.Equal("$5.2K", Chips(run));
+
+                PlayerPrefs.SetString("g_gift_lasttime", Ago(3 * 3600));
+                run.Restart();
+                SignIn(run).Do("send signDialog closeDialog", "send megaBonus getFreeGift", "wait 1.5", "send bigBonusPanel comfirmOk", "wait 4");
+                string sent = run.SentOn("game.tableHandler.updateChips").Single();
+                long prize = long.Parse(sent.Split("\"chips\":")[1].Split(',')[0]);
+                Assert.Contains(prize, Turntable());
+                run.Do(Ok, "wait 1");
+                Assert.Equal(5000 + prize, ZBTexasPoker.ZBTexasPokeGame.getInstance().player.getTotalMoney());
+                run.Do("send HomePageUIManager openSlotGame", "wait 2");
+                Assert.Equal(5000 + prize, PlayerDataSlot.Instance.Money);
+                Assert.Empty(run.Exceptions);
+            }
+        }
+
+        [Fact]
         public void DiscountDialogCountsDownAndItsBuyGoesToBillingUnpaid()
         {
             using (var run = new GameRun())
@@ -207,6 +233,19 @@ namespace Tests
                 Assert.Matches("^(00:30:00|00:29:5)", run.Text("onSaleBtn/TimeText"));
                 run.Do("send limitedSale MaiMaiMai");
                 Assert.Equal(225000, PlayerDataSlot.Instance.BuyMoney);
+            }
+        }
+
+        [Fact]
+        public void LimitedSaleBuyAsksBillingForTheSalesProductUnpaid()
+        {
+            using (var run = new GameRun())
+            {
+                SignIn(run).Do("send signDialog closeDialog", "send MonoSingletionRoot ShowUI limitedSale", "wait 1", "send limitedSale MaiMaiMai", "wait 1");
+                Assert.Contains("Purchasing product asychronously: 'chips1'", run.Log);
+                Assert.Contains(run.Log, l => l.Contains("OnPurchaseFailed"));
+                Assert.Empty(run.SentOn("game.tableHandler.updateChips"));
+                Assert.Equal("$5K", Chips(run));
             }
         }
 
