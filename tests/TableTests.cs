@@ -24,9 +24,9 @@ namespace Tests
         /// <summary>A table-state push, as TableEventResponse reads it.</summary>
         public static string Table(string players, string toAdd = "", string round = "Deal", long pot = 0, string bets = "0,0,0",
             string board = "", int cur = -1, bool dealing = false, bool over = false, int ts = 0, string actions = "",
-            string winners = "", string tid = "t1", long sb = 500, int maxPlayers = 9)
+            string winners = "", string tid = "t1", long sb = 500, int maxPlayers = 9, string state = "IN_PROGRESS")
         {
-            return "push onTableEvent {\"body\":{\"msg\":{\"state\":\"IN_PROGRESS\",\"tid\":\"" + tid + "\",\"smallBlind\":" + sb
+            return "push onTableEvent {\"body\":{\"msg\":{\"state\":\"" + state + "\",\"tid\":\"" + tid + "\",\"smallBlind\":" + sb
                 + ",\"maxPlayers\":" + maxPlayers + ",\"gameMode\":\"normal\",\"players\":[" + players + "],\"playersToAdd\":[" + toAdd
                 + "],\"gameWinners\":[" + winners + "],\"game\":{\"roundName\":\"" + round + "\",\"pot\":" + pot + ",\"bets\":[" + bets
                 + "],\"board\":[" + board + "],\"blinds\":[0,1]},\"isDealing\":" + (dealing ? "true" : "false") + ",\"gameOver\":"
@@ -96,15 +96,14 @@ namespace Tests
         }
 
         [Fact]
-        public void SitAndGoJoinsTheTournamentAndPaysTheTicket()
+        public void SitAndGoJoinsTheTournamentAndPaysTheTicketOnceOnTheFirstDeal()
         {
-            using (var run = new GameRun().SignInAsGuest(100000))
+            using (var run = AtSitAndGo(9))
             {
-                run.Do("send HomePageUIManager onSngBtnSelect", "wait 0.5", "send sng_table_editor onPlaynowBtn", "wait 0.5",
-                    "reply game.tableHandler.joinTournament {\"tid\":\"s1\"}", "wait 1");
-                Assert.Equal("{\"chips\":50000,\"persons\":5}", run.SentOn("game.tableHandler.joinTournament").Single());
+                Assert.Equal("{\"chips\":100000,\"persons\":9}", run.SentOn("game.tableHandler.joinTournament").Single());
                 Assert.Equal("MainGame", run.Scene);
-                Assert.Equal(50000, ZBTexasPokeGame.getInstance().player.getTotalMoney());
+                Assert.Contains("\"chips\":-100000,\"type\":\"sng\"", run.SentOn("game.tableHandler.updateChips").Single());
+                Assert.Equal(250000 - 100000, ZBTexasPokeGame.getInstance().player.getTotalMoney());
             }
         }
 
@@ -354,26 +353,28 @@ namespace Tests
             }
         }
 
+        /// <summary>With 250K, enters the 100K Sit & Go; the table waits for players, then the first deal charges the ticket and the server answers.</summary>
         static GameRun AtSitAndGo(int persons)
         {
-            var run = new GameRun().SignInAsGuest(100000);
-            return run.Do("send HomePageUIManager onSngBtnSelect", "wait 0.5", persons == 9 ? "set sng_table_editor/fivePlayer true" : "wait 0",
+            var run = new GameRun().SignInAsGuest(250000);
+            return run.Do("send HomePageUIManager onSngBtnSelect", "wait 0.5", "set sng_table_editor/slider 1", persons == 9 ? "set sng_table_editor/fivePlayer true" : "wait 0",
                 "send sng_table_editor onPlaynowBtn", "wait 0.5", "reply game.tableHandler.joinTournament {\"tid\":\"s1\"}", "wait 1",
-                Table(Seat("b1", "Bob", 0, 1500, "\"KH\",\"7C\"") + "," + Seat("u1", "Guest", 1, 1500, "\"AH\",\"AD\""), bets: "10,20",
-                    cur: 1, ts: 1, tid: "s1", sb: 10, maxPlayers: persons), "wait 1");
+                Table("", Seat("b1", "Bob", 0, 1500) + "," + Seat("u1", "Guest", 1, 1500), ts: 1, tid: "s1", sb: 10, maxPlayers: persons, state: "JOIN"), "wait 1",
+                Table(Seat("b1", "Bob", 0, 1490, "\"KH\",\"7C\"") + "," + Seat("u1", "Guest", 1, 1480, "\"AH\",\"AD\""), bets: "10,20",
+                    cur: 0, dealing: true, ts: 2, tid: "s1", sb: 10, maxPlayers: persons), "wait 3", "reply game.tableHandler.updateChips " + Ok, "wait 0.5");
         }
 
         [Fact]
         public void WinningTheSitAndGoShowsTheResultAndPaysTheReward()
         {
-            using (var run = AtSitAndGo(5))
+            using (var run = AtSitAndGo(9))
             {
                 run.Do("push onTournamentOut {\"body\":{\"rank\":1}}", "wait 1");
                 Assert.True(run.Active("GamePageUIManager/sngResultDialog"));
-                Assert.Equal("You finished in 1st place and won $200K chips.", run.Text("GamePageUIManager/sngMessage"));
-                Assert.Contains("\"chips\":200000,\"type\":\"sng\"", run.SentOn("game.tableHandler.updateChips").Single());
+                Assert.Equal("You finished in 1st place and won $400K chips.", run.Text("GamePageUIManager/sngMessage"));
+                Assert.Contains("\"chips\":400000,\"type\":\"sng\"", run.SentOn("game.tableHandler.updateChips").Last());
                 run.Do("reply game.tableHandler.updateChips " + Ok, "wait 0.5");
-                Assert.Equal(250000, ZBTexasPokeGame.getInstance().player.getTotalMoney());
+                Assert.Equal(250000 - 100000 + 400000, ZBTexasPokeGame.getInstance().player.getTotalMoney());
             }
         }
 
@@ -387,7 +388,7 @@ namespace Tests
                 run.Do("push onTournamentOut {\"body\":{\"rank\":" + rank + "}}", "wait 1");
                 Assert.Equal("Thanks for playing", run.Text("GamePageUIManager/sngTitle"));
                 Assert.Equal(message, run.Text("GamePageUIManager/sngMessage"));
-                Assert.Empty(run.SentOn("game.tableHandler.updateChips"));
+                Assert.Single(run.SentOn("game.tableHandler.updateChips"));
             }
         }
 

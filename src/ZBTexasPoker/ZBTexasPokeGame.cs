@@ -605,7 +605,6 @@ namespace ZBTexasPoker {
                     else if (action.actionName == "InSNGRoom")
                     {
                         roomentered = true;
-                        player.buySNGTicket(sngroomBuyin);
 
                     }
                     else if (action.actionName == "TableState")
