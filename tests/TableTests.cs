@@ -364,6 +364,10 @@ namespace Tests
                     cur: 0, dealing: true, ts: 2, tid: "s1", sb: 10, maxPlayers: persons), "wait 3", "reply game.tableHandler.updateChips " + Ok, "wait 0.5");
         }
 
+        /// <summary>Leaving through the table's menu, confirmed in the "Leave SNG" alert.</summary>
+        static readonly string[] LeaveSitAndGo = { "send GamePageUIManager toggleMenuBg", "send GamePageUIManager quitRoom", "wait 0.2",
+            "send sngalertPrefab(Clone) onDialogButton 0", "wait 0.5", "reply game.tableHandler.leaveTable " + Ok, "wait 2" };
+
         [Fact]
         public void WinningTheSitAndGoShowsTheResultAndPaysTheReward()
         {
@@ -374,6 +378,9 @@ namespace Tests
                 Assert.Equal("You finished in 1st place and won $400K chips.", run.Text("GamePageUIManager/sngMessage"));
                 Assert.Contains("\"chips\":400000,\"type\":\"sng\"", run.SentOn("game.tableHandler.updateChips").Last());
                 run.Do("reply game.tableHandler.updateChips " + Ok, "wait 0.5");
+                run.Do(LeaveSitAndGo);
+                Assert.Equal("Home", run.Scene);
+                Assert.Equal(2, run.SentOn("game.tableHandler.updateChips").Count);
                 Assert.Equal(250000 - 100000 + 400000, ZBTexasPokeGame.getInstance().player.getTotalMoney());
             }
         }
@@ -388,7 +395,10 @@ namespace Tests
                 run.Do("push onTournamentOut {\"body\":{\"rank\":" + rank + "}}", "wait 1");
                 Assert.Equal("Thanks for playing", run.Text("GamePageUIManager/sngTitle"));
                 Assert.Equal(message, run.Text("GamePageUIManager/sngMessage"));
+                run.Do(LeaveSitAndGo);
+                Assert.Equal("Home", run.Scene);
                 Assert.Single(run.SentOn("game.tableHandler.updateChips"));
+                Assert.Equal(250000 - 100000, ZBTexasPokeGame.getInstance().player.getTotalMoney());
             }
         }
 

@@ -1935,7 +1935,7 @@ namespace ZBTexasPoker {
 
         public bool shouldShowSngResult()
         {
-            if (isSngroom() && roomHolder != null && roomHolder.isGameStarted() && roomHolder.isPlayerInRoom())
+            if (isSngroom() && player.getCurrentStatus() != PlayerStatus.Watching && roomHolder != null && roomHolder.isGameStarted() && roomHolder.isPlayerInRoom())
             {
                 SNGResult result = new SNGResult();
                 result.rank = roomHolder.getPlayerCount();
