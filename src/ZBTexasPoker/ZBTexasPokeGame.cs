@@ -605,7 +605,6 @@ namespace ZBTexasPoker {
                     else if (action.actionName == "InSNGRoom")
                     {
                         roomentered = true;
-                        player.buySNGTicket(sngroomBuyin);
 
                     }
                     else if (action.actionName == "TableState")
@@ -1936,7 +1935,7 @@ namespace ZBTexasPoker {
 
         public bool shouldShowSngResult()
         {
-            if (isSngroom() && roomHolder != null && roomHolder.isGameStarted() && roomHolder.isPlayerInRoom())
+            if (isSngroom() && player.getCurrentStatus() != PlayerStatus.Watching && roomHolder != null && roomHolder.isGameStarted() && roomHolder.isPlayerInRoom())
             {
                 SNGResult result = new SNGResult();
                 result.rank = roomHolder.getPlayerCount();
