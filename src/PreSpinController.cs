@@ -241,7 +241,7 @@ public class PreSpinController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Rebuilds a 3x5 grid of rows by columns from view and sums the first 20 paylines. Any call to
+    /// Rebuilds a 3x5 grid of rows by columns from view and sums the played paylines. Any call to
     /// a Simulate method must be followed by this call before the payout is read.
     /// </summary>
     public static void checkWinPreviously()
@@ -257,7 +257,7 @@ public class PreSpinController : MonoBehaviour {
             }
 
         }
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < BetController.StaticPlayedLines; i++)
         {
             int[] payline = SlotPayTable.payRules[i];
             getMoneyPreviously(payline);
