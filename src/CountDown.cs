@@ -117,6 +117,7 @@ public class CountDown : MonoBehaviour
         lastCountTime = System.DateTime.Now.Ticks;
         PlayerPrefs.SetString("fifteen_minutes_count", lastCountTime.ToString());
         MonoSingletion<PlayerDataSlot>.Instance.Money += 200;
+        ZBTexasPoker.ZBTexasPokeGame.getInstance().sendUpdateMoneyForSlot(0, 200);
         // This step needs a GameObject named "Canvas" that carries a CanvasScript.
         GameObject canvas = GameObject.Find("Canvas");
         CanvasScript CS = canvas.GetComponent<CanvasScript>();
