@@ -92,6 +92,19 @@ namespace Tests
         }
 
         [Fact]
+        public void WithFewerLinesTheWinSentIsTheWinScored()
+        {
+            // Seed 1 at 19 lines: the reels pay 50 on line 20 only, which is not played.
+            using (var run = EnterSlot(5000))
+            {
+                run.Do("send betManager minusLinesPlayed", Spin, Release, "wait 10");
+                Assert.Contains("\"chips\":" + (Slot.scoreGetThisRound - 95) + ",", run.SentOn("game.tableHandler.updateChips").Single());
+                run.Do("reply game.tableHandler.updateChips {}", "wait 0.5");
+                Assert.Equal(Money, ZBTexasPokeGame.getInstance().player.getTotalMoney());
+            }
+        }
+
+        [Fact]
         public void TooFewChipsForTheBetMeansNoSpin()
         {
             using (var run = EnterSlot(50))
@@ -217,6 +230,18 @@ namespace Tests
             {
                 Assert.False(run.Active("getFreeCoins"));
                 Assert.Matches("^(10:00|09:5[0-9])$", run.Text("FreeCoins/nogoruJiGan"));
+            }
+        }
+
+        [Fact]
+        public void CollectedFreeCoinsAreInThePlayersChipsAfterTheReply()
+        {
+            using (var run = EnterSlot())
+            {
+                run.Do("send FreeCoins getCoins", "wait 1.5");
+                Assert.Contains("\"chips\":200,", run.SentOn("game.tableHandler.updateChips").Single());
+                run.Do("reply game.tableHandler.updateChips {}", "wait 0.5");
+                Assert.Equal(50200, ZBTexasPokeGame.getInstance().player.getTotalMoney());
             }
         }
 
