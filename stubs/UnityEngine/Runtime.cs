@@ -294,6 +294,7 @@ namespace UnityEngine
             {
                 object copy = Activator.CreateInstance(t, true);
                 CopyFields(v, copy, map, depth + 1);
+                if (v is Events.UnityEventBase e) e.CopyCalls((Events.UnityEventBase)copy, map);
                 result = copy;
                 return true;
             }

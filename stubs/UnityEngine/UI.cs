@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine.Events;
 
 namespace UnityEngine.Events
@@ -14,6 +15,18 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
+        /// <summary>Instantiate: a call to an object (a persistent call of the scene or prefab) goes with
+        /// the copy, to the object's clone where it was cloned too; other listeners stay behind.</summary>
+        internal void CopyCalls(UnityEventBase copy, IDictionary<object, object> map)
+        {
+            FieldInfo field = null;
+            for (Type t = GetType(); field == null; t = t.BaseType)
+                field = t.GetField("calls", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            var to = (System.Collections.IList)field.GetValue(copy);
+            foreach (Delegate call in (System.Collections.IList)field.GetValue(this))
+                if (call.Target is Object target)
+                    to.Add(Delegate.CreateDelegate(call.GetType(), map.TryGetValue(target, out object clone) ? clone : target, call.Method));
+        }
     }
 
     [Serializable]
