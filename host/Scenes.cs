@@ -32,6 +32,7 @@ namespace Host
             BuyinDialog.slider.wholeNumbers = true;
             BuyinDialog.slider.maxValue = 200;
             BuyinDialog.slider.minValue = 10;
+            BuyinDialog.slider.onValueChanged.AddListener(BuyinDialog.onSliderValueChanged);
         }
 
         static BuyinEditor BuyinDialog;

@@ -86,8 +86,9 @@ namespace Tests
             using (var run = new GameRun().SignInAsGuest(100000))
             {
                 run.Do("send HomePageUIManager onBtnRoomSelect", "wait 0.5", "set table_editor/slider 2", "send table_editor onPlaynowBtn",
-                    "wait 0.5", "set buyin_dialog(Clone)/slider 20", "send buyin_dialog(Clone) onPlayNow", "wait 0.5",
-                    "reply game.tableHandler.joinTableByType {\"tid\":\"t2\"}", "wait 1");
+                    "wait 0.5", "set buyin_dialog(Clone)/slider 20");
+                Assert.Equal("20K", run.Text("buyin_dialog(Clone)/current"));
+                run.Do("send buyin_dialog(Clone) onPlayNow", "wait 0.5", "reply game.tableHandler.joinTableByType {\"tid\":\"t2\"}", "wait 1");
                 Assert.Equal("{\"chips\":20000,\"smallBlind\":500,\"bigBlind\":1000,\"minBuyIn\":10000,\"maxBuyIn\":200000,\"gameMode\":\"fast\",\"autorebuy\":1,\"persons\":5}",
                     run.SentOn("game.tableHandler.joinTableByType").Single());
                 Assert.Equal("MainGame", run.Scene);
