@@ -1,6 +1,6 @@
 // The host's scene builders: what each scene that the game loads holds, as far as its scripts
 // look it up (by name, path or tag) or a job needs a reference or number set. Binding fills the
-// rest with blank placeholders (DESIGN.md).
+// rest with blank placeholders (README.md, "Start").
 using System;
 using UnityEngine;
 using UnityEngine.UI;

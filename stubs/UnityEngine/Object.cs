@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's object model (UnityEngine.Object, GameObject, Component, Behaviour,
 // MonoBehaviour), headless: no renderer. Lifecycle messages, destroyed-is-null, Instantiate with
 // references re-pointed into the clone, and the blank placeholders that stand for unwritten scenes
-// and prefabs (see DESIGN.md).
+// and prefabs (see README.md, "Start").
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -108,7 +108,7 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        /// <summary>Blank scene or prefab content that nobody wrote (DESIGN.md, "Placeholders").</summary>
+        /// <summary>Blank scene or prefab content that nobody wrote (README.md, "Start").</summary>
         public bool isPlaceholder { get; internal set; }
 
         public GameObject() : this("New Game Object") { }
@@ -171,7 +171,7 @@ namespace UnityEngine
         /// <summary>Game code's AddComponent: the new component's fields stay as declared, as in Unity.</summary>
         public Component AddComponent(Type type) { return AddComponent(type, false); }
 
-        /// <summary>BIND: the component stands for unwritten content of this placeholder (DESIGN.md), so it is bound.</summary>
+        /// <summary>BIND: the component stands for unwritten content of this placeholder (README.md, "Start"), so it is bound.</summary>
         internal Component AddComponent(Type type, bool bind)
         {
             if (type == typeof(Transform) || type == typeof(RectTransform)) return transformValue;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's runtime services: coroutines and yield instructions, virtual Time, Debug,
-// Instantiate's cloning, and the binding of blank placeholders (DESIGN.md, "Placeholders").
+// Instantiate's cloning, and the binding of blank placeholders (README.md, "Start").
 using System;
 using System.Collections;
 using System.Collections.Generic;
