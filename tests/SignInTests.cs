@@ -77,16 +77,17 @@ namespace Tests
         {
             using (var run = new GameRun())
             {
-                AtSignIn(run).Do("fb 1000123 Ann file:///pictures/ann.png", "send LoadingPage signInUsingFacebook", "wait 0.5");
+                AtSignIn(run).Do("fb 1000123 Ann https://pics.example/ann.png", "send LoadingPage signInUsingFacebook", "wait 0.5");
                 LoginRequest login = Request(run.SentOn(Login).Single());
-                Assert.Equal((1, "1000123", "Ann", "file:///pictures/ann.png", 80000L),
+                Assert.Equal((1, "1000123", "Ann", "https://pics.example/ann.png", 80000L),
                     (login.type, login.username, login.nickname, login.headimg, login.chips));
-                Assert.Equal("file:///pictures/ann.png", ZBTexasPokeGame.getInstance().facebookImage);
+                Assert.Equal("https://pics.example/ann.png", ZBTexasPokeGame.getInstance().facebookImage);
                 run.Do(GameRun.LoginReply(80000, 3, "Ann"), "wait 2");
                 Assert.Equal("Home", run.Scene);
                 Assert.Equal("Ann", ZBTexasPokeGame.getInstance().player.getName());
                 Assert.Equal(2, PlayerPrefs.GetInt("g_lastlogintype"));
                 Assert.Equal("1000123", PlayerPrefs.GetString("g_loginid"));
+                Assert.Empty(run.Exceptions);
             }
         }
 

@@ -1,6 +1,7 @@
 // Stand-in for Unity's platform services: Application, Screen, Input, SystemInfo, PlayerPrefs (kept
 // in a file in GAME_DATA_DIR), Resources (TextAssets from Resources/ beside the program, blank art,
-// placeholder prefabs), assets (TextAsset, Sprite, Texture2D, AudioClip, Material), AsyncOperation,
+// of a PNG's size where Resources/ holds one, placeholder prefabs), assets (TextAsset, Sprite,
+// Texture2D, AudioClip, Material), AsyncOperation,
 // WWW (reads file:// URLs only; nothing connects to a network address) and the Android bridge,
 // which does nothing on this platform.
 using System;
@@ -289,7 +290,14 @@ namespace UnityEngine
                 return null;
             }
             if (type == typeof(Sprite)) return Sprite.Blank(last);
-            if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(8, 8) { name = last };
+            if (type == typeof(Texture2D) || type == typeof(Texture))
+            {
+                // Art kept in Resources/ as a PNG has its size, read as a downloaded PNG's is.
+                string png = Path.Combine(Root, path + ".png");
+                Texture2D texture = File.Exists(png) ? Texture2D.FromPng(File.ReadAllBytes(png)) : new Texture2D(8, 8);
+                texture.name = last;
+                return texture;
+            }
             if (type == typeof(AudioClip)) return new AudioClip { name = last };
             if (type == typeof(Material)) return new Material { name = last };
             if (type == typeof(GameObject) || type == typeof(Object))
