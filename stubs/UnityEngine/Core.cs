@@ -3,7 +3,7 @@
 // of a PNG's size where Resources/ holds one, placeholder prefabs), assets (TextAsset, Sprite,
 // Texture2D, AudioClip, Material), AsyncOperation,
 // WWW (reads file:// URLs only; nothing connects to a network address) and the Android bridge,
-// which does nothing on this platform.
+// which does nothing here.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,7 +25,11 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        /// <summary>LinuxPlayer, or the platform that GAME_PLATFORM names (e.g. Android).</summary>
+        public static RuntimePlatform platform
+        {
+            get { RuntimePlatform p; return Enum.TryParse(Environment.GetEnvironmentVariable("GAME_PLATFORM"), out p) ? p : RuntimePlatform.LinuxPlayer; }
+        }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
@@ -376,7 +380,7 @@ namespace UnityEngine
         public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
     }
 
-    /// <summary>The Android bridge: this platform is not Android, so the calls do nothing.</summary>
+    /// <summary>The Android bridge: there is no Java side here, so the calls do nothing.</summary>
     public class AndroidJavaObject : IDisposable
     {
         public AndroidJavaObject(string className, params object[] args) { }
