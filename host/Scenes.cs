@@ -54,8 +54,24 @@ namespace Host
             if (GameObject.Find("MonoSingletionRoot") != null) return;
             GameObject root = GameObject.Placeholder("MonoSingletionRoot");
             root.AddComponent<MonoSingle>();
-            root.AddComponent<ApplicationController>();
+            root.AddComponent<ApplicationController>().MessageView = MessageView();
             root.AddComponent<TaskManager>();
+        }
+
+        /// <summary>The prompt prefab the Android back key opens: title, message, and YES and NO buttons that call its handler.</summary>
+        static GameObject MessageView()
+        {
+            GameObject view = Resources.Load<GameObject>("MessageView");
+            var handler = view.AddComponent<MesViewHandler>();
+            handler.title = Add<Text>("title", view.transform);
+            handler.detail = Add<Text>("detail", view.transform);
+            Button yes = Add<Button>("yesButton", view.transform);
+            yes.onClick.AddListener(handler.OKPress);
+            handler.OkbuttonTitle = Add<Text>("label", yes.transform);
+            Button no = Add<Button>("noButton", view.transform);
+            no.onClick.AddListener(handler.CancelPress);
+            handler.CancelbuttonTitle = Add<Text>("label", no.transform);
+            return view;
         }
 
         static Sprite[] Sprites(params string[] names)

@@ -222,5 +222,28 @@ namespace Tests
                 Assert.False(Engine.QuitRequested);
             }
         }
+
+        [Fact]
+        public void AndroidBackKeyOpensTheExitPromptNoLetsTimeRunAndYesQuits()
+        {
+            System.Environment.SetEnvironmentVariable("GAME_PLATFORM", "Android");
+            try
+            {
+                using (var run = new GameRun())
+                {
+                    AtSignIn(run).Do("key Escape", "wait 0.1");
+                    Assert.Contains("Canvas/MessageView(Clone)/title: EXIT?", run.Texts());
+                    Assert.Contains("Canvas/MessageView(Clone)/yesButton/label: YES", run.Texts());
+                    Assert.Contains("Canvas/MessageView(Clone)/noButton/label: NO", run.Texts());
+                    Assert.Equal(0, Time.timeScale);
+                    run.Do("click MessageView(Clone)/noButton", "wait 0.1");
+                    Assert.DoesNotContain(run.Texts(), t => t.Contains("MessageView"));
+                    Assert.Equal(1, Time.timeScale);
+                    run.Do("key Escape", "wait 0.1", "click MessageView(Clone)/yesButton", "wait 0.1");
+                    Assert.True(Engine.QuitRequested);
+                }
+            }
+            finally { System.Environment.SetEnvironmentVariable("GAME_PLATFORM", null); }
+        }
     }
 }
