@@ -1,6 +1,6 @@
 // The host's scene builders: what each scene that the game loads holds, as far as its scripts
 // look it up (by name, path or tag) or a job needs a reference or number set. Binding fills the
-// rest with blank placeholders (DESIGN.md).
+// rest with blank placeholders (README.md, "Start").
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -32,6 +32,7 @@ namespace Host
             BuyinDialog.slider.wholeNumbers = true;
             BuyinDialog.slider.maxValue = 200;
             BuyinDialog.slider.minValue = 10;
+            BuyinDialog.slider.onValueChanged.AddListener(BuyinDialog.onSliderValueChanged);
         }
 
         static BuyinEditor BuyinDialog;
@@ -53,8 +54,24 @@ namespace Host
             if (GameObject.Find("MonoSingletionRoot") != null) return;
             GameObject root = GameObject.Placeholder("MonoSingletionRoot");
             root.AddComponent<MonoSingle>();
-            root.AddComponent<ApplicationController>();
+            root.AddComponent<ApplicationController>().MessageView = MessageView();
             root.AddComponent<TaskManager>();
+        }
+
+        /// <summary>The prompt prefab the Android back key opens: title, message, and YES and NO buttons that call its handler.</summary>
+        static GameObject MessageView()
+        {
+            GameObject view = Resources.Load<GameObject>("MessageView");
+            var handler = view.AddComponent<MesViewHandler>();
+            handler.title = Add<Text>("title", view.transform);
+            handler.detail = Add<Text>("detail", view.transform);
+            Button yes = Add<Button>("yesButton", view.transform);
+            yes.onClick.AddListener(handler.OKPress);
+            handler.OkbuttonTitle = Add<Text>("label", yes.transform);
+            Button no = Add<Button>("noButton", view.transform);
+            no.onClick.AddListener(handler.CancelPress);
+            handler.CancelbuttonTitle = Add<Text>("label", no.transform);
+            return view;
         }
 
         static Sprite[] Sprites(params string[] names)

@@ -77,16 +77,17 @@ namespace Tests
         {
             using (var run = new GameRun())
             {
-                AtSignIn(run).Do("fb 1000123 Ann file:///pictures/ann.png", "send LoadingPage signInUsingFacebook", "wait 0.5");
+                AtSignIn(run).Do("fb 1000123 Ann https://pics.example/ann.png", "send LoadingPage signInUsingFacebook", "wait 0.5");
                 LoginRequest login = Request(run.SentOn(Login).Single());
-                Assert.Equal((1, "1000123", "Ann", "file:///pictures/ann.png", 80000L),
+                Assert.Equal((1, "1000123", "Ann", "https://pics.example/ann.png", 80000L),
                     (login.type, login.username, login.nickname, login.headimg, login.chips));
-                Assert.Equal("file:///pictures/ann.png", ZBTexasPokeGame.getInstance().facebookImage);
+                Assert.Equal("https://pics.example/ann.png", ZBTexasPokeGame.getInstance().facebookImage);
                 run.Do(GameRun.LoginReply(80000, 3, "Ann"), "wait 2");
                 Assert.Equal("Home", run.Scene);
                 Assert.Equal("Ann", ZBTexasPokeGame.getInstance().player.getName());
                 Assert.Equal(2, PlayerPrefs.GetInt("g_lastlogintype"));
                 Assert.Equal("1000123", PlayerPrefs.GetString("g_loginid"));
+                Assert.Empty(run.Exceptions);
             }
         }
 
@@ -220,6 +221,29 @@ namespace Tests
                 Assert.Contains("Canvas/simple_alert_dialog(Clone)/title: Leave", run.Texts());
                 Assert.False(Engine.QuitRequested);
             }
+        }
+
+        [Fact]
+        public void AndroidBackKeyOpensTheExitPromptNoLetsTimeRunAndYesQuits()
+        {
+            System.Environment.SetEnvironmentVariable("GAME_PLATFORM", "Android");
+            try
+            {
+                using (var run = new GameRun())
+                {
+                    AtSignIn(run).Do("key Escape", "wait 0.1");
+                    Assert.Contains("Canvas/MessageView(Clone)/title: EXIT?", run.Texts());
+                    Assert.Contains("Canvas/MessageView(Clone)/yesButton/label: YES", run.Texts());
+                    Assert.Contains("Canvas/MessageView(Clone)/noButton/label: NO", run.Texts());
+                    Assert.Equal(0, Time.timeScale);
+                    run.Do("click MessageView(Clone)/noButton", "wait 0.1");
+                    Assert.DoesNotContain(run.Texts(), t => t.Contains("MessageView"));
+                    Assert.Equal(1, Time.timeScale);
+                    run.Do("key Escape", "wait 0.1", "click MessageView(Clone)/yesButton", "wait 0.1");
+                    Assert.True(Engine.QuitRequested);
+                }
+            }
+            finally { System.Environment.SetEnvironmentVariable("GAME_PLATFORM", null); }
         }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for Unity's platform services: Application, Screen, Input, SystemInfo, PlayerPrefs (kept
 // in a file in GAME_DATA_DIR), Resources (TextAssets from Resources/ beside the program, blank art,
-// placeholder prefabs), assets (TextAsset, Sprite, Texture2D, AudioClip, Material), AsyncOperation,
+// of a PNG's size where Resources/ holds one, placeholder prefabs), assets (TextAsset, Sprite,
+// Texture2D, AudioClip, Material), AsyncOperation,
 // WWW (reads file:// URLs only; nothing connects to a network address) and the Android bridge,
-// which does nothing on this platform.
+// which does nothing here.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,7 +25,11 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        /// <summary>LinuxPlayer, or the platform that GAME_PLATFORM names (e.g. Android).</summary>
+        public static RuntimePlatform platform
+        {
+            get { RuntimePlatform p; return Enum.TryParse(Environment.GetEnvironmentVariable("GAME_PLATFORM"), out p) ? p : RuntimePlatform.LinuxPlayer; }
+        }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
@@ -289,7 +294,14 @@ namespace UnityEngine
                 return null;
             }
             if (type == typeof(Sprite)) return Sprite.Blank(last);
-            if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(8, 8) { name = last };
+            if (type == typeof(Texture2D) || type == typeof(Texture))
+            {
+                // Art kept in Resources/ as a PNG has its size, read as a downloaded PNG's is.
+                string png = Path.Combine(Root, path + ".png");
+                Texture2D texture = File.Exists(png) ? Texture2D.FromPng(File.ReadAllBytes(png)) : new Texture2D(8, 8);
+                texture.name = last;
+                return texture;
+            }
             if (type == typeof(AudioClip)) return new AudioClip { name = last };
             if (type == typeof(Material)) return new Material { name = last };
             if (type == typeof(GameObject) || type == typeof(Object))
@@ -368,7 +380,7 @@ namespace UnityEngine
         public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
     }
 
-    /// <summary>The Android bridge: this platform is not Android, so the calls do nothing.</summary>
+    /// <summary>The Android bridge: there is no Java side here, so the calls do nothing.</summary>
     public class AndroidJavaObject : IDisposable
     {
         public AndroidJavaObject(string className, params object[] args) { }
