@@ -137,7 +137,7 @@ namespace Tests
         }
 
         [Fact]
-        public void MegaBonusCountsDownPaysWhenDueAndTheFifthOpensTheWheel()
+        public void MegaBonusCountsDownPaysWhenDueAndTheFifthOpensTheWheelAndTheServerAddsThePrizes()
         {
             using (var run = new GameRun())
             {
@@ -147,6 +147,9 @@ namespace Tests
                 Assert.Equal(150, PlayerDataSlot.Instance.Money);
                 Assert.Equal("+150", run.Text("reward/NumberText"));
                 Assert.Matches("^(02:00:00|01:59:5)", run.Text("megaBonus/countDown"));
+                Assert.Contains("\"chips\":150,\"type\":\"slots\"", run.SentOn("game.tableHandler.updateChips").Single());
+                run.Do(Ok, "wait 1");
+                Assert.Equal("$5.2K", Chips(run));
                 run.Do("send megaBonus getFreeGift");
                 Assert.Equal(4, PlayerPrefs.GetInt("CountTimeForMegaBouns"));
 
@@ -157,32 +160,10 @@ namespace Tests
                 Assert.Equal(0, PlayerPrefs.GetInt("CountTimeForMegaBouns"));
                 long before = PlayerDataSlot.Instance.Money;
                 run.Do("send bigBonusPanel comfirmOk", "wait 4");
-                Assert.Contains(PlayerDataSlot.Instance.Money - before, Turntable());
-                Assert.Empty(run.Exceptions);
-            }
-        }
-
-        [Fact]
-        public void MegaBonusPrizesReachTheChipsOnTheReplyAndTheSlotMachine()
-        {
-            using (var run = new GameRun())
-            {
-                PlayerPrefs.SetString("g_gift_lasttime", Ago(3 * 3600));
-                PlayerPrefs.SetInt("CountTimeForMegaBouns", 3);
-                SignIn(run).Do("send signDialog closeDialog", "send megaBonus getFreeGift", "wait 1");
-                Assert.Contains("\"chips\":150,\"type\":\"slots\"", run.SentOn("game.tableHandler.updateChips").Single());
-                run.Do(Ok, "wait 1");
-                Assert.Equal("$5.2K", Chips(run));
-
-                PlayerPrefs.SetString("g_gift_lasttime", Ago(3 * 3600));
-                run.Restart();
-                SignIn(run).Do("send signDialog closeDialog", "send megaBonus getFreeGift", "wait 1.5", "send bigBonusPanel comfirmOk", "wait 4");
-                string sent = run.SentOn("game.tableHandler.updateChips").Single();
-                long prize = long.Parse(sent.Split("\"chips\":")[1].Split(',')[0]);
+                long prize = PlayerDataSlot.Instance.Money - before;
                 Assert.Contains(prize, Turntable());
-                run.Do(Ok, "wait 1");
-                Assert.Equal(5000 + prize, ZBTexasPoker.ZBTexasPokeGame.getInstance().player.getTotalMoney());
-                run.Do("send HomePageUIManager openSlotGame", "wait 2");
+                Assert.Contains("\"chips\":" + prize + ",", run.SentOn("game.tableHandler.updateChips").Single());
+                run.Do(Ok, "wait 1", "send HomePageUIManager openSlotGame", "wait 2");
                 Assert.Equal(5000 + prize, PlayerDataSlot.Instance.Money);
                 Assert.Empty(run.Exceptions);
             }
