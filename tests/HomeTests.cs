@@ -202,7 +202,7 @@ namespace Tests
         }
 
         [Fact]
-        public void LimitedSaleShowsItsOfferAndTheSaleButtonCountsDownHalfAnHour()
+        public void LimitedSaleShowsItsOfferCountsDownHalfAnHourAndItsBuyGoesToBillingUnpaid()
         {
             using (var run = new GameRun())
             {
@@ -212,17 +212,8 @@ namespace Tests
                 Assert.Equal("$4.99", sale.OriginPricesText.text);
                 Assert.Equal("$0.99", sale.DiscountPriceText.text);
                 Assert.Matches("^(00:30:00|00:29:5)", run.Text("onSaleBtn/TimeText"));
-                run.Do("send limitedSale MaiMaiMai");
+                run.Do("send limitedSale MaiMaiMai", "wait 1");
                 Assert.Equal(225000, PlayerDataSlot.Instance.BuyMoney);
-            }
-        }
-
-        [Fact]
-        public void LimitedSaleBuyAsksBillingForTheSalesProductUnpaid()
-        {
-            using (var run = new GameRun())
-            {
-                SignIn(run).Do("send signDialog closeDialog", "send MonoSingletionRoot ShowUI limitedSale", "wait 1", "send limitedSale MaiMaiMai", "wait 1");
                 Assert.Contains("Purchasing product asychronously: 'chips1'", run.Log);
                 Assert.Contains(run.Log, l => l.Contains("OnPurchaseFailed"));
                 Assert.Empty(run.SentOn("game.tableHandler.updateChips"));
