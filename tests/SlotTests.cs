@@ -213,7 +213,7 @@ namespace Tests
         }
 
         [Fact]
-        public void FreeCoinsAreGivenEveryFifteenMinutes()
+        public void FreeCoinsAreGivenEveryFifteenMinutesAndReachThePlayersChips()
         {
             using (var run = EnterSlot())
             {
@@ -221,7 +221,9 @@ namespace Tests
                 run.Do("send FreeCoins getCoins", "wait 1.5");
                 Assert.Equal(50200, Money);
                 Assert.Equal("+200", run.Text("RewardAnimateLayer/Reward/NumberText"));
-                run.Do("wait 1");
+                Assert.Contains("\"chips\":200,", run.SentOn("game.tableHandler.updateChips").Single());
+                run.Do("reply game.tableHandler.updateChips {}", "wait 1");
+                Assert.Equal(50200, ZBTexasPokeGame.getInstance().player.getTotalMoney());
                 Assert.False(run.Active("getFreeCoins"));
                 Assert.Matches("^(15:00|14:5[0-9])$", run.Text("FreeCoins/nogoruJiGan"));
             }
@@ -230,18 +232,6 @@ namespace Tests
             {
                 Assert.False(run.Active("getFreeCoins"));
                 Assert.Matches("^(10:00|09:5[0-9])$", run.Text("FreeCoins/nogoruJiGan"));
-            }
-        }
-
-        [Fact]
-        public void CollectedFreeCoinsAreInThePlayersChipsAfterTheReply()
-        {
-            using (var run = EnterSlot())
-            {
-                run.Do("send FreeCoins getCoins", "wait 1.5");
-                Assert.Contains("\"chips\":200,", run.SentOn("game.tableHandler.updateChips").Single());
-                run.Do("reply game.tableHandler.updateChips {}", "wait 0.5");
-                Assert.Equal(50200, ZBTexasPokeGame.getInstance().player.getTotalMoney());
             }
         }
 
