@@ -1,9 +1,8 @@
 // Stand-in for Unity's platform services: Application, Screen, Input, SystemInfo, PlayerPrefs (kept
-// in a file in GAME_DATA_DIR), Resources (TextAssets from Resources/ beside the program, blank art,
-// of a PNG's size where Resources/ holds one, placeholder prefabs), assets (TextAsset, Sprite,
-// Texture2D, AudioClip, Material), AsyncOperation,
-// WWW (reads file:// URLs only; nothing connects to a network address) and the Android bridge,
-// which does nothing here.
+// in a file in GAME_DATA_DIR), Resources (TextAssets from Resources/ beside the program, blank art
+// (of a PNG's size where Resources/ holds one), placeholder prefabs), assets (TextAsset, Sprite,
+// Texture2D, AudioClip, Material), AsyncOperation, WWW (reads file:// URLs only; nothing connects
+// to a network address) and the Android bridge, which does nothing here.
 using System;
 using System.Collections.Generic;
 using System.IO;
