@@ -20,6 +20,7 @@ public class ActionBtnGroup : MonoBehaviour
 
     long lastSyncTime;
     long currentCall;
+    long currentMoney;
 
     void Start()
     {
@@ -36,11 +37,12 @@ public class ActionBtnGroup : MonoBehaviour
         // Update passText
         long activeMoney = ZBTexasPokeGame.getInstance().player.getActiveMoney();
         long currCallNeed = ZBTexasPokeGame.getInstance().roomHolder.getCurrCallNeed();
-        // Labels are only rebuilt when the amount to call changes; the check button is hidden when
-        // calling would take all remaining chips.
-        if(currCallNeed != currentCall)
+        // Labels are only rebuilt when the amount to call or the stack changes; the check button is
+        // hidden when calling would take all remaining chips.
+        if(currCallNeed != currentCall || activeMoney != currentMoney)
         {
             currentCall = currCallNeed;
+            currentMoney = activeMoney;
             if (currentCall == 0) {
                 passText.text = LanguageService.Instance.GetStringByKey("Game.Check", "Check");
                 inActionMsg.text = LanguageService.Instance.GetStringByKey("Game.CheckOrBet", "CHECK or BET");

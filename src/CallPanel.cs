@@ -88,9 +88,9 @@ public class CallPanel : MonoBehaviour {
         } else if (value > 0.857142857f) {
             oriChips = (long)((maxChips - minChips) * 0.75f +(maxChips - minChips) * 0.25f * ((value - 0.857142857f) * 7 / 1) + minChips + 0.5f);
         }
-        // Rounds down to a whole step; the value is kept only if it moved by at least one step, so
-        // tiny drags do not flicker the label.
-        oriChips = (oriChips / step) * step;
+        // Rounds down to a whole step, but not below the minimum raise; the value is kept only if
+        // it moved by at least one step, so tiny drags do not flicker the label.
+        oriChips = Math.Max((oriChips / step) * step, minChips);
 
         bool updated = false;
         if (Math.Abs(oriChips - curChips) >= step) {
@@ -144,6 +144,9 @@ public class CallPanel : MonoBehaviour {
         if (curPot >= maxChips) {
             curChips = maxChips;
             rate = 1;
+        } else if (curPot < minChips) {
+            curChips = minChips;
+            rate = 0;
         }
 
         callSlider.value = rate;

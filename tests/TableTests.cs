@@ -131,6 +131,11 @@ namespace Tests
                 Assert.True(run.Active("action_group"));
                 Assert.Equal("Call $1K", run.Text("action_group/passText"));
                 Assert.Equal(new[] { "$500", "$1K" }, new[] { "b1", "b2" }.Select(id => SeatOf(id).playerPot.callText.text));
+                // the next hand asks the same call of a stack that no longer covers it: all in instead
+                run.Do("send action_group sendFold", "wait 0.5", "reply game.tableHandler.execute " + Ok);
+                NewHand(run, 800);
+                Assert.Equal("All in $800", run.Text("action_group/passText"));
+                Assert.False(run.Active("action_group/passBtn"));
                 Assert.Empty(run.Exceptions);
             }
         }
@@ -150,6 +155,25 @@ namespace Tests
                 Assert.False(run.Active("action_group"));
                 run.Do("reply game.tableHandler.execute {\"error\":\"bad-amount\"}", "wait 0.5");
                 Assert.True(run.Active("action_group"));
+            }
+        }
+
+        /// <summary>Ann's flop bet of 1,700 makes the minimum raise 3,400, not a whole number of big blinds.</summary>
+        [Fact]
+        public void RaisePanelNeverOffersLessThanTheMinimumRaise()
+        {
+            using (var run = NewHand(AtTable(), 20000))
+            {
+                string flop = "\"AS\",\"7D\",\"2C\"", calls = Act("call", "u1", 1000, 1000) + "," + Act("call", "b1", 1000, 500);
+                System.Func<long, string> seats = ann => Seat("b1", "Bob", 0, 7000, "\"QS\",\"4H\"") + "," + Seat("b2", "Ann", 1, ann, "\"5D\",\"6D\"") + ","
+                    + Seat("u1", "Guest", 2, 19000, "\"AH\",\"AD\"");
+                run.Do("send action_group sendCheck", "wait 0.5", "reply game.tableHandler.execute " + Ok,
+                    Table(seats(11000), round: "Flop", pot: 3000, board: flop, cur: 1, dealing: true, ts: 4, actions: calls), "wait 3",
+                    Table(seats(9300), "", "Flop", 3000, "0,1700,0", flop, 2, ts: 5, actions: calls + "," + Act("bet", "b2", 1700, 1700)), "wait 1",
+                    "send action_group sendRaise", "set call_panel/slider 0.5", "set call_panel/slider 0.02");
+                Assert.Equal("$3.4K", run.Text("call_panel/chipShow"));
+                run.Do("send action_group sendRaise", "wait 0.5");
+                Assert.Equal("{\"action\":\"bet\",\"amt\":1700}", run.SentOn("game.tableHandler.execute").Last());
             }
         }
 
