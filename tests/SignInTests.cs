@@ -38,6 +38,22 @@ namespace Tests
             }
         }
 
+        [Theory]
+        [InlineData("{\"error\":\"busy\"}")]
+        [InlineData("{\"host\":\"\",\"port\":3010}")]
+        public void FailedGatewayReplyIsAskedAgainAtTheNextSignIn(string reply)
+        {
+            using (var run = new GameRun())
+            {
+                run.Do("wait 1", "reply gate.gateHandler.queryEntry " + reply, "wait 0.5", "send LoadingPage signInAsGuest", "wait 0.5");
+                Assert.Equal(2, run.SentOn("gate.gateHandler.queryEntry").Count);
+                run.Do(GameRun.Gate, "wait 0.5");
+                Assert.Single(run.SentOn(Login));
+                run.Do(GameRun.LoginReply(), "wait 2");
+                Assert.Equal("Home", run.Scene);
+            }
+        }
+
         [Fact]
         public void GuestSignInReachesHomeAndRemembersTheLogin()
         {
@@ -188,6 +204,9 @@ namespace Tests
                 Assert.Equal("Loading", run.Scene);
                 Assert.Contains("Canvas/dialogPrefab(Clone)/title: Disconnected", run.Texts());
                 Assert.False(ZBTexasPokeGame.getInstance().isLogin());
+                // signing in again waits for the new connection before it logs in
+                run.Do("send LoadingPage signInAsGuest", "wait 0.5");
+                Assert.True(run.Log.FindLastIndex(l => l.StartsWith("server <- " + Login)) > run.Log.LastIndexOf("netWorkStateEvent : 0 connected"));
                 run.Restart();
                 AtSignIn(run).Do("wait 2");
                 Assert.DoesNotContain(run.Texts(), t => t.Contains("Disconnected"));

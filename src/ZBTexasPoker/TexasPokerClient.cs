@@ -144,6 +144,7 @@ namespace ZBTexasPoker
 				tempclient.disconnect();
 				if(!isSuccess(data)) {
 					loginAsSoonAsConnect = string.Empty;
+					connected = -1;
 					return;
 				}
 				host = data["host"].ToString();
@@ -151,9 +152,10 @@ namespace ZBTexasPoker
 
 				// The null check comes after the empty-string check, so a null host compares false
 				// against string.Empty first and is still caught. Either case abandons the pending
-				// login.
+				// login, and the next Login asks the gateway again.
 				if (host == string.Empty || host == null) {
 					loginAsSoonAsConnect = string.Empty;
+					connected = -1;
 					return;
 				}
 
@@ -374,6 +376,8 @@ namespace ZBTexasPoker
 					else {
 						Debug.LogError ("-1 host != null");
 						createPomeloClient ();
+						loginAsSoonAsConnect = action.actionData;
+						return;
 					}
 				}
 				else if (connected == 2 || connected == 1) {
