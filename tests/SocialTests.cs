@@ -69,15 +69,20 @@ namespace Tests
             }
         }
 
-        [Fact]
-        public void RequestFromAPlayerAtTheTableShowsTheBanner()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void RequestFromAPlayerAtTheTableShowsTheBanner(bool friendsFetched)
         {
             using (var run = TableTests.AtTable())
             {
-                run.Do("reply chat.chatHandler.getFriends {\"friends\":[]}", "push onAddFriendRequest {\"body\":{\"username\":\"b2\",\"target\":\"u1\"}}", "wait 1");
+                run.Do(friendsFetched ? "reply chat.chatHandler.getFriends {\"friends\":[]}" : "wait 0",
+                    "push onAddFriendRequest {\"body\":{\"username\":\"b2\",\"target\":\"u1\"}}", "wait 1");
                 Assert.Equal("Ann would like to add you as a poker buddy.", run.Text("topFriendPanelPrefab(Clone)/msgText"));
                 run.Do("send topFriendPanelPrefab(Clone) acceptFriend", "wait 0.1");
                 Assert.Equal("{\"pair1\":\"u1\",\"pair2\":\"b2\"}", run.SentOn("chat.chatHandler.addFriendPair").Single());
+                run.Do("reply chat.chatHandler.addFriendPair {}", "wait 0.5");
+                Assert.Empty(ZBTexasPokeGame.getInstance().getFriendRequestList());
                 Assert.Empty(run.Exceptions);
             }
         }

@@ -1028,7 +1028,10 @@ namespace ZBTexasPoker {
                     {
                         onFriendsRequestChangeDelegate(-1, friend);
                     }
-                    friends.Add(friend);
+                    if (friends != null)
+                    {
+                        friends.Add(friend);
+                    }
                     if (onFriendsChangeDelegate != null)
                     {
                         onFriendsChangeDelegate(1, friend);
@@ -1105,7 +1108,7 @@ namespace ZBTexasPoker {
                 return;
             }
             // check if it is already a friend
-            for (int i = 0; i < friends.Count; i++)
+            for (int i = 0; friends != null && i < friends.Count; i++)
             {
                 if (friends[i].getId() == playerid)
                 {
