@@ -31,9 +31,10 @@ namespace pomeloUnityClient{
 
 			string result = string.Empty;
 			try{
-				result = Encoding.UTF8.GetString(buffer);
+				// Latin-1 maps each byte to the char of the same value, so every header byte survives.
+				result = Encoding.GetEncoding("ISO-8859-1").GetString(buffer);
 			}catch(Exception e){
-				System.Console.WriteLine(string.Format("Error in new Encoding.UTF8.GetString:{0}", e.Message));
+				System.Console.WriteLine(string.Format("Error in new Encoding.GetString:{0}", e.Message));
 			} 
 			return result + data.ToString();
 		}
