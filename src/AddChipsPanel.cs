@@ -21,11 +21,11 @@ public class AddChipsPanel : MonoBehaviour
 
     /// <summary>
     /// The text is set before the panel is parented; SetParent with false keeps the panel's local
-    /// transform values.
+    /// transform values, so the panel sits at its parent's origin.
     /// </summary>
     public static AddChipsPanel createAndAdd(AddChipsPanel prefab, Transform parent, long chips)
     {
-        AddChipsPanel panel = Object.Instantiate(prefab, parent.position, Quaternion.identity);
+        AddChipsPanel panel = Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
         panel.setChips(chips);
         panel.transform.SetParent(parent, false);
         return panel;

@@ -1499,7 +1499,7 @@ public class Room : MonoBehaviour {
 	}
 
 	private void createCardGameObject(int card,Transform transform){
-		Transform cardTransform = (Transform)Instantiate (cardPrefab, transform.position, Quaternion.identity);
+		Transform cardTransform = (Transform)Instantiate (cardPrefab, Vector3.zero, Quaternion.identity);
 		Card c = cardTransform.GetComponent<Card> ();
 
 		commonCards.Add (c);

@@ -488,5 +488,24 @@ namespace Tests
                 Assert.False(run.Active("tutorial_mask"));
             }
         }
+
+        [Fact]
+        public void MessageHeaderCarriesEveryByteOfTheIdAndTheRoute()
+        {
+            string encoded = pomeloUnityClient.Protocol.encode(0x01C8E980, "caf\u00e9", new SimpleJson.JsonObject());
+            Assert.Equal("\u0001\u00c8\u00e9\u0080\u0004caf\u00e9{}", encoded);
+        }
+
+        [Fact]
+        public void ChipsPanelShowsOnItsParent()
+        {
+            using (new GameRun())
+            {
+                Transform parent = new GameObject("seat").transform;
+                parent.position = new Vector3(300, -200, 0);
+                AddChipsPanel panel = AddChipsPanel.createAndAdd(Resources.Load<GameObject>("prefab/addChips").GetComponent<AddChipsPanel>(), parent, 500);
+                Assert.Equal(parent.position, panel.transform.position);
+            }
+        }
     }
 }
