@@ -13,9 +13,8 @@ public class ChatBubble : MonoBehaviour {
     public RectTransform bubbleTrans;
 
     /// <summary>
-    /// Idx 1-5 picks the pointer's corner anchor and offset; any other value leaves the pointer
-    /// unchanged. Rotate adds to the current rotation, so calling 2 or 4 twice flips the pointer
-    /// back.
+    /// Idx 1-5 picks the pointer's corner anchor, offset and rotation; any other value leaves the
+    /// pointer unchanged.
     /// </summary>
     public void setIdxDirection(int idx){
         switch(idx){
@@ -23,31 +22,31 @@ public class ChatBubble : MonoBehaviour {
                 bubbleIdx.anchorMax = new Vector2(0f,1f);
                 bubbleIdx.anchorMin = new Vector2(0f,1f);
                 bubbleIdx.anchoredPosition = new Vector2(20f,0f);
-                bubbleIdx.Rotate(0f,0f,0f);
+                bubbleIdx.localEulerAngles = new Vector3(0f,0f,0f);
                 break;
             case 2:
                 bubbleIdx.anchorMax = new Vector2(0f,0f);
                 bubbleIdx.anchorMin = new Vector2(0f,0f);
                 bubbleIdx.anchoredPosition = new Vector2(37f,0f);
-                bubbleIdx.Rotate(0f,0f,180f);
+                bubbleIdx.localEulerAngles = new Vector3(0f,0f,180f);
                 break;
             case 3:
                 bubbleIdx.anchorMax = new Vector2(1f,1f);
                 bubbleIdx.anchorMin = new Vector2(1f,1f);
                 bubbleIdx.anchoredPosition = new Vector2(-37f,0f);
-                bubbleIdx.Rotate(0f,0f,0f);
+                bubbleIdx.localEulerAngles = new Vector3(0f,0f,0f);
                 break; 
             case 4:
                 bubbleIdx.anchorMax = new Vector2(1f,0f);
                 bubbleIdx.anchorMin = new Vector2(1f,0f);
                 bubbleIdx.anchoredPosition = new Vector2(-20f,0f);
-                bubbleIdx.Rotate(0f,0f,180f);
+                bubbleIdx.localEulerAngles = new Vector3(0f,0f,180f);
                 break;  
             case 5:
                 bubbleIdx.anchorMax = new Vector2(0f,1f);
                 bubbleIdx.anchorMin = new Vector2(0f,1f);
                 bubbleIdx.anchoredPosition = new Vector2(140f,0f); 
-                bubbleIdx.Rotate(0f,0f,0f);
+                bubbleIdx.localEulerAngles = new Vector3(0f,0f,0f);
                 break; 
             default:
                 break;     

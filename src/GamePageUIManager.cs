@@ -505,6 +505,7 @@ public class GamePageUIManager : MonoBehaviour
                 +Language.LanguageService.Instance.GetStringByKey("Game.SNGResult.Chips","chips")+".";
 		} else {
 			sngRank.gameObject.SetActive(false);
+			sngwin_halo.gameObject.SetActive (false);
 			sngRankBg.sprite = sng_crown4;
             sngTitle.text= Language.LanguageService.Instance.GetStringByKey("Game.SNGResult.ThanksForPlaying", "Thanks for playing");
 			sngwin_logo.sprite = sng_crown4;

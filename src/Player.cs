@@ -278,12 +278,12 @@ public class Player : MonoBehaviour {
 			countingImage.canvasRenderer.SetAlpha(1);
 			rotateView.gameObject.SetActive(true);
 			countingImage.fillAmount = 1f;
-			StartCoroutine(countingDown());
+			StartCoroutine("countingDown");
 		}
 	}
 
 	public void stopCountDown() {
-		this.StopCoroutine(countingDown());
+		this.StopCoroutine("countingDown");
 		isInCounting = false;
 		countingImage.canvasRenderer.SetAlpha(0);
 		rotateView.gameObject.SetActive(false);

@@ -821,7 +821,7 @@ public class Room : MonoBehaviour {
 		if (chips < tipAmount) {
 			return;
 		}
-		playTipAnimationSelf ();
+		playTipAnimationSelf (tipAmount);
 		ZBTexasPokeGame.getInstance ().sendTipDealerAction (tipAmount);
 	}
 
@@ -835,12 +835,10 @@ public class Room : MonoBehaviour {
 		StartCoroutine (playTipAnimation (data));
 	}
 
-	private void playTipAnimationSelf(){
+	private void playTipAnimationSelf(long tipAmount){
 		DaShangResponse data = new DaShangResponse ();
 		data.who = ZBTexasPokeGame.getInstance ().player.getId();
-		// The local animation uses the raw small blind, so below 100 it shows and deducts less
-		// than the 100 sent in tipTheDealer.
-		data.chips = getSmallBlindBet ();
+		data.chips = tipAmount;
 		StartCoroutine (playTipAnimation (data));
 	}
 

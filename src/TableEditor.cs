@@ -148,11 +148,11 @@ public class TableEditor : MonoBehaviour
     }
 
     /// <summary>
-    /// Defaults to off here, while loadDefaultSettings defaults the toggle to on.
+    /// Defaults to on, as loadDefaultSettings defaults the toggle.
     /// </summary>
     public static bool getLastFastGame()
     {
-        return PlayerPrefs.GetInt(FASTGAME, 0) == 1;
+        return PlayerPrefs.GetInt(FASTGAME, 1) == 1;
     }
 
     public static bool getLastFivePlayer()

@@ -408,7 +408,7 @@ namespace ZBTexasPoker {
 			int winnerCount = UnityEngine.Random.Range(1,3);
 			for (int i =0 ; i < winnerCount ; i++) {
 				int rpos = UnityEngine.Random.Range(0, players.Count);
-				if (isPlayerOnTable(players [rpos])) {
+				if (isPlayerOnTable(players [rpos]) && players [rpos].status != 3) {
 					players [rpos].status = 3;
 					PlayerWinResponse win = new PlayerWinResponse ();
 					win.id = players [rpos].username;

@@ -2918,6 +2918,7 @@ namespace ZBTexasPoker {
             tex.Apply();
             // Encode texture into PNG
             var screenshot = tex.EncodeToPNG();
+            Destroy(tex);
 
             WWWForm wwwForm = new WWWForm();
             wwwForm.AddBinaryData("image", screenshot, "Screenshot.png");
