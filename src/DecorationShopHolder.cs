@@ -132,6 +132,7 @@ public class DecorationShopHolder : MonoBehaviour {
 			entertainment.isOn = false;
 			luxuries.gameObject.SetActive (true);
 			food.gameObject.SetActive (true);
+			ownedSwitch.SetActive (playerData == null || playerData.getId () == ZBTexasPokeGame.getInstance ().player.getId ());
 			break;
 		case 2:
 			luxuries.isOn = false;
@@ -139,7 +140,7 @@ public class DecorationShopHolder : MonoBehaviour {
 			food.isOn = false;
 			entertainment.isOn = false;
 			// The head tab hides the luxury and food toggles and the owned switch; tabs 1 and 3
-			// show the toggles again but leave the owned switch as it was.
+			// show the toggles again, and the owned switch when the shop is the local player's.
 			luxuries.gameObject.SetActive (false);
 			food.gameObject.SetActive (false);
 			ownedSwitch.SetActive (false);
@@ -151,6 +152,7 @@ public class DecorationShopHolder : MonoBehaviour {
 			entertainment.isOn = false;
 			luxuries.gameObject.SetActive (true);
 			food.gameObject.SetActive (true);
+			ownedSwitch.SetActive (playerData == null || playerData.getId () == ZBTexasPokeGame.getInstance ().player.getId ());
 			break;
 		case 4:
 			luxuries.isOn = false;
@@ -323,7 +325,7 @@ public class DecorationShopHolder : MonoBehaviour {
 	}
 
 	void createEntertainmentView() {
-
+		currentShow = 4;
 	}
 
 	void onBuyBtnClicked(SellableItemData data) {

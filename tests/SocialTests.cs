@@ -155,6 +155,14 @@ namespace Tests
                 Assert.Equal("Ace", run.Text("bottomBar/playername"));
                 run.Do("send personalPanel(Clone) changeHeadImage", "wait 0.5", "send decorationShopPrefab(Clone)/content/itemPrefab(Clone)#3 onBuyBtn", "wait 0.1");
                 Assert.Contains("\"headimg\":\"avatar3\"", run.SentOn("chat.chatHandler.updateHeadImage").Single());
+                const string Shop = "decorationShopPrefab(Clone)";
+                Assert.False(run.Active(Shop + "/ownedSwitch"));
+                run.Do("send " + Shop + " selectTab 1", "wait 0.1");
+                Assert.True(run.Active(Shop + "/ownedSwitch"));
+                run.Do("set " + Shop + "/luxuries false", "set " + Shop + "/entertainment true", "send " + Shop + " onToggleClick 1", "wait 0.1");
+                Assert.Empty(run.Texts(Shop + "/content"));
+                run.Do("set " + Shop + "/entertainment false", "set " + Shop + "/luxuries true", "send " + Shop + " onToggleClick 1", "wait 0.1");
+                Assert.Equal(6, run.Texts(Shop + "/content").Count(t => t.Contains("/price")));
                 run.Do("reply chat.chatHandler.updateHeadImage {}", "wait 0.5", "send personalPanel(Clone) openAchievementDialog", "wait 0.5",
                     "set achievementDialogPrefab(Clone)/wealthyToggle false", "set achievementDialogPrefab(Clone)/handsToggle true",
                     "send achievementDialogPrefab(Clone) onToggleClick 1", "wait 0.1");
