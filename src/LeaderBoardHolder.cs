@@ -403,6 +403,7 @@ public class LeaderBoardHolder : MonoBehaviour {
 				if (items[i].getPlayer().getId() == player.getId()) {
 					Destroy(items[i].gameObject);
 					items.RemoveAt(i);
+					itemDict.Remove(player.getId());
 					break;
 				}
 			}

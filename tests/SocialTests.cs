@@ -41,6 +41,10 @@ namespace Tests
                 Assert.Equal("Alice", run.Text(FriendRow + "/playerName"));
                 Assert.Single(run.Texts("list_parent"), t => t.Contains("/playerName"));
                 Assert.Equal("Active buddies 1/1", run.Text("friendTab/subtitle"));
+                Assert.DoesNotContain(run.Texts("leaderBoard/friendWeeklyContent"), t => t.EndsWith("/playername: Bob"));
+                run.Do("send HomePageUIManager toggleDialogPanel friendPanel", "send HomePageUIManager toggleDialogPanel friendPanel", "wait 0.2", Friends, "wait 0.5");
+                Assert.Contains(run.Texts("leaderBoard/friendWeeklyContent"), t => t.EndsWith("/playername: Bob"));
+                Assert.Contains(run.Texts("leaderBoard/content"), t => t.EndsWith("/playername: Bob"));
                 Assert.Empty(run.Exceptions);
             }
         }
