@@ -125,8 +125,11 @@ public class LeaderBoardScrollView : MonoBehaviour {
                 if (i < worldItems.Count) {
                     item = worldItems [i];
                 } else {
-                    // worldItems grows strictly in index order here, so worldItems[i] stays the
-                    // row for rank i.
+                    // Ranks a fast scroll skipped are created first, hidden, so worldItems grows
+                    // strictly in index order and worldItems[i] stays the row for rank i.
+                    while (worldItems.Count < i) {
+                        createItem(worldItems.Count).gameObject.SetActive(false);
+                    }
                     item = createItem(i);
                 }
                 

@@ -196,6 +196,24 @@ namespace Tests
         }
 
         [Fact]
+        public void AFastScrollDownAndBackShowsEachRankInItsOwnRow()
+        {
+            string rows = string.Join(",", Enumerable.Range(1, 20).Select(i => "{\"id\":\"w" + i + "\",\"nickname\":\"P" + i + "\",\"weekwin\":" + (100 - i) + ",\"headimg\":\"avatar1\"}"));
+            using (var run = Home(top: "reply chat.chatHandler.getTopNUsers {\"topnplayers\":[],\"myrank\":0,\"topnweekwin\":[" + rows + "],\"myrankweekwin\":30,\"topnweekchips\":[],\"myrankweekchips\":0}"))
+            {
+                var view = Host.Commands.Resolve("worldWeeklyScrollView").GetComponent<LeaderBoardScrollView>();
+                foreach (float y in new[] { 900f, 450f })
+                {
+                    view.content.anchoredPosition = new Vector2(0, y); // what the scroll rect does, then tells the view
+                    view.onScrollValueChanged(Vector2.zero);
+                }
+                Assert.Equal(new[] { "Guest", "P5", "P6", "P7", "P8", "P9" },
+                    run.Texts("worldWeeklyScrollView/content").Where(t => t.Contains("/playername")).Select(t => t.Split(": ")[1]));
+                Assert.Empty(run.Exceptions);
+            }
+        }
+
+        [Fact]
         public void OnlyANewRequestFromAKnownPlayerToThePlayerIsCountedAndARefusalTellsNoServer()
         {
             using (var run = Home())
