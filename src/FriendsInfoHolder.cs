@@ -65,6 +65,7 @@ public class FriendsInfoHolder : MonoBehaviour {
 			List<PlayerData> friends = ZBTexasPokeGame.getInstance ().getFriendList ();
 			if (friends != null) {
 				createListViewItems (friends);
+				friendPlaceHolder.SetActive (friends.Count == 0);
 				yield break;
 			}
 			// Stops polling once this component is disabled.
@@ -73,8 +74,7 @@ public class FriendsInfoHolder : MonoBehaviour {
 			}
 			yield return new WaitForSeconds (0.1f);
 		}
-		// The placeholder appears only after polling times out without a list or with an empty
-		// one.
+		// The placeholder also appears when polling times out without a list or with an empty one.
 		if (ZBTexasPokeGame.getInstance ().getFriendList () == null ||
 			ZBTexasPokeGame.getInstance ().getFriendList ().Count == 0){
 			friendPlaceHolder.SetActive(true);

@@ -254,6 +254,8 @@ namespace Tests
                 run.Do("send HomePageUIManager toggleDialogPanel friendPanel", "wait 0.2", "reply chat.chatHandler.getFriends {\"friends\":[]}", "wait 0.5");
                 Assert.Equal("Active buddies 0/0", run.Text("friendTab/subtitle"));
                 Assert.True(run.Active("friendTab/friendPlaceHolder"));
+                run.Do("send HomePageUIManager toggleDialogPanel friendPanel", "send HomePageUIManager toggleDialogPanel friendPanel", "wait 0.5");
+                Assert.True(run.Active("friendTab/friendPlaceHolder")); // the list it has, before the server answers again
                 Assert.Empty(run.Exceptions);
             }
         }
