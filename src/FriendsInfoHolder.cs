@@ -145,6 +145,10 @@ public class FriendsInfoHolder : MonoBehaviour {
 	//add --1, delete -1, else 0
 	//just update without reload all
 	public void onFriendChanged(int type, PlayerData friend) {
+		// Still polling: reloadFriends builds the list once it is there.
+		if (friends_items == null) {
+			return;
+		}
 		bool relayout = false;
 		// Only deletions change the list here; an added friend is not placed until the next
 		// reload.
