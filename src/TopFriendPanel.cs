@@ -22,6 +22,8 @@ public class TopFriendPanel : MonoBehaviour
 
 	private PlayerData pdata;
 
+	private Vector3 closeBtnPos;
+
 	private void Start ()
 	{
 	}
@@ -29,6 +31,11 @@ public class TopFriendPanel : MonoBehaviour
 	public void showFriendRequest (PlayerData pdata)
 	{
 		this.pdata = pdata;
+		// After an are-friends message, accept shows again and close goes back to its own slot.
+		if (!acceptBtn.gameObject.activeSelf) {
+			closeBtn.transform.localPosition = closeBtnPos;
+			acceptBtn.gameObject.SetActive (true);
+		}
 		StartCoroutine(ZBTexasPokeGame.loadSpriteFromString (pdata.getProfileImage(), new ZBTexasPokeGame.OnSpriteLoaded (onSpriteLoaded)));
 		msgText.text = pdata.getName () + LanguageService.Instance.GetStringByKey ("Game.WantToMakeFriends", " would like to add you as a poker buddy.");
 		// Kills any running slide first, so showing again restarts from the top instead of
@@ -42,8 +49,11 @@ public class TopFriendPanel : MonoBehaviour
 	{
 		StartCoroutine(ZBTexasPokeGame.loadSpriteFromString (headImage, new ZBTexasPokeGame.OnSpriteLoaded (onSpriteLoaded)));
 		msgText.text = LanguageService.Instance.GetStringByKey ("Game.AreFriends", "You are now buddies with ") + nickname + "!";
-		// Moves close into the accept button's slot and hides accept; nothing here restores
-		// either, so a later friend request reuses the changed layout.
+		// Moves close into the accept button's slot and hides accept; showFriendRequest puts
+		// both back.
+		if (acceptBtn.gameObject.activeSelf) {
+			closeBtnPos = closeBtn.transform.localPosition;
+		}
 		closeBtn.transform.position = acceptBtn.transform.position;
 		acceptBtn.gameObject.SetActive (false);
 		this.trans.DOKill ();
