@@ -167,7 +167,7 @@ public class AchievementDialog : MonoBehaviour
     /// tab.
     /// </summary>
     private void setupWealthyItems(){
-        AchievementItem item = Instantiate(itemCuPrefab);
+        AchievementItem item = null;
         Sprite sp = grayCu;
         for (int i = 0; i < wealthyItems.Length; i++) {
             if (i < 3) {
@@ -206,7 +206,7 @@ public class AchievementDialog : MonoBehaviour
     /// Same tier layout as the wealth tab, compared against handsPlayed.
     /// </summary>
     private void setupHandsItems(){
-        AchievementItem item = Instantiate(itemCuPrefab);
+        AchievementItem item = null;
         Sprite sp = grayCu;
         for (int i = 0; i < handsItems.Length; i++) {
             if (i < 3) {
@@ -242,7 +242,7 @@ public class AchievementDialog : MonoBehaviour
     /// Same tier layout, compared against hands won.
     /// </summary>
     private void setupWinItems(){
-        AchievementItem item = Instantiate(itemCuPrefab);
+        AchievementItem item = null;
         Sprite sp = grayCu;
         for (int i = 0; i < winItems.Length; i++) {
             if (i < 3) {

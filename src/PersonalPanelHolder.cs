@@ -133,7 +133,7 @@ public class PersonalPanelHolder : MonoBehaviour {
                 playerdata.detailInfo.achievement = string.Format("{0}_{1}_{2}", hand, "100000000", win);
             }
 
-			float winRatioValue=((float)win)/(float)hand;
+			float winRatioValue=hand>0?((float)win)/(float)hand:0f;
 			handPlayed.text=hand.ToString();
 			sngWin.text=win.ToString();
 			winRatio.text=winRatioValue.ToString("P1");
