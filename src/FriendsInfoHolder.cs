@@ -65,6 +65,7 @@ public class FriendsInfoHolder : MonoBehaviour {
 			List<PlayerData> friends = ZBTexasPokeGame.getInstance ().getFriendList ();
 			if (friends != null) {
 				createListViewItems (friends);
+				friendPlaceHolder.SetActive (friends.Count == 0);
 				yield break;
 			}
 			// Stops polling once this component is disabled.
@@ -73,8 +74,7 @@ public class FriendsInfoHolder : MonoBehaviour {
 			}
 			yield return new WaitForSeconds (0.1f);
 		}
-		// The placeholder appears only after polling times out without a list or with an empty
-		// one.
+		// The placeholder also appears when polling times out without a list or with an empty one.
 		if (ZBTexasPokeGame.getInstance ().getFriendList () == null ||
 			ZBTexasPokeGame.getInstance ().getFriendList ().Count == 0){
 			friendPlaceHolder.SetActive(true);
@@ -145,6 +145,10 @@ public class FriendsInfoHolder : MonoBehaviour {
 	//add --1, delete -1, else 0
 	//just update without reload all
 	public void onFriendChanged(int type, PlayerData friend) {
+		// Still polling: reloadFriends builds the list once it is there.
+		if (friends_items == null) {
+			return;
+		}
 		bool relayout = false;
 		// Only deletions change the list here; an added friend is not placed until the next
 		// reload.

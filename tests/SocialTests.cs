@@ -41,6 +41,10 @@ namespace Tests
                 Assert.Equal("Alice", run.Text(FriendRow + "/playerName"));
                 Assert.Single(run.Texts("list_parent"), t => t.Contains("/playerName"));
                 Assert.Equal("Active buddies 1/1", run.Text("friendTab/subtitle"));
+                Assert.DoesNotContain(run.Texts("leaderBoard/friendWeeklyContent"), t => t.EndsWith("/playername: Bob"));
+                run.Do("send HomePageUIManager toggleDialogPanel friendPanel", "send HomePageUIManager toggleDialogPanel friendPanel", "wait 0.2", Friends, "wait 0.5");
+                Assert.Contains(run.Texts("leaderBoard/friendWeeklyContent"), t => t.EndsWith("/playername: Bob"));
+                Assert.Contains(run.Texts("leaderBoard/content"), t => t.EndsWith("/playername: Bob"));
                 Assert.Empty(run.Exceptions);
             }
         }
@@ -160,6 +164,14 @@ namespace Tests
                 Assert.Equal("Ace", run.Text("bottomBar/playername"));
                 run.Do("send personalPanel(Clone) changeHeadImage", "wait 0.5", "send decorationShopPrefab(Clone)/content/itemPrefab(Clone)#3 onBuyBtn", "wait 0.1");
                 Assert.Contains("\"headimg\":\"avatar3\"", run.SentOn("chat.chatHandler.updateHeadImage").Single());
+                const string Shop = "decorationShopPrefab(Clone)";
+                Assert.False(run.Active(Shop + "/ownedSwitch"));
+                run.Do("send " + Shop + " selectTab 1", "wait 0.1");
+                Assert.True(run.Active(Shop + "/ownedSwitch"));
+                run.Do("set " + Shop + "/luxuries false", "set " + Shop + "/entertainment true", "send " + Shop + " onToggleClick 1", "wait 0.1");
+                Assert.Empty(run.Texts(Shop + "/content"));
+                run.Do("set " + Shop + "/entertainment false", "set " + Shop + "/luxuries true", "send " + Shop + " onToggleClick 1", "wait 0.1");
+                Assert.Equal(6, run.Texts(Shop + "/content").Count(t => t.Contains("/price")));
                 run.Do("reply chat.chatHandler.updateHeadImage {}", "wait 0.5", "send personalPanel(Clone) openAchievementDialog", "wait 0.5",
                     "set achievementDialogPrefab(Clone)/wealthyToggle false", "set achievementDialogPrefab(Clone)/handsToggle true",
                     "send achievementDialogPrefab(Clone) onToggleClick 1", "wait 0.1");
@@ -184,6 +196,24 @@ namespace Tests
             {
                 foreach (string list in new[] { "worldWeeklyScrollView/content", "worldScrollView/content" })
                     Assert.Equal(1 + System.Math.Min(count, 5), run.Texts(list).Count(t => t.Contains("/playername")));
+                Assert.Empty(run.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void AFastScrollDownAndBackShowsEachRankInItsOwnRow()
+        {
+            string rows = string.Join(",", Enumerable.Range(1, 20).Select(i => "{\"id\":\"w" + i + "\",\"nickname\":\"P" + i + "\",\"weekwin\":" + (100 - i) + ",\"headimg\":\"avatar1\"}"));
+            using (var run = Home(top: "reply chat.chatHandler.getTopNUsers {\"topnplayers\":[],\"myrank\":0,\"topnweekwin\":[" + rows + "],\"myrankweekwin\":30,\"topnweekchips\":[],\"myrankweekchips\":0}"))
+            {
+                var view = Host.Commands.Resolve("worldWeeklyScrollView").GetComponent<LeaderBoardScrollView>();
+                foreach (float y in new[] { 900f, 450f })
+                {
+                    view.content.anchoredPosition = new Vector2(0, y); // what the scroll rect does, then tells the view
+                    view.onScrollValueChanged(Vector2.zero);
+                }
+                Assert.Equal(new[] { "Guest", "P5", "P6", "P7", "P8", "P9" },
+                    run.Texts("worldWeeklyScrollView/content").Where(t => t.Contains("/playername")).Select(t => t.Split(": ")[1]));
                 Assert.Empty(run.Exceptions);
             }
         }
@@ -229,6 +259,8 @@ namespace Tests
                 run.Do("send HomePageUIManager toggleDialogPanel friendPanel", "wait 0.2", "reply chat.chatHandler.getFriends {\"friends\":[]}", "wait 0.5");
                 Assert.Equal("Active buddies 0/0", run.Text("friendTab/subtitle"));
                 Assert.True(run.Active("friendTab/friendPlaceHolder"));
+                run.Do("send HomePageUIManager toggleDialogPanel friendPanel", "send HomePageUIManager toggleDialogPanel friendPanel", "wait 0.5");
+                Assert.True(run.Active("friendTab/friendPlaceHolder")); // the list it has, before the server answers again
                 Assert.Empty(run.Exceptions);
             }
         }
