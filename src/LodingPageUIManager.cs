@@ -128,9 +128,7 @@ public class LodingPageUIManager : MonoBehaviour {
 		loading.SetActive(false);
 		tipsPanel.SetActive(false);
 		isShowTips = false;
-		// This StopCoroutine call is given a new enumerator, so clearing isShowTips is what ends
-		// the tips loop, at its next five-second wake-up.
-		StopCoroutine(showTips());
+		StopCoroutine("showTips");
 		guestBtn.SetActive(true);
 		fbBtn.SetActive(true);
 		textImage.SetActive(true);
@@ -142,7 +140,7 @@ public class LodingPageUIManager : MonoBehaviour {
 		loading.SetActive(true);
 		tipsPanel.SetActive(true);
 		isShowTips = true;
-		StartCoroutine(showTips());
+		StartCoroutine("showTips");
 		guestBtn.SetActive(false);
 		fbBtn.SetActive(false);
 		textImage.SetActive(false);
@@ -267,6 +265,10 @@ public class LodingPageUIManager : MonoBehaviour {
 			image = "avatar" + UnityEngine.Random.Range (3, 27);
 			needRegister = true;
 		} 
+		else
+		{
+			needRegister = false;
+		}
 		StartCoroutine(signInGame());
 	}
 
@@ -299,6 +301,7 @@ public class LodingPageUIManager : MonoBehaviour {
 		else if (fbholder.isFBLogin ()) 
 		{
 			userid = fbholder.getUserid();
+			needRegister = PlayerPrefs.GetInt (FACEBOOKLOGIN, 0) == 0;
 			getFBNameAndImage ();
 		} 
 		else 
@@ -310,7 +313,9 @@ public class LodingPageUIManager : MonoBehaviour {
 	public void getFBNameAndImage()
 	{
 		// Name and image arrive in separate callbacks in either order; each starts sign-in only
-		// once the other value is present.
+		// once the other value is present, so both are cleared of any earlier attempt first.
+		username = string.Empty;
+		image = string.Empty;
 		fbholder.getUserName (onFBUserNameReady);	
 		fbholder.getUserImage (onFBUserImageReady);
 	}

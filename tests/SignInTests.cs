@@ -122,6 +122,28 @@ namespace Tests
         }
 
         [Fact]
+        public void SignInRetriedAfterRefusalsSendsOneRequestOfTheRightKind()
+        {
+            using (var run = new GameRun())
+            {
+                run.SignInAsGuest();
+                run.Restart();
+                string refused = "reply " + Login + " {\"error\":\"server busy\"}";
+                AtSignIn(run).Do(refused, "wait 2", "send LoadingPage hideLoginFailed",
+                    "fb 1000123 Ann https://pics.example/ann.png", "send LoadingPage signInUsingFacebook", "wait 0.5");
+                LoginRequest fb = Request(run.SentOn(Login).Last());
+                Assert.Equal((1, "1000123", "Ann"), (fb.type, fb.username, fb.nickname));
+                run.Do(refused, "wait 2", "send LoadingPage hideLoginFailed", "send LoadingPage signInUsingFacebook", "wait 0.5");
+                Assert.Equal(3, run.SentOn(Login).Count);
+                run.Do(refused, "wait 2", "send LoadingPage hideLoginFailed", "send LoadingPage signInAsGuest", "wait 0.5");
+                LoginRequest guest = Request(run.SentOn(Login).Last());
+                Assert.Equal((0, SystemInfo.deviceUniqueIdentifier, "", ""), (guest.type, guest.username, guest.nickname, guest.headimg));
+                run.Do(GameRun.LoginReply(), "wait 2");
+                Assert.Equal("Home", run.Scene);
+            }
+        }
+
+        [Fact]
         public void SignOutFromSettingsReturnsToSignInAndStaysSignedOut()
         {
             using (var run = new GameRun())
