@@ -234,9 +234,12 @@ namespace Tests
         {
             using (var run = new GameRun())
             {
-                AtSignIn(run).Do("key Escape", "wait 0.1");
+                AtSignIn(run);
+                GameObject.Find("Canvas").transform.position = new Vector3(640, 360, 0);
+                run.Do("key Escape", "wait 0.1");
                 Assert.Contains("Canvas/simple_alert_dialog(Clone)/title: Leave", run.Texts());
                 Assert.Contains("Canvas/simple_alert_dialog(Clone)/negativeBtn: NO", run.Texts());
+                Assert.Equal(new Vector3(640, 360, 0), GameObject.Find("simple_alert_dialog(Clone)").transform.position);
                 run.Do("send simple_alert_dialog(Clone) onDialogButton 1", "wait 0.1");
                 Assert.DoesNotContain(run.Texts(), t => t.Contains("simple_alert_dialog"));
                 run.Do("key Escape", "wait 0.1");
