@@ -105,12 +105,12 @@ public class HomePageUIManager : MonoBehaviour
 	private bool showSign;
 
 	/// <summary>
-	/// These are the Y positions for start, room and sng when the ad button is hidden. The
-	/// adsPositionY values are all zero unless set in the Inspector.
+	/// These are the Y positions for start, room and sng when the ad button is hidden, and for
+	/// start, room, sng and ad when it is shown: the same steps, around the same middle.
 	/// </summary>
 	private int[] noAdsPositionY = new int[3] { -40, -60, -80 };
 
-	private int[] adsPositionY = new int[4];
+	private int[] adsPositionY = new int[4] { -30, -50, -70, -90 };
 
 	private string lastSceneName;
 
@@ -516,14 +516,14 @@ public class HomePageUIManager : MonoBehaviour
 	{
 		loading.SetActive(true);
 		isShowTips = true;
-		StartCoroutine(showTips());
+		StartCoroutine("showTips");
 	}
 
 	private void hideLoading()
 	{
 		loading.SetActive(false);
 		isShowTips = false;
-		StopCoroutine(showTips());
+		StopCoroutine("showTips");
 	}
 
 	private IEnumerator showTips()
@@ -545,7 +545,7 @@ public class HomePageUIManager : MonoBehaviour
 	{
 		ZBTexasPokeGame.getInstance().getSoundManager().playButtonHitSound();
 		Transform transform = GameObject.Find("Canvas").transform;
-		DecorationShopHolder decorationShopHolder = UnityEngine.Object.Instantiate(decorationShopPrefab, transform.position, Quaternion.identity);
+		DecorationShopHolder decorationShopHolder = UnityEngine.Object.Instantiate(decorationShopPrefab);
 		decorationShopHolder.selectTab(idx);
 		decorationShopHolder.transform.SetParent(transform, false);
 	}
@@ -559,7 +559,7 @@ public class HomePageUIManager : MonoBehaviour
 	{
 		ZBTexasPokeGame.getInstance().getSoundManager().playButtonHitSound();
 		Transform transform = GameObject.Find("Canvas").transform;
-		ShopDialog shopDialog = UnityEngine.Object.Instantiate(shopDialogPrefab, transform.position, Quaternion.identity);
+		ShopDialog shopDialog = UnityEngine.Object.Instantiate(shopDialogPrefab);
 		shopDialog.setFrom("home");
 		shopDialog.transform.SetParent(transform, false);
 	}

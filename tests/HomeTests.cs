@@ -36,6 +36,9 @@ namespace Tests
                 Assert.Equal("play_now", UnityEngine.Object.FindObjectOfType<HomePageLanguageManager>().playNow.GetComponent<UnityEngine.UI.Image>().sprite.name);
                 Assert.Equal("{\"id\":\"u1\"}", run.SentOn("chat.chatHandler.getFriends").Single());
                 Assert.Equal("{\"topn\":100}", run.SentOn("chat.chatHandler.getTopNUsers").Single());
+                run.Do("send HomePageUIManager showAdBtn");
+                Assert.Equal(4, new[] { "start", "room", "sng", "ad" }
+                    .Select(b => Host.Commands.Resolve("HomePageUIManager/" + b + "BtnNoWrapper").GetComponent<RectTransform>().anchoredPosition.y).Distinct().Count());
                 Assert.Empty(run.Exceptions);
             }
         }
