@@ -35,7 +35,8 @@ public class MeiRiQianDao : MonoBehaviour
     void Start()
     {
         fakeTime = false;
-        didSign = false;
+        // Today's reward is claimed once: the claim's date is kept.
+        didSign = PlayerPrefs.GetString("MeiRiQianDaoClaim", string.Empty) == DateTime.Now.ToString("MM/dd/yyyy");
         string lastCountTimeStr = PlayerPrefs.GetString("MeiRiQianDao", string.Empty);
         ContinueSignCount = PlayerPrefs.GetInt("LianxuDengLu", 0);
         long lastLong;
@@ -62,17 +63,18 @@ public class MeiRiQianDao : MonoBehaviour
             fakeTime = true;
             timespan = 233333;
         }
-        // Any open within 24 hours of the previous one counts as the next day, so two opens in the
-        // same day both advance the streak.
-        if (timespan < 86400 && !fakeTime)
+        // Calendar days since the last recorded open: another open the same day keeps the streak,
+        // the next day advances it, and a longer gap starts it again.
+        long days = fakeTime ? 2 : (DateTime.Today - new DateTime(lastCountTime).Date).Days;
+        if (days <= 1)
         {
             // After day 7 the count wraps to 1, so ContinueSignCount stays between 1 and 7. The
             // images, gous, gradients and addCoins arrays need at least seven entries.
-            if (ContinueSignCount <= 6)
+            if (days == 1 && ContinueSignCount <= 6)
             {
                 ContinueSignCount++;
             }
-            else {
+            else if (days == 1) {
                 ContinueSignCount = 1;
             }
             // Days 5 to 7 sit past the visible part of the track, so the scroll view is moved to
@@ -90,8 +92,8 @@ public class MeiRiQianDao : MonoBehaviour
             ContinueSignCount = 1;
             PlayerPrefs.Save();
         }
-        // The stored time is refreshed on every open, not only on sign-in, so the 24-hour window
-        // is measured from the latest open.
+        // The stored time is refreshed on every open, not only on sign-in, so the days are
+        // counted from the latest open.
         lastCountTime = DateTime.Now.Ticks;
         PlayerPrefs.SetString("MeiRiQianDao", lastCountTime.ToString());
         PlayerPrefs.Save();
@@ -111,7 +113,8 @@ public class MeiRiQianDao : MonoBehaviour
 
     public void Sign()
     {
-        // Guards against paying twice when the button is pressed again during the panel animation.
+        // Guards against paying twice, when the button is pressed again during the panel animation
+        // or the panel is opened again the same day.
         if (didSign)
         {
             return;
@@ -129,6 +132,8 @@ public class MeiRiQianDao : MonoBehaviour
             gradients[i].enabled = true;
             // Index i is 0 to 6. For example, on day 3 the player gets addCoins[2].
             PlayerDataSlot.Instance.Money += addCoins[i];
+            PlayerPrefs.SetString("MeiRiQianDaoClaim", DateTime.Now.ToString("MM/dd/yyyy"));
+            PlayerPrefs.Save();
         }
         // The reward panel shrinks after 1.5 s. The sale panel starts growing just after it has
         // fully shrunk, at 2.01 s.
