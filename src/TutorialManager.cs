@@ -133,18 +133,15 @@ public class TutorialManager : MonoSingletion<TutorialManager>
                     }
                 }
 
-                // Only start_btn also gets the Canvas override of its direct children restored.
-                if (kvp.Key.name == "start_btn")
+                // The Canvas override of its direct children is restored too, as reorderTheObj
+                // switched it off.
+                foreach (Transform child in kvp.Key.transform)
                 {
 
-                    foreach (Transform child in kvp.Key.transform)
+                    aCanvas = child.GetComponent<Canvas>();
+                    if (aCanvas != null)
                     {
-
-                        aCanvas = child.GetComponent<Canvas>();
-                        if (aCanvas != null)
-                        {
-                            aCanvas.overrideSorting = true;
-                        }
+                        aCanvas.overrideSorting = true;
                     }
                 }
             }

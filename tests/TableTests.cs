@@ -462,6 +462,7 @@ namespace Tests
                 Assert.Equal(1, PlayerPrefs.GetInt("show_tutorial"));
                 run.Do("wait 5");
                 Assert.False(run.Active("tutorial_mask"));
+                Assert.All(Host.Commands.Resolve("action_group").GetComponentsInChildren<Canvas>(), c => Assert.True(c.overrideSorting));
             }
         }
     }
