@@ -56,6 +56,8 @@ public class GradeProgressBar : MonoBehaviour
             {
                 addxpText.text = "+" + addxp + "XP" ;
                 addxpText.gameObject.SetActive(true);
+                // An earlier gain's pending fade-out would hide this one early.
+                addxpText.DOKill();
                 addxpText.DOFade(1f, 0.2f);
                 StartCoroutine(hideAddXpTextWithDelay());
             } else

@@ -51,6 +51,11 @@ public class RewardAnimationController : MonoBehaviour {
         TouchFlag = false;
         ShowGiftAndBtn();
     }
+    private void OnDisable()
+    {
+        // The halo's endless rotation ends with the panel; OnEnable starts it again.
+        halo.transform.DOKill();
+    }
     public void Close()
     {
         if (TouchFlag == false)

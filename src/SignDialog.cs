@@ -88,10 +88,10 @@ public class SignDialog : MonoBehaviour
             }
 
             // The item after the last signed day is lit, or the last signed day itself when
-            // already signed today; from six signed days on, day seven stays lit.
+            // already signed today; past seven signed days, day seven stays lit.
             if ((i == signDays && !isSameDay)
                 || ((i == (signDays -1)) && isSameDay)
-                || ((signDays >= 6) && i == 6))
+                || ((signDays >= 7) && i == 6))
             {
                 currentDay = i;
                 item.setLight(true);

@@ -55,6 +55,7 @@ public class TaskItemPanel : MonoBehaviour
 		}
 		else
 		{
+			isComplete = false;
 			rewardBtn.interactable = false;
 			rewardBtn.GetComponent<Image> ().sprite = notCompleteBtnImage;
 		}

@@ -108,6 +108,8 @@ public class TaskManager : MonoSingletion<TaskManager> {
 
 		if(userSNGDailyMaxBet < showBuyChipsTask50kValue){
 			showBuyChipTask = true;
+		}else{
+			showBuyChipTask = false;
 		}
 
 		// Falls back to the first entry, then takes the last entry in array order below half the
