@@ -108,7 +108,7 @@ public class ChatInfoHolder : MonoBehaviour {
 
         for (int i = chatdatalist.Count - 1; i >= 0; i--)
         {
-            ChatItemHolder newitem = Instantiate(chatItemPrefab, chatContent.position, Quaternion.identity);
+            ChatItemHolder newitem = Instantiate(chatItemPrefab, Vector3.zero, Quaternion.identity);
             newitem.setChatData(chatdatalist[i], chatdatalist[i].playerid == ZBTexasPokeGame.getInstance().player.getId()? mySprite : targetSprite);
 
             RectTransform myTransform = newitem.GetComponent<RectTransform>();
@@ -132,7 +132,7 @@ public class ChatInfoHolder : MonoBehaviour {
     public void onChatListAdded(int type, ChatData chat)
     {
         if (chat.playerid != chatTarget.getId() && chat.to != chatTarget.getId()) return;
-        ChatItemHolder newitem = Instantiate(chatItemPrefab, chatContent.position, Quaternion.identity);
+        ChatItemHolder newitem = Instantiate(chatItemPrefab, Vector3.zero, Quaternion.identity);
         newitem.setChatData(chat, chat.playerid == ZBTexasPokeGame.getInstance().player.getId() ? mySprite : targetSprite);
         RectTransform myTransform = newitem.GetComponent<RectTransform>();
         float height = newitem.getHeight();

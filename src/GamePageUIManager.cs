@@ -440,7 +440,7 @@ public class GamePageUIManager : MonoBehaviour
 		ZBTexasPokeGame.getInstance().getSoundManager().playButtonHitSound();
         Transform currentCanvas = mCanvas.transform;
         
-        DecorationShopHolder decorationShop = Instantiate(decorationShopPrefab, currentCanvas.position, Quaternion.identity) as DecorationShopHolder;
+        DecorationShopHolder decorationShop = Instantiate(decorationShopPrefab, Vector3.zero, Quaternion.identity) as DecorationShopHolder;
 		decorationShop.transform.SetParent(currentCanvas,false);
 		decorationShop.selectTab(3);
         decorationShop.setPlayerData(player);
@@ -451,7 +451,7 @@ public class GamePageUIManager : MonoBehaviour
         ZBTexasPokeGame.getInstance().getSoundManager().playButtonHitSound();
         Transform currentCanvas=mCanvas.transform;
         
-        BuyItemDialog buyItemDialog = Instantiate(buyItemDialogPrefab, currentCanvas.position, Quaternion.identity) as BuyItemDialog;
+        BuyItemDialog buyItemDialog = Instantiate(buyItemDialogPrefab, Vector3.zero, Quaternion.identity) as BuyItemDialog;
         buyItemDialog.setData(data,player,onBuyComplete);
         buyItemDialog.transform.SetParent(currentCanvas,false);
     }
@@ -529,7 +529,7 @@ public class GamePageUIManager : MonoBehaviour
 		ZBTexasPokeGame.getInstance().getSoundManager().playButtonHitSound();
         Transform currentCanvas=mCanvas.transform;
         
-        ShopDialog shopDialog = Instantiate(shopDialogPrefab, currentCanvas.position, Quaternion.identity) as ShopDialog;
+        ShopDialog shopDialog = Instantiate(shopDialogPrefab, Vector3.zero, Quaternion.identity) as ShopDialog;
         shopDialog.setFrom("game");
         shopDialog.transform.SetParent(currentCanvas,false);
     }

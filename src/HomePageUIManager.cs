@@ -545,7 +545,7 @@ public class HomePageUIManager : MonoBehaviour
 	{
 		ZBTexasPokeGame.getInstance().getSoundManager().playButtonHitSound();
 		Transform transform = GameObject.Find("Canvas").transform;
-		DecorationShopHolder decorationShopHolder = UnityEngine.Object.Instantiate(decorationShopPrefab);
+		DecorationShopHolder decorationShopHolder = UnityEngine.Object.Instantiate(decorationShopPrefab, Vector3.zero, Quaternion.identity);
 		decorationShopHolder.selectTab(idx);
 		decorationShopHolder.transform.SetParent(transform, false);
 	}
@@ -559,7 +559,7 @@ public class HomePageUIManager : MonoBehaviour
 	{
 		ZBTexasPokeGame.getInstance().getSoundManager().playButtonHitSound();
 		Transform transform = GameObject.Find("Canvas").transform;
-		ShopDialog shopDialog = UnityEngine.Object.Instantiate(shopDialogPrefab);
+		ShopDialog shopDialog = UnityEngine.Object.Instantiate(shopDialogPrefab, Vector3.zero, Quaternion.identity);
 		shopDialog.setFrom("home");
 		shopDialog.transform.SetParent(transform, false);
 	}

@@ -893,7 +893,7 @@ public class Room : MonoBehaviour {
 
 	public void showBuyinDialog(){
 		Transform canvansTransform = GameObject.Find ("Canvas").transform;
-		BuyinEditor buyinDialog = Instantiate (buyinEditorPrefab, canvansTransform.position, Quaternion.identity)as BuyinEditor;
+		BuyinEditor buyinDialog = Instantiate (buyinEditorPrefab, Vector3.zero, Quaternion.identity)as BuyinEditor;
 		// The buy-in bounds are based on the big blind, twice the small blind.
 		buyinDialog.setBuyinBorder (currentRoom.smallBet * 2);
 		buyinDialog.onClickSubmitBtn = makeBuyIn;
@@ -1920,7 +1920,7 @@ public class Room : MonoBehaviour {
 
 	void showShopDialog(){
 		Transform canvansTransform = GameObject.Find ("Canvas").transform;
-		ShopDialog shopDialog = Instantiate (shopDialogPrefab, canvansTransform.position, Quaternion.identity)as ShopDialog;
+		ShopDialog shopDialog = Instantiate (shopDialogPrefab, Vector3.zero, Quaternion.identity)as ShopDialog;
 
 		shopDialog.onCloseBtn = showBuyinDialog;
 		shopDialog.transform.SetParent (canvansTransform, false);

@@ -123,11 +123,11 @@ public class SimpleAlertDialog : MonoBehaviour
 
     /// <summary>
     /// The title and message are set before parenting. SetParent with false keeps the local
-    /// transform values, so the dialog sits where the prefab places it within the parent.
+    /// transform values, so the dialog sits at its parent's origin.
     /// </summary>
     public static SimpleAlertDialog createAndAdd(SimpleAlertDialog prefab, Transform parent, string title, string msg)
     {
-        SimpleAlertDialog dialog = Object.Instantiate(prefab);
+        SimpleAlertDialog dialog = Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
         dialog.setTitle(title);
         dialog.setMsg(msg);
         dialog.transform.SetParent(parent, false);

@@ -1458,7 +1458,7 @@ namespace ZBTexasPoker {
             {
                 return;
             }
-            RewardAnimationController controller = Instantiate(rewardDialogPrefab, canvasobj.transform.position, Quaternion.identity);
+            RewardAnimationController controller = Instantiate(rewardDialogPrefab, Vector3.zero, Quaternion.identity);
             controller.GetChipsNumber = chips;
             controller.transform.SetParent(canvasobj.transform, false);
         }
@@ -3189,7 +3189,7 @@ namespace ZBTexasPoker {
             {
                 return;
             }
-            reconnectingPanel = Instantiate(reconnectingPanelPrefab, currentCanvas.position, Quaternion.identity);
+            reconnectingPanel = Instantiate(reconnectingPanelPrefab, Vector3.zero, Quaternion.identity);
             reconnectingPanel.transform.SetParent(currentCanvas, false);
         }
 
