@@ -184,24 +184,22 @@ public class PlayerDataSlot: MonoSingletion<PlayerDataSlot> {
                 }
                 return;
             }
-            money = value;
             // An increase is split into 15 equal steps plus a remainder. Going from 100 to 132
             // gives steps of 2 and a remainder of 2.
-            long d = (money - i) / 15;
-            long m = (money - i) % 15;
+            long d = (value - i) / 15;
+            long m = (value - i) % 15;
             // The coroutine runs to its first yield right away, so after this set, Money already
-            // reads start plus one step, not the target.
-            StartCoroutine(jumpMoneyText(i, d, m));
+            // reads start plus one step, not the target. Each step adds to the balance, so a
+            // change made meanwhile is kept.
+            StartCoroutine(jumpMoneyText(d, m));
         }
     }
 
-    private IEnumerator jumpMoneyText(long start,long delta,long left)
+    private IEnumerator jumpMoneyText(long delta,long left)
     {
-        long n = start;
         for (int j = 0; j < 15; j++)
         {
-            n += delta;
-            money = n;
+            money += delta;
             if (updatePlayerData != null)
             {
                 updatePlayerData();
@@ -213,8 +211,7 @@ public class PlayerDataSlot: MonoSingletion<PlayerDataSlot> {
         if (left != 0)
         {
             yield return 0.05;
-            n += left;
-            money = n;
+            money += left;
             if (updatePlayerData != null)
             {
                 updatePlayerData();

@@ -227,6 +227,12 @@ namespace Tests
                 Assert.False(run.Active("getFreeCoins"));
                 Assert.Matches("^(15:00|14:5[0-9])$", run.Text("FreeCoins/nogoruJiGan"));
             }
+            // A spin while the coins are still counted up on the balance is charged too.
+            using (var run = EnterSlot(5000))
+            {
+                run.Do("send FreeCoins getCoins", "wait 0.6", Spin, Release, "wait 10");
+                Assert.Equal(5000 + 200 - 100 + Slot.scoreGetThisRound, Money);
+            }
             long fiveMinutesAgo = DateTime.Now.AddMinutes(-5).Ticks;
             using (var run = EnterSlot(50000, 1, () => PlayerPrefs.SetString("fifteen_minutes_count", fiveMinutesAgo.ToString())))
             {
