@@ -236,8 +236,11 @@ public class AnimateScoreTextScript : MonoBehaviour {
 			scoreText.text = ZBTexasPoker.ZBTexasPokeGame.getTotalStrForChips (from);
 		}
 		yield return new WaitForSeconds (0.1f);
-		//Clear(boolean destroy)将全部tweeners清除
-		DOTween.Clear (false);
+		// Stops the pulsing loops of this win display only; other tweens in the game go on.
+		rect.DOKill ();
+		if (BigWinController != null) {
+			BigWinController.textImage.DOKill ();
+		}
 		rect.DOScale (Vector3.one, Time.deltaTime);
 		yield return new WaitForSeconds (0.1f);
 
@@ -257,9 +260,9 @@ public class AnimateScoreTextScript : MonoBehaviour {
 		Sequence seq = DOTween.Sequence ();
 		seq.Append (rect.DOScale (b1, 0.2f));
 		seq.Append (rect.DOScale (b2, 0.2f));
-		// Loops of two 0.2s steps, 100 times, about 40 seconds, unless DOTween.Clear stops them
-		// first.
-		seq.SetLoops (100);
+		// Loops of two 0.2s steps, 100 times, about 40 seconds, unless the end of the count-up
+		// stops them first.
+		seq.SetLoops (100).SetTarget (rect);
 	}
 
 	public void StopImmediately () {

@@ -11,13 +11,13 @@ public class SlotBigWinHugeWinAnimationController : MonoBehaviour {
 
 	/// <summary>
 	/// Grows and shrinks the title image in steps of 0.2 s, 100 times over, as the score text does,
-	/// unless DOTween.Clear stops it first.
+	/// unless the end of the count-up stops it first.
 	/// </summary>
 	public void ScaleTextImage () {
 		textImage.localScale = Vector3.one;
 		Sequence seq = DOTween.Sequence ();
 		seq.Append (textImage.DOScale (new Vector3 (1.15f, 1.15f, 1.15f), 0.2f));
 		seq.Append (textImage.DOScale (new Vector3 (0.85f, 0.85f, 0.85f), 0.2f));
-		seq.SetLoops (100);
+		seq.SetLoops (100).SetTarget (textImage);
 	}
 }

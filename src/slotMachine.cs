@@ -315,6 +315,9 @@ public class slotMachine : MonoBehaviour
 
 						return ;
 					}
+					// The round is played, priced and scored at the lowered bet.
+					moneyBetThisRound = bet_controller.betMoney();
+					PreSpinController.checkWinPreviously();
 
 				}	else	{
 					gameHandler.SpinHandler.OutOfMoneyPanel.SetActive (true);

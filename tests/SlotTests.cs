@@ -138,6 +138,30 @@ namespace Tests
         }
 
         [Fact]
+        public void AutoSpinLowersTheBetWhenTheBalanceRunsShort()
+        {
+            // A bet of 10000 from 15000: the first spin (first50[6]) loses, the second (first50[7]) is
+            // steered to a big win and is played at the lowered bet of 100 (2% of the 5000 left).
+            using (var run = EnterSlot(15000, 1, () => PlayerPrefs.SetInt("TOTALPLAYSLOT", 6)))
+            {
+                var light = GameObject.Find("SpinManager").GetComponent<SpinManager>().AutoSpinInsideLight;
+                for (int i = 0; i < 5; i++) run.Do("send betManager addBetPerline");
+                Assert.Equal("10K", run.Text("TotalText"));
+                run.Do(Spin, "wait 0.6", Release, "wait 30");
+                Assert.Equal("100", run.Text("TotalText"));
+                float alpha = light.color.a;
+                run.Do("wait 0.5");
+                Assert.NotEqual(alpha, light.color.a); // the auto-spin light still pulses after the wins shown
+                run.Do(Spin, Release, "wait 20");
+                Assert.Equal(SlotState.gameState.Normal, State);
+                var sent = run.SentOn("game.tableHandler.updateChips");
+                // Each spin sends the win it pays, and adds the experience of the bet it charged.
+                Assert.Equal(Money - 15000, sent.Sum(s => long.Parse(System.Text.RegularExpressions.Regex.Match(s, "\"chips\":(-?\\d+)").Groups[1].Value)));
+                Assert.Equal(1 + 22.5f + 2 * (sent.Count - 1), PlayerDataSlot.Instance.Experience);
+            }
+        }
+
+        [Fact]
         public void ThreeBonusSymbolsGiveFiveFreeSpinsPaidAtTheEnd()
         {
             // Seed 141: the first spin shows three bonus symbols.
