@@ -272,7 +272,8 @@ public class GameController : MonoBehaviour
                 TotalWin = 0;
         }
 
-        if (TotalBet + mt.ThisBet <= MaxBet && TotalBet + mt.ThisBet <= PlayerDataSlot.Instance.Money)
+        // A chip already counted is within the limits as it stands; only a new one is checked.
+        if (mt.DidAddIntoGame || TotalBet + mt.ThisBet <= MaxBet && TotalBet + mt.ThisBet <= PlayerDataSlot.Instance.Money)
         {
             // A zero-value chip is never counted and is sent back like a rejected one.
             if (mt.ThisBet == 0)
@@ -708,7 +709,8 @@ public class GameController : MonoBehaviour
         canTouchUI = false;
     }
     /// <summary>
-    /// Touch is always enabled on the way back, whatever originAbility saved.
+    /// Touch comes back only if it was on when the page appeared, so a spinning wheel stays closed
+    /// to bets.
     /// </summary>
     public void EnableUI()
     {
@@ -716,6 +718,5 @@ public class GameController : MonoBehaviour
         {
             canTouchUI = true;
         }
-        canTouchUI = true;
     }
 }

@@ -102,6 +102,14 @@ namespace Tests
                 Text history = Host.Commands.Resolve("OldNumberPanel/NumberTextPrefab(Clone)").GetComponent<Text>();
                 Assert.Equal("1", history.text);
                 Assert.Equal(Color.red, history.color);
+                // A page opened and closed while the wheel turns leaves the bets closed to touch.
+                Drop(run, "Chip100", 147, 112, "Numbers");
+                run.Do("send GameController spin", "send MonoSingletionRoot ShowUI OutOfMoneyMessagePanel", "wait 1",
+                    "send MonoSingletionRoot HideUI OutOfMoneyMessagePanel", "wait 1");
+                int chips = Engine.AllObjects.Count(g => g.name == "trigglePrefab(Clone)");
+                run.Do("mouse 600 -300 down", "send Chip100 OnMouseDown", "mouse 147 12", "send Chip100 OnMouseDrag", "wait 0.1");
+                Assert.Equal(chips, Engine.AllObjects.Count(g => g.name == "trigglePrefab(Clone)"));
+                Assert.Equal(4800, Slot.Money);
             }
         }
 
