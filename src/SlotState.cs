@@ -60,12 +60,13 @@ public class SlotState : MonoBehaviour {
                     if (OnSateAddEX != null)
                         OnSateAddEX();
                     break;
-                // OnStateEnterNormal is one-shot: handlers run once and the list is cleared, so
-                // each waiter must re-subscribe.
+                // OnStateEnterNormal is one-shot: the list is cleared before its handlers run, so
+                // each waiter must re-subscribe, and may do so from its handler.
                 case gameState.Normal:
                     if(OnStateEnterNormal != null) {
-                        OnStateEnterNormal();
+                        StateDelegate handlers = OnStateEnterNormal;
                         OnStateEnterNormal = null;
+                        handlers();
                     }
                     break;
                 default:
