@@ -11,7 +11,7 @@ public class Bonus6UIScript : BonusUIScript {
 	// Use this for initialization
 	void Start () {
 		stopTarget = 2;
-		int[] possables = allPossable[0];
+		int[] possables = allPossable[BonusManager.BonusLevl];
 
 		rewards = this.RandomArray (possables);
 		OnWinCountChange += wintextChange;
@@ -34,8 +34,7 @@ public class Bonus6UIScript : BonusUIScript {
 		GameObject target = GameObject.Find ("Player");
 		GameHandler handler = target.GetComponent<GameHandler> ();
 		int bet = handler.BetHandler.BET_PER_LINE;
-		// With no win, 20 times the bet per line is paid; only the first reward table is ever
-		// used.
+		// With no win, 20 times the bet per line is paid.
 		int winMoneyCount = WinCount != 0 ? WinCount : 20;
 		int totalCount = winMoneyCount*bet;
 		resultText.text = "恭喜你获得了" + totalCount + "个金币";
