@@ -37,9 +37,10 @@ public class DoubleUpHandler : MonoBehaviour
         set
         {
             moneyMultiples = value;
+            long shown = moneyGetThisRoundToPlay;
             moneyGetThisRoundToPlay = moneyGetThisRoundToPlay * value;
 
-            dynamicSetMoneyText(moneyGetThisRoundToPlay);
+            dynamicSetMoneyText(shown, moneyGetThisRoundToPlay);
 
             if (value == 0)
             {
@@ -236,11 +237,9 @@ public class DoubleUpHandler : MonoBehaviour
     /// Counts the shown amount up to the new total in 15 equal steps, then adds the remainder, e.g.
     /// 600 to 1200 gives 15 steps of 40 and no remainder.
     /// </summary>
-    void dynamicSetMoneyText(long money)
+    void dynamicSetMoneyText(long start, long money)
     {
-        // Requires moneyDisplay to hold a plain integer; a shortened display string would make the
-        // parse throw.
-        long start = long.Parse(moneyDisplay.text);
+        // Counts from the stake shown before, not from the display, which shortens 1200 to "1.2K".
         long delta = (money - start);
         long each = delta / 15;
         long left = delta % 15;
@@ -269,9 +268,8 @@ public class DoubleUpHandler : MonoBehaviour
     //离开双倍
     public void leaveDoubleUpPanel()
     {
-        // Pays out whatever the display currently shows, so it relies on the count-up having
-        // finished.
-        long outMoney = long.Parse(moneyDisplay.text);
+        // Pays out the whole stake, even while its count-up is still showing a part of it.
+        long outMoney = moneyGetThisRoundToPlay;
         MonoSingletion<PlayerDataSlot>.Instance.Money += outMoney;
 
         this.gameObject.SetActive(false);
