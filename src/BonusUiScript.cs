@@ -96,9 +96,9 @@ public class BonusUIScript : MonoBehaviour {
         for (int n = btns.Length - 1; n >= 0; n--)
         {
           
-            // Unity's int Range excludes the max, so mm is below n and an element never stays in
-            // place; at n = 0 Range(0, 0) returns 0.
-            int mm = Random.Range(0, n);
+            // Unity's int Range excludes the max, so mm is from 0 to n and an element may stay in
+            // place.
+            int mm = Random.Range(0, n + 1);
            
             int temp = btns[mm];
             btns[mm] = btns[n];

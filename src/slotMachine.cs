@@ -1081,10 +1081,10 @@ public class slotMachine : MonoBehaviour
 	}
 
 	public int[] RandomArray(int[] btns){
-		// This swap loop moves elements in place and returns the same array. The element at index
-		// 0 is never picked, because the upper bound of Random.Range is excluded.
+		// This swap loop moves elements in place and returns the same array. The pick includes i
+		// itself (Random.Range excludes its upper bound), so an element may stay in place.
 		for (int i = btns.Length-1; i >=0 ; i--) {
-			var rand = UnityEngine.Random.Range (0, i);
+			var rand = UnityEngine.Random.Range (0, i + 1);
 			var temp = btns [rand];
 			btns [rand] = btns [i];
 			btns [i] = temp;
