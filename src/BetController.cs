@@ -134,9 +134,10 @@ public class BetController : MonoBehaviour
 				//筹码不够
 				if (i == 0) {
 					//线数减到0都不够
-					while (LINE_PLAYED * Bet_Number_List [0] > tempMoney) {
+					while (LINE_PLAYED > 1 && LINE_PLAYED * Bet_Number_List [0] > tempMoney) {
 						LINE_PLAYED--;
 					}
+					StaticPlayedLines = LINE_PLAYED;
 
 					if (LINE_PLAYED * (Bet_Number_List [0]) <= tempMoney) {
 						//刚刚减到0
@@ -235,7 +236,8 @@ public class BetController : MonoBehaviour
 				// and the text are only updated at the end.
 				bet_num_index--;
 			} else {
-				// Returns false with the index already at 0 and BET_PER_LINE not yet updated.
+				// Returns false with the bet lowered to the smallest level.
+				Bet_num_index = bet_num_index;
 				return false;
 			}
 		}
