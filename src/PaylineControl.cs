@@ -65,12 +65,12 @@ public class PaylineControl : MonoBehaviour
         if (eachWinLine == null)
         {
             eachWinLine = Instantiate(paylinePrefab) as GameObject;
-            eachWinLine.transform.SetSiblingIndex(26);
             eachWinLine.transform.position = paylinePrefab.transform.position;
             eachWinLine.SetActive(true);
             eachImage = eachWinLine.GetComponent<Image>();
             eachWinLine.transform.localScale = Vector3.one;
             eachWinLine.transform.SetParent(canvasObject.transform, false);
+            eachWinLine.transform.SetSiblingIndex(26);
         }
         keepShowing = true;
 
@@ -88,11 +88,11 @@ public class PaylineControl : MonoBehaviour
         {
             eachWinLine = Instantiate(paylinePrefab) as GameObject;
             eachWinLine.transform.position = paylinePrefab.transform.position;
-            eachWinLine.transform.SetSiblingIndex(26);
             eachWinLine.SetActive(true);
             eachImage = eachWinLine.GetComponent<Image>();
             eachWinLine.transform.localScale = Vector3.one;
             eachWinLine.transform.SetParent(canvasObject.transform, false);
+            eachWinLine.transform.SetSiblingIndex(26);
         }
 
         wonLines.Clear();
