@@ -75,6 +75,8 @@ public class ScoreTextController : MonoBehaviour
 			}
 			textDisplay.enabled = true;
 
+			// An earlier count-up still running would write over this one and hide it early.
+			StopAllCoroutines ();
 			StartCoroutine (jumpMoneyText (start, delta, left, step));
 		}
 	}
