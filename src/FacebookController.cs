@@ -17,7 +17,6 @@ public class FacebookController : MonoBehaviour
         {
             var root = GameObject.Find("MonoSingletionRoot");
             mInstance = root.AddComponent<FacebookController>();
-            mInstance.initFB();
         }
         return mInstance;
     }
