@@ -44,11 +44,11 @@ public class DiscountDialog : MonoBehaviour {
 	}
 
 	void OnEnable() {
-		StartCoroutine (countDown ());
+		StartCoroutine ("countDown");
 	}
 
 	void OnDisable() {
-		StopCoroutine (countDown ());
+		StopCoroutine ("countDown");
 	}
 
 	IEnumerator countDown() {
