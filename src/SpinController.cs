@@ -162,8 +162,8 @@ public class SpinController : MonoBehaviour
     public void RandomRotate()
     {
         // Upper bound is exclusive, so slots 0..37 are picked with equal chance.
-        int rt = Random.Range(0, 38);
-        selectValue = numDic[rt];
+        int slot = Random.Range(0, 38);
+        selectValue = numDic[slot];
         if (selectValue <= 35)
         {
             selectNumberString = (selectValue + 1).ToString();
@@ -181,8 +181,7 @@ public class SpinController : MonoBehaviour
         // Each slot turns the wheel by 9.47 degrees, about 360/38. Example: slot 10 gives 94.7
         // degrees.
         float baseAngle = 9.47f;
-        Quaternion quaternion = Quaternion.Euler(0, 0, baseAngle * rt);
-        realSpinView.localRotation = quaternion;
+        realSpinView.localRotation = Quaternion.Euler(0, 0, baseAngle * slot);
         // The result label stays hidden until ShowResult.
         resuleText.transform.parent.gameObject.SetActive(false);
 
