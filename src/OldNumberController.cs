@@ -54,15 +54,14 @@ public class OldNumberController : MonoBehaviour {
             realNumbers = "00";
         }
         GameObject t = Instantiate(NumberTextPrefab);
-        Text tt = t.GetComponent<Text>();
-        tt.text = realNumbers;
-        tt.color = colorForNumber(rs);
+        Text numberText = t.GetComponent<Text>();
+        numberText.text = realNumbers;
+        numberText.color = colorForNumber(rs);
         t.transform.SetParent(this.transform);
         t.transform.localScale = Vector3.one;
-        float showResultWindow = PanelWidth;
         // Each entry takes 40 units, with 21 units of margin. Example: width 421 gives (421-21)/40
         // = 10, so up to 9 entries are placed before the row starts scrolling.
-        if ((showResultWindow-21)/40 > resultList.Count)
+        if ((PanelWidth-21)/40 > resultList.Count)
         {
             float itemX = (resultList.Count - 1) * 40 + 0;
             t.GetComponent<RectTransform>().anchoredPosition = new Vector3(itemX, 0, 0);
