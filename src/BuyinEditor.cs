@@ -72,7 +72,7 @@ public class BuyinEditor : MonoBehaviour
     public void onSliderValueChanged(float value)
     {
         // Value truncated to whole blinds before multiplying.
-        long chips = (long)((int)value * bigbliend);
+        long chips = (int)value * bigbliend;
         current.text = ZBTexasPokeGame.getLongStrForChips(chips);
         if (chips > ZBTexasPokeGame.getInstance().player.getTotalMoney())
         {
@@ -109,7 +109,7 @@ public class BuyinEditor : MonoBehaviour
     public void onPlayNow()
     {
         ZBTexasPokeGame.getInstance().getSoundManager().playButtonHitSound();
-        long chips = (long)((int)slider.value * bigbliend);
+        long chips = (int)slider.value * bigbliend;
         if (chips > ZBTexasPokeGame.getInstance().player.getTotalMoney())
         {
             if (onClickShopBtn != null)

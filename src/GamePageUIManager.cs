@@ -430,7 +430,7 @@ public class GamePageUIManager : MonoBehaviour
 
 	public  void showUserDetailInfo(PlayerData player)
 	{
-        PersonalPanelHolder personalPanel = Instantiate(personalPanelPrefab) as PersonalPanelHolder;
+        PersonalPanelHolder personalPanel = Instantiate(personalPanelPrefab);
         personalPanel.setUserPlayerData(player);
         personalPanel.transform.SetParent(mCanvas.transform, false);
 	}
@@ -440,7 +440,7 @@ public class GamePageUIManager : MonoBehaviour
 		ZBTexasPokeGame.getInstance().getSoundManager().playButtonHitSound();
         Transform currentCanvas = mCanvas.transform;
         
-        DecorationShopHolder decorationShop = Instantiate(decorationShopPrefab, Vector3.zero, Quaternion.identity) as DecorationShopHolder;
+        DecorationShopHolder decorationShop = Instantiate(decorationShopPrefab, Vector3.zero, Quaternion.identity);
 		decorationShop.transform.SetParent(currentCanvas,false);
 		decorationShop.selectTab(3);
         decorationShop.setPlayerData(player);
@@ -451,7 +451,7 @@ public class GamePageUIManager : MonoBehaviour
         ZBTexasPokeGame.getInstance().getSoundManager().playButtonHitSound();
         Transform currentCanvas=mCanvas.transform;
         
-        BuyItemDialog buyItemDialog = Instantiate(buyItemDialogPrefab, Vector3.zero, Quaternion.identity) as BuyItemDialog;
+        BuyItemDialog buyItemDialog = Instantiate(buyItemDialogPrefab, Vector3.zero, Quaternion.identity);
         buyItemDialog.setData(data,player,onBuyComplete);
         buyItemDialog.transform.SetParent(currentCanvas,false);
     }
@@ -529,7 +529,7 @@ public class GamePageUIManager : MonoBehaviour
 		ZBTexasPokeGame.getInstance().getSoundManager().playButtonHitSound();
         Transform currentCanvas=mCanvas.transform;
         
-        ShopDialog shopDialog = Instantiate(shopDialogPrefab, Vector3.zero, Quaternion.identity) as ShopDialog;
+        ShopDialog shopDialog = Instantiate(shopDialogPrefab, Vector3.zero, Quaternion.identity);
         shopDialog.setFrom("game");
         shopDialog.transform.SetParent(currentCanvas,false);
     }
@@ -672,7 +672,7 @@ public class GamePageUIManager : MonoBehaviour
 		float speed = distance / 8;
 		float wait = 0.03f / speed;
 		for (int i=0; i < count; i ++) {
-			AnimateChips ac = Instantiate(animateChipPrefab) as AnimateChips;
+			AnimateChips ac = Instantiate(animateChipPrefab);
 			ac.transform.SetParent(movingChipsLayer.transform,false);
 			ac.setStartAndDestinationAndSpeed(start,destination,speed,(chips) => {
                 Destroy(chips.gameObject);
@@ -721,7 +721,7 @@ public class GamePageUIManager : MonoBehaviour
     public void showSmallBlindChangeMessage(long smallBlind)
     {
         
-        TopMessagePanel topMsgPanel = Instantiate(topMessagePanelPrefab) as TopMessagePanel;
+        TopMessagePanel topMsgPanel = Instantiate(topMessagePanelPrefab);
         Transform transform = mCanvas.transform;
         topMsgPanel.transform.SetParent(transform, false);
         // The big blind is always shown as twice the small blind. For example, 50 gives
@@ -736,14 +736,14 @@ public class GamePageUIManager : MonoBehaviour
     }
 
     public void showTopFriendRequestMsg(PlayerData pdata) {
-        TopFriendPanel topFriendPanel = Instantiate(topFriendPanelPrefab) as TopFriendPanel;
+        TopFriendPanel topFriendPanel = Instantiate(topFriendPanelPrefab);
         Transform transform = mCanvas.transform;
         topFriendPanel.transform.SetParent(transform, false);
         topFriendPanel.showFriendRequest(pdata);
     }
     
     public void showAreFriendsMsg(string nickname, string headImage) {
-        TopFriendPanel topFriendPanel = Instantiate(topFriendPanelPrefab) as TopFriendPanel;
+        TopFriendPanel topFriendPanel = Instantiate(topFriendPanelPrefab);
         Transform transform = mCanvas.transform;
         topFriendPanel.transform.SetParent(transform, false);
         topFriendPanel.showAreFriendsMsg(nickname,headImage);
@@ -752,7 +752,7 @@ public class GamePageUIManager : MonoBehaviour
     public void showAchievementMessage(string msg)
     {
 
-        TopMessagePanel topMsgPanel = Instantiate(topMessagePanelPrefab) as TopMessagePanel;
+        TopMessagePanel topMsgPanel = Instantiate(topMessagePanelPrefab);
         Transform transform = mCanvas.transform;
         topMsgPanel.transform.SetParent(transform, false);
         topMsgPanel.setMessage(msg);
@@ -761,7 +761,7 @@ public class GamePageUIManager : MonoBehaviour
     }
     
     public void showFallingCoins() {
-        GameObject fallingCoins = Instantiate(fallingCoinsPrefab) as GameObject;
+        GameObject fallingCoins = Instantiate(fallingCoinsPrefab);
         Transform transform = mCanvas.transform;
         fallingCoins.transform.SetParent(transform, false);
         // The coin effect is removed automatically after 2 seconds.

@@ -20,7 +20,7 @@ public class GetChipsAlertDialog : MonoBehaviour {
 
 
 	public static GetChipsAlertDialog createAndShow (GetChipsAlertDialog prefab, Transform parent, string chips) {
-		GetChipsAlertDialog dialog = GameObject.Instantiate (prefab, Vector3.zero, Quaternion.identity) as GetChipsAlertDialog;
+		GetChipsAlertDialog dialog = GameObject.Instantiate (prefab, Vector3.zero, Quaternion.identity);
 		dialog.setChips (chips);
 
 

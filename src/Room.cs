@@ -893,7 +893,7 @@ public class Room : MonoBehaviour {
 
 	public void showBuyinDialog(){
 		Transform canvansTransform = GameObject.Find ("Canvas").transform;
-		BuyinEditor buyinDialog = Instantiate (buyinEditorPrefab, Vector3.zero, Quaternion.identity)as BuyinEditor;
+		BuyinEditor buyinDialog = Instantiate (buyinEditorPrefab, Vector3.zero, Quaternion.identity);
 		// The buy-in bounds are based on the big blind, twice the small blind.
 		buyinDialog.setBuyinBorder (currentRoom.smallBet * 2);
 		buyinDialog.onClickSubmitBtn = makeBuyIn;
@@ -1323,7 +1323,7 @@ public class Room : MonoBehaviour {
 	}
 
 	private void instantiatePlayer(PlayerData data,int pos){
-		Transform playerTransform = (Transform)Instantiate (playerPrefabs);
+		Transform playerTransform = Instantiate (playerPrefabs);
 		Player p = playerTransform.GetComponent<Player> ();
 		p.setDealPoint (dealPoint);
 		p.setPlayerData (data);
@@ -1497,7 +1497,7 @@ public class Room : MonoBehaviour {
 	}
 
 	private void createCardGameObject(int card,Transform transform){
-		Transform cardTransform = (Transform)Instantiate (cardPrefab, Vector3.zero, Quaternion.identity);
+		Transform cardTransform = Instantiate (cardPrefab, Vector3.zero, Quaternion.identity);
 		Card c = cardTransform.GetComponent<Card> ();
 
 		commonCards.Add (c);
@@ -1920,7 +1920,7 @@ public class Room : MonoBehaviour {
 
 	void showShopDialog(){
 		Transform canvansTransform = GameObject.Find ("Canvas").transform;
-		ShopDialog shopDialog = Instantiate (shopDialogPrefab, Vector3.zero, Quaternion.identity)as ShopDialog;
+		ShopDialog shopDialog = Instantiate (shopDialogPrefab, Vector3.zero, Quaternion.identity);
 
 		shopDialog.onCloseBtn = showBuyinDialog;
 		shopDialog.transform.SetParent (canvansTransform, false);

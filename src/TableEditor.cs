@@ -209,7 +209,7 @@ public class TableEditor : MonoBehaviour
         HomePageUIManager homepage = GameObject.FindObjectOfType<HomePageUIManager>();
 
         Transform canvas = GameObject.Find("Canvas").transform;
-        BuyinEditor editor = GameObject.Instantiate(buyinEditorPrefab) as BuyinEditor;
+        BuyinEditor editor = GameObject.Instantiate(buyinEditorPrefab);
         // The big blind is passed to the editor as its bound.
         editor.setBuyinBorder(GameRoomData.getBigBlind(roomtype));
         editor.onClickSubmitBtn = onBuyinSubmit;
