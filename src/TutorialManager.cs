@@ -35,21 +35,21 @@ public class TutorialManager : MonoSingletion<TutorialManager>
     //初始化highLight會顯示的labelList
     List<GameObject> GettLabelList()
     {
-        if (highLightObjList == null)
-        {
-            highLightObjList = new List<GameObject>();
-        }
-        return highLightObjList;
-    }
-
-    //初始化被挖洞的objectList
-    List<GameObject> GetHighLightObjList()
-    {
         if (labelList == null)
         {
             labelList = new List<GameObject>();
         }
         return labelList;
+    }
+
+    //初始化被挖洞的objectList
+    List<GameObject> GetHighLightObjList()
+    {
+        if (highLightObjList == null)
+        {
+            highLightObjList = new List<GameObject>();
+        }
+        return highLightObjList;
     }
 
     //初始化被挖洞的objectParentList
