@@ -76,10 +76,10 @@ public class BuyinEditor : MonoBehaviour
         current.text = ZBTexasPokeGame.getLongStrForChips(chips);
         if (chips > ZBTexasPokeGame.getInstance().player.getTotalMoney())
         {
-			Color newAlpha = new Color(0.55f,0.55f,0.55f);
-            current.color = newAlpha;
-            minText.color = newAlpha;
-            maxText.color = newAlpha;
+			Color buyTextColor = new Color(0.55f,0.55f,0.55f);
+            current.color = buyTextColor;
+            minText.color = buyTextColor;
+            maxText.color = buyTextColor;
             playBtnImage.sprite = buychips;
         }else
         {

@@ -10,9 +10,9 @@ public class GamePageLanguageManager : MonoBehaviour {
     public GameObject callPanelAllIn;
 
 	void Start () {
-        string show = LanguageService.Instance.Language.Name;
+        string language = LanguageService.Instance.Language.Name;
         // Needs a sprite under Sprites/game/<language name>/allin in Resources.
-        Sprite allInSprite = Resources.Load<Sprite>("Sprites/game/" + show + "/allin");
+        Sprite allInSprite = Resources.Load<Sprite>("Sprites/game/" + language + "/allin");
         callPanelAllIn.GetComponent<Image>().sprite = allInSprite;
     }
 	

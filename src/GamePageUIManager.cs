@@ -607,8 +607,8 @@ public class GamePageUIManager : MonoBehaviour
 	/// </summary>
 	private  void checkPlayerStatus()
 	{
-		PlayerStatus tmp = ZBTexasPokeGame.getInstance().player.getCurrentStatus();
-		if (tmp == PlayerStatus.InAction || tmp == PlayerStatus.WaitForAction) {
+		PlayerStatus status = ZBTexasPokeGame.getInstance().player.getCurrentStatus();
+		if (status == PlayerStatus.InAction || status == PlayerStatus.WaitForAction) {
 			menuBgLobby.checkButtonState(false);
 			menuBgTable.checkButtonState(false);
 		} else {

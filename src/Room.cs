@@ -771,10 +771,10 @@ public class Room : MonoBehaviour {
 		((RectTransform)(giftImage.transform)).GetComponent<RectTransform>().sizeDelta = ((RectTransform)(dest.giftbtn.transform)).GetComponent<RectTransform>().sizeDelta;
 		dest.giftbtn.SetActive(false);
 		Vector3 start = fromplayer.giftbtn.transform.position;
-		Vector3 target1 = dest.giftbtn.transform.position;
-		go.transform.position = new Vector3(start.x,start.y,target1.z - 50) ;
+		Vector3 targetPos = dest.giftbtn.transform.position;
+		go.transform.position = new Vector3(start.x,start.y,targetPos.z - 50) ;
 
-		go.transform.DOMove (new Vector3 (target1.x, target1.y, target1.z - 50), 1.5f);
+		go.transform.DOMove (new Vector3 (targetPos.x, targetPos.y, targetPos.z - 50), 1.5f);
 
 		StartCoroutine (changeGiftImage (go, dest, giftSprite,1.7f));
 	}
@@ -1360,7 +1360,7 @@ public class Room : MonoBehaviour {
 
 	private void updatePlayerPos(){
 		string log = string.Empty;
-		string log1 = string.Empty;
+		string moveLog = string.Empty;
 		List<PlayerData> otherplayers = currentRoom.otherplayers;
 		for (int i = 0; i < otherplayers.Count; i++) {
 			PlayerData p = otherplayers [i];
@@ -1389,11 +1389,11 @@ public class Room : MonoBehaviour {
 				pv.transform.position = playerslots[pos].position;
 				pv.setPosIndex (pos);
 				playerPos [pos] = p.getId ();
-				log1 += "(move:" + pos + " " + p.getId () + ")";
+				moveLog += "(move:" + pos + " " + p.getId () + ")";
 			}
 			log += "(i:" + i + " p:" + otherplayers [i].getId () + " pos:" + otherplayers [i].activeInfo.position + "),";
 		}
-		print (log + log1);
+		print (log + moveLog);
 		dumppos ();
 	}
 
@@ -1936,10 +1936,10 @@ public class Room : MonoBehaviour {
 			if (!playerDict.ContainsKey (localeId)) {
 				return;
 			}
-			Player countTransform = playerDict [localeId];
+			Player player = playerDict [localeId];
 			ChatBubble bubble = getChatBubble ();
 			bubble.setTextMsg (chat.said);
-			RectTransform countTRect = countTransform.GetComponent<RectTransform> ();
+			RectTransform countTRect = player.GetComponent<RectTransform> ();
 			RectTransform bubbleRect = bubble.GetComponent<RectTransform> ();
 			// The bubble opens toward the table centre: to the right of left-side seats and below
 			// top seats, offset 60 units from the seat.
@@ -1990,27 +1990,27 @@ public class Room : MonoBehaviour {
 
 		// Cards are numbered 0–51 as suit block times 13 plus rank. Example: 14 gives suit 2,
 		// hearts, and rank 2.
-		int a = card / 13 + 1;
+		int suit = card / 13 + 1;
 		string huase = string.Empty;
-		if (a == 1) {
+		if (suit == 1) {
 			huase = "♠️";
-		} else if (a == 2) {
+		} else if (suit == 2) {
 			huase = "♥️️";
-		} else if (a == 3) {
+		} else if (suit == 3) {
 			huase = "️♣️";
-		} else if (a == 4) {
+		} else if (suit == 4) {
 			huase = "♦️";
 		}
 
-		int b = card % 13 + 1;
-		string huanhao = b + "";
-		if (b == 1) {
+		int rank = card % 13 + 1;
+		string huanhao = rank + "";
+		if (rank == 1) {
 			huanhao = "A";
-		} else if (b == 11) {
+		} else if (rank == 11) {
 			huanhao = "J";
-		} else if (b == 12) {
+		} else if (rank == 12) {
 			huanhao = "Q";
-		} else if (b == 13) {
+		} else if (rank == 13) {
 			huanhao = "K";
 		}
 
@@ -2242,10 +2242,10 @@ public class Room : MonoBehaviour {
 	}
 
 	private void minusNoActionCount(){
-		int zeroFlag = currentRoom.minusNoActionCount ();
+		int remaining = currentRoom.minusNoActionCount ();
 		// Once the idle count reaches zero outside SNG rooms, the local player is stood up and the
 		// count is reset.
-		if (zeroFlag <= 0 && !ZBTexasPokeGame.getInstance ().isSngroom ()) {
+		if (remaining <= 0 && !ZBTexasPokeGame.getInstance ().isSngroom ()) {
 			resetNoActionCount ();
 			ZBTexasPokeGame.getInstance ().standUpReally ();
 			ZBTexasPokeGame.getInstance ().showMsgAfterThreeMiss ();
