@@ -722,8 +722,7 @@ public class GamePageUIManager : MonoBehaviour
     {
         
         TopMessagePanel topMsgPanel = Instantiate(topMessagePanelPrefab);
-        Transform transform = mCanvas.transform;
-        topMsgPanel.transform.SetParent(transform, false);
+        topMsgPanel.transform.SetParent(mCanvas.transform, false);
         // The big blind is always shown as twice the small blind. For example, 50 gives
         // "$50/$100".
         long bigBlind = smallBlind*2;
@@ -737,15 +736,13 @@ public class GamePageUIManager : MonoBehaviour
 
     public void showTopFriendRequestMsg(PlayerData pdata) {
         TopFriendPanel topFriendPanel = Instantiate(topFriendPanelPrefab);
-        Transform transform = mCanvas.transform;
-        topFriendPanel.transform.SetParent(transform, false);
+        topFriendPanel.transform.SetParent(mCanvas.transform, false);
         topFriendPanel.showFriendRequest(pdata);
     }
     
     public void showAreFriendsMsg(string nickname, string headImage) {
         TopFriendPanel topFriendPanel = Instantiate(topFriendPanelPrefab);
-        Transform transform = mCanvas.transform;
-        topFriendPanel.transform.SetParent(transform, false);
+        topFriendPanel.transform.SetParent(mCanvas.transform, false);
         topFriendPanel.showAreFriendsMsg(nickname,headImage);
     }
 
@@ -753,8 +750,7 @@ public class GamePageUIManager : MonoBehaviour
     {
 
         TopMessagePanel topMsgPanel = Instantiate(topMessagePanelPrefab);
-        Transform transform = mCanvas.transform;
-        topMsgPanel.transform.SetParent(transform, false);
+        topMsgPanel.transform.SetParent(mCanvas.transform, false);
         topMsgPanel.setMessage(msg);
         topMsgPanel.setBgImage(true);
         topMsgPanel.show();
@@ -762,8 +758,7 @@ public class GamePageUIManager : MonoBehaviour
     
     public void showFallingCoins() {
         GameObject fallingCoins = Instantiate(fallingCoinsPrefab);
-        Transform transform = mCanvas.transform;
-        fallingCoins.transform.SetParent(transform, false);
+        fallingCoins.transform.SetParent(mCanvas.transform, false);
         // The coin effect is removed automatically after 2 seconds.
         Destroy(fallingCoins, 2);
     }

@@ -738,8 +738,7 @@ public class Player : MonoBehaviour {
 	public void showDetailInfoPanel() {
 		ZBTexasPokeGame.getInstance().getSoundManager().playButtonHitSound();
 		if (manager == null) {
-			var obj = GameObject.Find("GamePageUIManager");
-			manager = obj.GetComponent<GamePageUIManager>();
+			manager = GameObject.Find("GamePageUIManager").GetComponent<GamePageUIManager>();
 		}
 		manager.showUserDetailInfo(playerdata);
 	}
@@ -752,8 +751,7 @@ public class Player : MonoBehaviour {
 			return;
 		}
 		if (manager == null) {
-			var obj = GameObject.Find("GamePageUIManager");
-			manager = obj.GetComponent<GamePageUIManager>();
+			manager = GameObject.Find("GamePageUIManager").GetComponent<GamePageUIManager>();
 		}
 		manager.openDecorantionShop(playerdata);
 	}
