@@ -72,7 +72,7 @@ public class Room : MonoBehaviour {
 	public ChatBubble dealerChatBubble;
 	private string[] dealerThanksMsgArray = new string[]{"Thanks","All the Best","Much appreciate","Good luck"};
 	private int bubbleCount = 0;
-	private Queue<RoomAction> actionQueueTwo;
+	private Queue<RoomAction> giftActionQueue;
 	public GameObject gameActionWindow;
 	public GameObject allGameActionChat;
 	private Text allGameActionChatContent;
@@ -114,7 +114,7 @@ public class Room : MonoBehaviour {
 
 	void Start () {
 		actionQueue = new Queue<RoomAction>();
-		actionQueueTwo = new Queue<RoomAction>();
+		giftActionQueue = new Queue<RoomAction>();
 		commonCards = new List<Card>();
 		players = new List<Player>();
 		playerPos = new string[playerslots.Count];
@@ -150,7 +150,7 @@ public class Room : MonoBehaviour {
 			pushAction(RoomActionType.TableEvent,initTableEvent);
 		}
 		StartCoroutine (dealWithActionQuene ());
-		StartCoroutine (dealWithActionQueneTwo ());
+		StartCoroutine (dealWithGiftActionQueue ());
 	}
 
 	void OnDestroy(){
@@ -162,7 +162,7 @@ public class Room : MonoBehaviour {
 		// A new iterator instance is not the one started in Start, so these calls stop nothing.
 		// The coroutines end when the component is destroyed.
 		StopCoroutine (dealWithActionQuene ());
-		StopCoroutine (dealWithActionQueneTwo ());
+		StopCoroutine (dealWithGiftActionQueue ());
 	}
 
 	void pushAction(RoomActionType actionType,object data){
@@ -170,9 +170,9 @@ public class Room : MonoBehaviour {
 		actionQueue.Enqueue (action);
 	}
 
-	void pushActionTwo(RoomActionType actionType,object data){
+	void pushGiftAction(RoomActionType actionType,object data){
 		RoomAction action = new RoomAction (actionType,data);
-		actionQueueTwo.Enqueue (action);
+		giftActionQueue.Enqueue (action);
 	}
 
 	public void OnDealWithTableEvent(TableEventResponse state){
@@ -206,10 +206,10 @@ public class Room : MonoBehaviour {
 	}
 
 	public void OnDealWithGiftEvent(GiftResponse data){
-		pushActionTwo(RoomActionType.Gift,data);
+		pushGiftAction(RoomActionType.Gift,data);
 	}
 	public void OnDealWithDaShangEvent(DaShangResponse data){
-		pushActionTwo(RoomActionType.DaShang,data);
+		pushGiftAction(RoomActionType.DaShang,data);
 	}
 
 
@@ -218,13 +218,13 @@ public class Room : MonoBehaviour {
 	/// The gift and tip queue is drained at most one item every 0.3 s, independent of the
 	/// table-event queue, so gift animations never hold up the game.
 	/// </summary>
-	IEnumerator dealWithActionQueneTwo(){
+	IEnumerator dealWithGiftActionQueue(){
 		while (true) {
-			if (actionQueueTwo.Count == 0) {
+			if (giftActionQueue.Count == 0) {
 				yield return new WaitForSeconds (0.3f);
 				continue;
 			}
-			RoomAction action = actionQueueTwo.Dequeue ();
+			RoomAction action = giftActionQueue.Dequeue ();
 			switch (action.actionType) {
 
 			case RoomActionType.Gift:
@@ -1463,7 +1463,7 @@ public class Room : MonoBehaviour {
 		// Any queued events from the old room are dropped. currentRoom is null, so the next table
 		// event goes through the first-entry path.
 		actionQueue.Clear ();
-		actionQueueTwo.Clear ();
+		giftActionQueue.Clear ();
 	}
 
 	void updateRoomInfo(){
