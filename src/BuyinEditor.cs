@@ -72,14 +72,14 @@ public class BuyinEditor : MonoBehaviour
     public void onSliderValueChanged(float value)
     {
         // Value truncated to whole blinds before multiplying.
-        long chips = (long)((int)value * bigbliend);
+        long chips = (int)value * bigbliend;
         current.text = ZBTexasPokeGame.getLongStrForChips(chips);
         if (chips > ZBTexasPokeGame.getInstance().player.getTotalMoney())
         {
-			Color newAlpha = new Color(0.55f,0.55f,0.55f);
-            current.color = newAlpha;
-            minText.color = newAlpha;
-            maxText.color = newAlpha;
+			Color buyTextColor = new Color(0.55f,0.55f,0.55f);
+            current.color = buyTextColor;
+            minText.color = buyTextColor;
+            maxText.color = buyTextColor;
             playBtnImage.sprite = buychips;
         }else
         {
@@ -109,7 +109,7 @@ public class BuyinEditor : MonoBehaviour
     public void onPlayNow()
     {
         ZBTexasPokeGame.getInstance().getSoundManager().playButtonHitSound();
-        long chips = (long)((int)slider.value * bigbliend);
+        long chips = (int)slider.value * bigbliend;
         if (chips > ZBTexasPokeGame.getInstance().player.getTotalMoney())
         {
             if (onClickShopBtn != null)

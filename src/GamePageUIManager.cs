@@ -430,7 +430,7 @@ public class GamePageUIManager : MonoBehaviour
 
 	public  void showUserDetailInfo(PlayerData player)
 	{
-        PersonalPanelHolder personalPanel = Instantiate(personalPanelPrefab) as PersonalPanelHolder;
+        PersonalPanelHolder personalPanel = Instantiate(personalPanelPrefab);
         personalPanel.setUserPlayerData(player);
         personalPanel.transform.SetParent(mCanvas.transform, false);
 	}
@@ -440,7 +440,7 @@ public class GamePageUIManager : MonoBehaviour
 		ZBTexasPokeGame.getInstance().getSoundManager().playButtonHitSound();
         Transform currentCanvas = mCanvas.transform;
         
-        DecorationShopHolder decorationShop = Instantiate(decorationShopPrefab, Vector3.zero, Quaternion.identity) as DecorationShopHolder;
+        DecorationShopHolder decorationShop = Instantiate(decorationShopPrefab, Vector3.zero, Quaternion.identity);
 		decorationShop.transform.SetParent(currentCanvas,false);
 		decorationShop.selectTab(3);
         decorationShop.setPlayerData(player);
@@ -451,7 +451,7 @@ public class GamePageUIManager : MonoBehaviour
         ZBTexasPokeGame.getInstance().getSoundManager().playButtonHitSound();
         Transform currentCanvas=mCanvas.transform;
         
-        BuyItemDialog buyItemDialog = Instantiate(buyItemDialogPrefab, Vector3.zero, Quaternion.identity) as BuyItemDialog;
+        BuyItemDialog buyItemDialog = Instantiate(buyItemDialogPrefab, Vector3.zero, Quaternion.identity);
         buyItemDialog.setData(data,player,onBuyComplete);
         buyItemDialog.transform.SetParent(currentCanvas,false);
     }
@@ -529,7 +529,7 @@ public class GamePageUIManager : MonoBehaviour
 		ZBTexasPokeGame.getInstance().getSoundManager().playButtonHitSound();
         Transform currentCanvas=mCanvas.transform;
         
-        ShopDialog shopDialog = Instantiate(shopDialogPrefab, Vector3.zero, Quaternion.identity) as ShopDialog;
+        ShopDialog shopDialog = Instantiate(shopDialogPrefab, Vector3.zero, Quaternion.identity);
         shopDialog.setFrom("game");
         shopDialog.transform.SetParent(currentCanvas,false);
     }
@@ -607,8 +607,8 @@ public class GamePageUIManager : MonoBehaviour
 	/// </summary>
 	private  void checkPlayerStatus()
 	{
-		PlayerStatus tmp = ZBTexasPokeGame.getInstance().player.getCurrentStatus();
-		if (tmp == PlayerStatus.InAction || tmp == PlayerStatus.WaitForAction) {
+		PlayerStatus status = ZBTexasPokeGame.getInstance().player.getCurrentStatus();
+		if (status == PlayerStatus.InAction || status == PlayerStatus.WaitForAction) {
 			menuBgLobby.checkButtonState(false);
 			menuBgTable.checkButtonState(false);
 		} else {
@@ -672,7 +672,7 @@ public class GamePageUIManager : MonoBehaviour
 		float speed = distance / 8;
 		float wait = 0.03f / speed;
 		for (int i=0; i < count; i ++) {
-			AnimateChips ac = Instantiate(animateChipPrefab) as AnimateChips;
+			AnimateChips ac = Instantiate(animateChipPrefab);
 			ac.transform.SetParent(movingChipsLayer.transform,false);
 			ac.setStartAndDestinationAndSpeed(start,destination,speed,(chips) => {
                 Destroy(chips.gameObject);
@@ -721,9 +721,8 @@ public class GamePageUIManager : MonoBehaviour
     public void showSmallBlindChangeMessage(long smallBlind)
     {
         
-        TopMessagePanel topMsgPanel = Instantiate(topMessagePanelPrefab) as TopMessagePanel;
-        Transform transform = mCanvas.transform;
-        topMsgPanel.transform.SetParent(transform, false);
+        TopMessagePanel topMsgPanel = Instantiate(topMessagePanelPrefab);
+        topMsgPanel.transform.SetParent(mCanvas.transform, false);
         // The big blind is always shown as twice the small blind. For example, 50 gives
         // "$50/$100".
         long bigBlind = smallBlind*2;
@@ -736,34 +735,30 @@ public class GamePageUIManager : MonoBehaviour
     }
 
     public void showTopFriendRequestMsg(PlayerData pdata) {
-        TopFriendPanel topFriendPanel = Instantiate(topFriendPanelPrefab) as TopFriendPanel;
-        Transform transform = mCanvas.transform;
-        topFriendPanel.transform.SetParent(transform, false);
+        TopFriendPanel topFriendPanel = Instantiate(topFriendPanelPrefab);
+        topFriendPanel.transform.SetParent(mCanvas.transform, false);
         topFriendPanel.showFriendRequest(pdata);
     }
     
     public void showAreFriendsMsg(string nickname, string headImage) {
-        TopFriendPanel topFriendPanel = Instantiate(topFriendPanelPrefab) as TopFriendPanel;
-        Transform transform = mCanvas.transform;
-        topFriendPanel.transform.SetParent(transform, false);
+        TopFriendPanel topFriendPanel = Instantiate(topFriendPanelPrefab);
+        topFriendPanel.transform.SetParent(mCanvas.transform, false);
         topFriendPanel.showAreFriendsMsg(nickname,headImage);
     }
 
     public void showAchievementMessage(string msg)
     {
 
-        TopMessagePanel topMsgPanel = Instantiate(topMessagePanelPrefab) as TopMessagePanel;
-        Transform transform = mCanvas.transform;
-        topMsgPanel.transform.SetParent(transform, false);
+        TopMessagePanel topMsgPanel = Instantiate(topMessagePanelPrefab);
+        topMsgPanel.transform.SetParent(mCanvas.transform, false);
         topMsgPanel.setMessage(msg);
         topMsgPanel.setBgImage(true);
         topMsgPanel.show();
     }
     
     public void showFallingCoins() {
-        GameObject fallingCoins = Instantiate(fallingCoinsPrefab) as GameObject;
-        Transform transform = mCanvas.transform;
-        fallingCoins.transform.SetParent(transform, false);
+        GameObject fallingCoins = Instantiate(fallingCoinsPrefab);
+        fallingCoins.transform.SetParent(mCanvas.transform, false);
         // The coin effect is removed automatically after 2 seconds.
         Destroy(fallingCoins, 2);
     }

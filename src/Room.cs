@@ -72,7 +72,7 @@ public class Room : MonoBehaviour {
 	public ChatBubble dealerChatBubble;
 	private string[] dealerThanksMsgArray = new string[]{"Thanks","All the Best","Much appreciate","Good luck"};
 	private int bubbleCount = 0;
-	private Queue<RoomAction> actionQueueTwo;
+	private Queue<RoomAction> giftActionQueue;
 	public GameObject gameActionWindow;
 	public GameObject allGameActionChat;
 	private Text allGameActionChatContent;
@@ -114,7 +114,7 @@ public class Room : MonoBehaviour {
 
 	void Start () {
 		actionQueue = new Queue<RoomAction>();
-		actionQueueTwo = new Queue<RoomAction>();
+		giftActionQueue = new Queue<RoomAction>();
 		commonCards = new List<Card>();
 		players = new List<Player>();
 		playerPos = new string[playerslots.Count];
@@ -150,7 +150,7 @@ public class Room : MonoBehaviour {
 			pushAction(RoomActionType.TableEvent,initTableEvent);
 		}
 		StartCoroutine (dealWithActionQuene ());
-		StartCoroutine (dealWithActionQueneTwo ());
+		StartCoroutine (dealWithGiftActionQueue ());
 	}
 
 	void OnDestroy(){
@@ -162,7 +162,7 @@ public class Room : MonoBehaviour {
 		// A new iterator instance is not the one started in Start, so these calls stop nothing.
 		// The coroutines end when the component is destroyed.
 		StopCoroutine (dealWithActionQuene ());
-		StopCoroutine (dealWithActionQueneTwo ());
+		StopCoroutine (dealWithGiftActionQueue ());
 	}
 
 	void pushAction(RoomActionType actionType,object data){
@@ -170,9 +170,9 @@ public class Room : MonoBehaviour {
 		actionQueue.Enqueue (action);
 	}
 
-	void pushActionTwo(RoomActionType actionType,object data){
+	void pushGiftAction(RoomActionType actionType,object data){
 		RoomAction action = new RoomAction (actionType,data);
-		actionQueueTwo.Enqueue (action);
+		giftActionQueue.Enqueue (action);
 	}
 
 	public void OnDealWithTableEvent(TableEventResponse state){
@@ -206,10 +206,10 @@ public class Room : MonoBehaviour {
 	}
 
 	public void OnDealWithGiftEvent(GiftResponse data){
-		pushActionTwo(RoomActionType.Gift,data);
+		pushGiftAction(RoomActionType.Gift,data);
 	}
 	public void OnDealWithDaShangEvent(DaShangResponse data){
-		pushActionTwo(RoomActionType.DaShang,data);
+		pushGiftAction(RoomActionType.DaShang,data);
 	}
 
 
@@ -218,13 +218,13 @@ public class Room : MonoBehaviour {
 	/// The gift and tip queue is drained at most one item every 0.3 s, independent of the
 	/// table-event queue, so gift animations never hold up the game.
 	/// </summary>
-	IEnumerator dealWithActionQueneTwo(){
+	IEnumerator dealWithGiftActionQueue(){
 		while (true) {
-			if (actionQueueTwo.Count == 0) {
+			if (giftActionQueue.Count == 0) {
 				yield return new WaitForSeconds (0.3f);
 				continue;
 			}
-			RoomAction action = actionQueueTwo.Dequeue ();
+			RoomAction action = giftActionQueue.Dequeue ();
 			switch (action.actionType) {
 
 			case RoomActionType.Gift:
@@ -771,10 +771,10 @@ public class Room : MonoBehaviour {
 		((RectTransform)(giftImage.transform)).GetComponent<RectTransform>().sizeDelta = ((RectTransform)(dest.giftbtn.transform)).GetComponent<RectTransform>().sizeDelta;
 		dest.giftbtn.SetActive(false);
 		Vector3 start = fromplayer.giftbtn.transform.position;
-		Vector3 target1 = dest.giftbtn.transform.position;
-		go.transform.position = new Vector3(start.x,start.y,target1.z - 50) ;
+		Vector3 targetPos = dest.giftbtn.transform.position;
+		go.transform.position = new Vector3(start.x,start.y,targetPos.z - 50) ;
 
-		go.transform.DOMove (new Vector3 (target1.x, target1.y, target1.z - 50), 1.5f);
+		go.transform.DOMove (new Vector3 (targetPos.x, targetPos.y, targetPos.z - 50), 1.5f);
 
 		StartCoroutine (changeGiftImage (go, dest, giftSprite,1.7f));
 	}
@@ -893,7 +893,7 @@ public class Room : MonoBehaviour {
 
 	public void showBuyinDialog(){
 		Transform canvansTransform = GameObject.Find ("Canvas").transform;
-		BuyinEditor buyinDialog = Instantiate (buyinEditorPrefab, Vector3.zero, Quaternion.identity)as BuyinEditor;
+		BuyinEditor buyinDialog = Instantiate (buyinEditorPrefab, Vector3.zero, Quaternion.identity);
 		// The buy-in bounds are based on the big blind, twice the small blind.
 		buyinDialog.setBuyinBorder (currentRoom.smallBet * 2);
 		buyinDialog.onClickSubmitBtn = makeBuyIn;
@@ -1323,7 +1323,7 @@ public class Room : MonoBehaviour {
 	}
 
 	private void instantiatePlayer(PlayerData data,int pos){
-		Transform playerTransform = (Transform)Instantiate (playerPrefabs);
+		Transform playerTransform = Instantiate (playerPrefabs);
 		Player p = playerTransform.GetComponent<Player> ();
 		p.setDealPoint (dealPoint);
 		p.setPlayerData (data);
@@ -1360,7 +1360,7 @@ public class Room : MonoBehaviour {
 
 	private void updatePlayerPos(){
 		string log = string.Empty;
-		string log1 = string.Empty;
+		string moveLog = string.Empty;
 		List<PlayerData> otherplayers = currentRoom.otherplayers;
 		for (int i = 0; i < otherplayers.Count; i++) {
 			PlayerData p = otherplayers [i];
@@ -1389,11 +1389,11 @@ public class Room : MonoBehaviour {
 				pv.transform.position = playerslots[pos].position;
 				pv.setPosIndex (pos);
 				playerPos [pos] = p.getId ();
-				log1 += "(move:" + pos + " " + p.getId () + ")";
+				moveLog += "(move:" + pos + " " + p.getId () + ")";
 			}
 			log += "(i:" + i + " p:" + otherplayers [i].getId () + " pos:" + otherplayers [i].activeInfo.position + "),";
 		}
-		print (log + log1);
+		print (log + moveLog);
 		dumppos ();
 	}
 
@@ -1463,7 +1463,7 @@ public class Room : MonoBehaviour {
 		// Any queued events from the old room are dropped. currentRoom is null, so the next table
 		// event goes through the first-entry path.
 		actionQueue.Clear ();
-		actionQueueTwo.Clear ();
+		giftActionQueue.Clear ();
 	}
 
 	void updateRoomInfo(){
@@ -1497,7 +1497,7 @@ public class Room : MonoBehaviour {
 	}
 
 	private void createCardGameObject(int card,Transform transform){
-		Transform cardTransform = (Transform)Instantiate (cardPrefab, Vector3.zero, Quaternion.identity);
+		Transform cardTransform = Instantiate (cardPrefab, Vector3.zero, Quaternion.identity);
 		Card c = cardTransform.GetComponent<Card> ();
 
 		commonCards.Add (c);
@@ -1920,7 +1920,7 @@ public class Room : MonoBehaviour {
 
 	void showShopDialog(){
 		Transform canvansTransform = GameObject.Find ("Canvas").transform;
-		ShopDialog shopDialog = Instantiate (shopDialogPrefab, Vector3.zero, Quaternion.identity)as ShopDialog;
+		ShopDialog shopDialog = Instantiate (shopDialogPrefab, Vector3.zero, Quaternion.identity);
 
 		shopDialog.onCloseBtn = showBuyinDialog;
 		shopDialog.transform.SetParent (canvansTransform, false);
@@ -1936,10 +1936,10 @@ public class Room : MonoBehaviour {
 			if (!playerDict.ContainsKey (localeId)) {
 				return;
 			}
-			Player countTransform = playerDict [localeId];
+			Player player = playerDict [localeId];
 			ChatBubble bubble = getChatBubble ();
 			bubble.setTextMsg (chat.said);
-			RectTransform countTRect = countTransform.GetComponent<RectTransform> ();
+			RectTransform countTRect = player.GetComponent<RectTransform> ();
 			RectTransform bubbleRect = bubble.GetComponent<RectTransform> ();
 			// The bubble opens toward the table centre: to the right of left-side seats and below
 			// top seats, offset 60 units from the seat.
@@ -1990,27 +1990,27 @@ public class Room : MonoBehaviour {
 
 		// Cards are numbered 0–51 as suit block times 13 plus rank. Example: 14 gives suit 2,
 		// hearts, and rank 2.
-		int a = card / 13 + 1;
+		int suit = card / 13 + 1;
 		string huase = string.Empty;
-		if (a == 1) {
+		if (suit == 1) {
 			huase = "♠️";
-		} else if (a == 2) {
+		} else if (suit == 2) {
 			huase = "♥️️";
-		} else if (a == 3) {
+		} else if (suit == 3) {
 			huase = "️♣️";
-		} else if (a == 4) {
+		} else if (suit == 4) {
 			huase = "♦️";
 		}
 
-		int b = card % 13 + 1;
-		string huanhao = b + "";
-		if (b == 1) {
+		int rank = card % 13 + 1;
+		string huanhao = rank + "";
+		if (rank == 1) {
 			huanhao = "A";
-		} else if (b == 11) {
+		} else if (rank == 11) {
 			huanhao = "J";
-		} else if (b == 12) {
+		} else if (rank == 12) {
 			huanhao = "Q";
-		} else if (b == 13) {
+		} else if (rank == 13) {
 			huanhao = "K";
 		}
 
@@ -2242,10 +2242,10 @@ public class Room : MonoBehaviour {
 	}
 
 	private void minusNoActionCount(){
-		int zeroFlag = currentRoom.minusNoActionCount ();
+		int remaining = currentRoom.minusNoActionCount ();
 		// Once the idle count reaches zero outside SNG rooms, the local player is stood up and the
 		// count is reset.
-		if (zeroFlag <= 0 && !ZBTexasPokeGame.getInstance ().isSngroom ()) {
+		if (remaining <= 0 && !ZBTexasPokeGame.getInstance ().isSngroom ()) {
 			resetNoActionCount ();
 			ZBTexasPokeGame.getInstance ().standUpReally ();
 			ZBTexasPokeGame.getInstance ().showMsgAfterThreeMiss ();
