@@ -41,20 +41,20 @@ public class LeaderBoardScrollView : MonoBehaviour {
         if (isWorldRankingLoaded)
             return;
 
-        List<PlayerData> worminglist = null;
+        List<PlayerData> rankingList = null;
         int myWeekPos = 0;
         // Only the two weekly world types supply a list; any other type leaves the list null and
         // nothing is built.
         if (type == RankingType.RankingTypeWorldWeekly) {
-            worminglist = ZBTexasPokeGame.getInstance().getWorldWeeklyRankingList();
+            rankingList = ZBTexasPokeGame.getInstance().getWorldWeeklyRankingList();
             myWeekPos = ZBTexasPokeGame.getInstance().myRankWeekWin;
         }
         else if (type == RankingType.RankingTypeWorldWeeklyChips) {
-            worminglist = ZBTexasPokeGame.getInstance().getWorldWeeklyChipsRankingList();
+            rankingList = ZBTexasPokeGame.getInstance().getWorldWeeklyChipsRankingList();
             myWeekPos = ZBTexasPokeGame.getInstance().myRankWeekChips;
         }
 
-        if (worminglist != null) {
+        if (rankingList != null) {
 
             loading.SetActive(false);
 
@@ -62,18 +62,18 @@ public class LeaderBoardScrollView : MonoBehaviour {
 
             // The player's own row always sits at the top, above the list. setPos gets a
             // zero-based index, hence myWeekPos - 1.
-            LeaderBoardItemHolder morningstarItem = GameObject.Instantiate(itemPrefab) as LeaderBoardItemHolder;
-            morningstarItem.setPlayer(me,false,false,rankingType);
-            morningstarItem.transform.SetParent(content, false);
-            morningstarItem.trans.anchoredPosition = new Vector2(0, 0);
-            morningstarItem.setPos(myWeekPos - 1);
-            morningstarItem.setRankChange();
-            meItem = morningstarItem;
+            LeaderBoardItemHolder myItem = GameObject.Instantiate(itemPrefab);
+            myItem.setPlayer(me,false,false,rankingType);
+            myItem.transform.SetParent(content, false);
+            myItem.trans.anchoredPosition = new Vector2(0, 0);
+            myItem.setPos(myWeekPos - 1);
+            myItem.setRankChange();
+            meItem = myItem;
 
-            for (int i = 0; i < 5 && i < worminglist.Count; i++) {
-                LeaderBoardItemHolder item = GameObject.Instantiate(itemPrefab) as LeaderBoardItemHolder;
+            for (int i = 0; i < 5 && i < rankingList.Count; i++) {
+                LeaderBoardItemHolder item = GameObject.Instantiate(itemPrefab);
 
-                PlayerData data = worminglist[i];
+                PlayerData data = rankingList[i];
 
                 // When the player appears in the ranking, the live player object is shown instead
                 // of the list copy, and that row is remembered.
@@ -86,7 +86,7 @@ public class LeaderBoardScrollView : MonoBehaviour {
                 item.transform.SetParent(content, false);
                 // Rows start one slot down because slot 0 holds the player's own row. Example: i =
                 // 2 gives y = -270.
-                item.trans.anchoredPosition = new Vector2(0, -90 * (i + 1));
+                item.trans.anchoredPosition = new Vector2(0, -itemHeight * (i + 1));
                 item.setPos(i);
                 if (i > 5)
                     item.gameObject.SetActive(false);
@@ -96,7 +96,7 @@ public class LeaderBoardScrollView : MonoBehaviour {
 
             // The extra slot is for the player's row. Example: 100 entries give a height of 90 *
             // 101 = 9090.
-            content.sizeDelta = new Vector2(0, itemHeight * (worminglist.Count + 1));
+            content.sizeDelta = new Vector2(0, itemHeight * (rankingList.Count + 1));
             isWorldRankingLoaded = true;
         }
 
@@ -159,7 +159,7 @@ public class LeaderBoardScrollView : MonoBehaviour {
             list =  ZBTexasPokeGame.getInstance().getWorldWeeklyChipsRankingList();
         }
 
-        LeaderBoardItemHolder item = GameObject.Instantiate(itemPrefab) as LeaderBoardItemHolder;
+        LeaderBoardItemHolder item = GameObject.Instantiate(itemPrefab);
 
         PlayerData data=list[i];
 
@@ -170,7 +170,7 @@ public class LeaderBoardScrollView : MonoBehaviour {
 
         item.setPlayer(data, false, false, rankingType);
         item.transform.SetParent(content, false);
-        item.trans.anchoredPosition = new Vector2(0, -90 * (i + 1));
+        item.trans.anchoredPosition = new Vector2(0, -itemHeight * (i + 1));
         item.setPos(i);
 
         worldItems.Add(item);
