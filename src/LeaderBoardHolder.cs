@@ -41,22 +41,22 @@ public class LeaderBoardHolder : MonoBehaviour {
 	/// disabled panel gets no updates. If there is no game instance, nothing is subscribed.
 	/// </summary>
 	void OnEnable() {
-		ZBTexasPokeGame zBTexasPokeGame = ZBTexasPokeGame.getInstance();
+		ZBTexasPokeGame game = ZBTexasPokeGame.getInstance();
 
-		if (zBTexasPokeGame != null) {
-			zBTexasPokeGame.onFriendsChangeDelegate += onFriendChange;
-			zBTexasPokeGame.onPlayerDataUpdateEvent += onPlayerDateUpdate;
-			zBTexasPokeGame.onWorldRankingChangeDelegate += onWorldRankingChange;
+		if (game != null) {
+			game.onFriendsChangeDelegate += onFriendChange;
+			game.onPlayerDataUpdateEvent += onPlayerDateUpdate;
+			game.onWorldRankingChangeDelegate += onWorldRankingChange;
 		}
 	}
 	
 	void OnDisable() {
-		ZBTexasPokeGame zBTexasPokeGame = ZBTexasPokeGame.getInstance();
+		ZBTexasPokeGame game = ZBTexasPokeGame.getInstance();
 		
-		if (zBTexasPokeGame != null) {
-			zBTexasPokeGame.onFriendsChangeDelegate -= onFriendChange;
-			zBTexasPokeGame.onPlayerDataUpdateEvent -= onPlayerDateUpdate;
-			zBTexasPokeGame.onWorldRankingChangeDelegate -= onWorldRankingChange;
+		if (game != null) {
+			game.onFriendsChangeDelegate -= onFriendChange;
+			game.onPlayerDataUpdateEvent -= onPlayerDateUpdate;
+			game.onWorldRankingChangeDelegate -= onWorldRankingChange;
 		}
 	}
 
@@ -437,7 +437,7 @@ public class LeaderBoardHolder : MonoBehaviour {
 	void relayoutContent() {
 		for (int i = 0; i < items.Count; i++) {
 			RectTransform trans = items[i].GetComponent<RectTransform>();
-			trans.anchoredPosition = new Vector2(0, -90 * i);
+			trans.anchoredPosition = new Vector2(0, -itemHeight * i);
 			items[i].setPos(i);
 		}
 		
@@ -445,14 +445,14 @@ public class LeaderBoardHolder : MonoBehaviour {
 		
 		for (int i = 0; i < smallItems.Count; i++) {
 			RectTransform trans = smallItems[i].GetComponent<RectTransform>();
-			trans.anchoredPosition = new Vector2(0, -140 * i);
+			trans.anchoredPosition = new Vector2(0, -smallItemHeight * i);
 		}
 		
 		smallContent.sizeDelta = new Vector2(0, (smallItemHeight) * items.Count);
 
 		for (int i = 0; i < friendWeeklyItems.Count; i++) {
 			RectTransform trans = friendWeeklyItems[i].GetComponent<RectTransform>();
-			trans.anchoredPosition = new Vector2(0, -90 * i);
+			trans.anchoredPosition = new Vector2(0, -itemHeight * i);
 			friendWeeklyItems[i].setPos(i);
 		}
 		
