@@ -112,11 +112,9 @@ public class PersonalPanelHolder : MonoBehaviour {
                 weekChips.text = string.Format("${0}", ZBTexasPoker.ZBTexasPokeGame.getLongStrForChips(playerdata.getWeekChips()));
             }
 
-			// Despite the names, decimalValue holds the integer level and numberValue the
-			// fractional progress used for fillAmount.
-			int decimalValue=Mathf.FloorToInt(lelvel);
-            float numberValue = Mathf.Max(0, Mathf.Min(1, lelvel - decimalValue));
-            gradeImage.fillAmount = numberValue;
+			int wholeLevel=Mathf.FloorToInt(lelvel);
+            float levelProgress = Mathf.Max(0, Mathf.Min(1, lelvel - wholeLevel));
+            gradeImage.fillAmount = levelProgress;
 			int hand=playerdata.detailInfo.handPlayed;
             int win = playerdata.detailInfo.win;
 
@@ -291,7 +289,7 @@ public class PersonalPanelHolder : MonoBehaviour {
         Debug.Log("changeHeadImage");
         ZBTexasPokeGame.getInstance().getSoundManager().playButtonHitSound();
 		Transform canvas=GameObject.Find("Canvas").transform;
-		DecorationShopHolder decor=GameObject.Instantiate(decorationShopPrefab) as DecorationShopHolder;
+		DecorationShopHolder decor=GameObject.Instantiate(decorationShopPrefab);
 		decor.selectTab(2);
 		decor.transform.SetParent(canvas,false);
 
@@ -304,7 +302,7 @@ public class PersonalPanelHolder : MonoBehaviour {
 		}
         ZBTexasPokeGame.getInstance().getSoundManager().playButtonHitSound();
         Transform canvas=GameObject.Find("Canvas").transform;
-		AchievementDialog achobj=GameObject.Instantiate(achievementDialogPrefab) as AchievementDialog;
+		AchievementDialog achobj=GameObject.Instantiate(achievementDialogPrefab);
 		achobj.setAchievement(playerdata.detailInfo.achievement);
 		achobj.transform.SetParent(canvas,false);
 		// The profile panel is destroyed once the achievement dialog replaces it.
