@@ -216,15 +216,15 @@ public class DecorationShopHolder : MonoBehaviour {
 			item.onBuyBtnClicked = onBuyBtnClicked;
 			item.transform.SetParent (content, false);
 			RectTransform tr = item.GetComponent<RectTransform> ();
-			var tempI = i;
+			var slot = i;
 			if (isOwned) {
-				tempI = index;
+				slot = index;
 			}
 			// Four per row, 210 apart from x = -315, 360 per row downward; slot 5 lands at (-105,
-			// -360). The names row and col are swapped against their meaning.
-			int row = tempI % 4;
-			int col = tempI / 4;
-			tr.anchoredPosition = new Vector2 (-315 + row*210, -360 * col);
+			// -360).
+			int col = slot % 4;
+			int row = slot / 4;
+			tr.anchoredPosition = new Vector2 (-315 + col*210, -360 * row);
 		}
 		currentShow = 1;
 		RectTransform rectTr = content.GetComponent<RectTransform> ();
@@ -241,10 +241,10 @@ public class DecorationShopHolder : MonoBehaviour {
 	void createHeadView() {
 		// Random offset from 1 to 27, saved once, so each install keeps its own stable shuffle of
 		// the avatar order.
-		int num = PlayerPrefs.GetInt ("headRandomNum",0);
-		if (num == 0) {
-			num = Random.Range (1, 28);
-			PlayerPrefs.SetInt ("headRandomNum", num);
+		int rotation = PlayerPrefs.GetInt ("headRandomNum",0);
+		if (rotation == 0) {
+			rotation = Random.Range (1, 28);
+			PlayerPrefs.SetInt ("headRandomNum", rotation);
 		}
 		var off = 0;
 		// With a Facebook picture it takes slot 0 as id 299 and every built-in avatar moves one
@@ -272,12 +272,12 @@ public class DecorationShopHolder : MonoBehaviour {
 			item.onBuyBtnClicked = onBuyBtnClicked;
 			item.transform.SetParent (content, false);
 			RectTransform tr = item.GetComponent<RectTransform> ();
-			// Rotates the 29 avatars by num; with num 5, avatar1 (i 0) goes to slot 5, or 6 with a
+			// Rotates the 29 avatars; with rotation 5, avatar1 (i 0) goes to slot 5, or 6 with a
 			// Facebook picture.
-			var j = (i + num) % 29 + off;
-			int row = j % 4;
-			int col = j / 4;
-			tr.anchoredPosition = new Vector2 (-315 + row*210, -360 * col);
+			var j = (i + rotation) % 29 + off;
+			int col = j % 4;
+			int row = j / 4;
+			tr.anchoredPosition = new Vector2 (-315 + col*210, -360 * row);
 		}
 		currentShow = 2;
 		RectTransform rectTr = content.GetComponent<RectTransform> ();
@@ -310,13 +310,13 @@ public class DecorationShopHolder : MonoBehaviour {
 			item.onBuyBtnClicked = onBuyBtnClicked;
 			item.transform.SetParent (content, false);
 			RectTransform tr = item.GetComponent<RectTransform> ();
-			var tempI = i;
+			var slot = i;
 			if (isOwned) {
-				tempI = index;
+				slot = index;
 			}
-			int row = tempI % 4;
-			int col = tempI / 4;
-			tr.anchoredPosition = new Vector2 (-315 + row*210, -360 * col);
+			int col = slot % 4;
+			int row = slot / 4;
+			tr.anchoredPosition = new Vector2 (-315 + col*210, -360 * row);
 		}
 		currentShow = 3;
 		RectTransform rectTr = content.GetComponent<RectTransform> ();
