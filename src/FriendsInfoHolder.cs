@@ -84,7 +84,7 @@ public class FriendsInfoHolder : MonoBehaviour {
 	}
 
 	void createListViewItems(List<PlayerData> friends) {
-		var x = 0;
+		var onlineCount = 0;
 		friends_items = new List<GameObject> ();
 		print ("get friend list, count:" + friends.Count);
 		float itemHeight = -1;
@@ -92,7 +92,7 @@ public class FriendsInfoHolder : MonoBehaviour {
 			print (i + ";" + friends.Count);
 			// A negative lastOnline marks an online friend, counted for the subtitle.
 			if (friends [i].basicInfo.lastOnline < 0) {
-				x++;
+				onlineCount++;
 			}
 			GameObject itemgo = Instantiate (listItemPrefab);
 			itemgo.transform.SetParent (list_parent, false);
@@ -112,7 +112,7 @@ public class FriendsInfoHolder : MonoBehaviour {
 		// 24 units of padding are added under the last row.
 		content.sizeDelta = new Vector2 (0, friends.Count * itemHeight + 24);
 		subtitle.text = LanguageService.Instance.GetStringByKey ("Home.Feiends.ActiveBuddies", "Active buddies")
-		+ " " + x + "/" + friends_items.Count;
+		+ " " + onlineCount + "/" + friends_items.Count;
 	}
 
 	//tag -- 1 join, 2 chat, 3 delete
