@@ -92,8 +92,7 @@ public class ChatInfoHolder : MonoBehaviour {
         {
             foreach (ChatItemHolder item in chatHistory)
             {
-                GameObject go = item.gameObject;
-                Destroy(go);
+                Destroy(item.gameObject);
             }
             chatHistory.Clear();
         }
