@@ -28,8 +28,8 @@ public class ShopDialog : MonoBehaviour {
         // canvas was found here.
         if (from == "home") {
             canvas=GameObject.Find("Canvas");
-            GameObject btn=canvas.transform.Find("base_layer").gameObject;
-            btn.SetActive(false);
+            GameObject baseLayer=canvas.transform.Find("base_layer").gameObject;
+            baseLayer.SetActive(false);
         }
         
         // Analytics events fire only when a source has been set. setFrom must be called before
@@ -81,9 +81,9 @@ public class ShopDialog : MonoBehaviour {
             ZBTexasPokeGame.getInstance().flurryLogEvent(string.Format("shop_close_from_{0}", from));
         }
         if (from == "home" && canvas!=null) {
-            GameObject button = canvas.transform.Find("base_layer").gameObject;
-            if (button != null && !button.activeSelf)
-                button.SetActive(true);
+            GameObject baseLayer = canvas.transform.Find("base_layer").gameObject;
+            if (baseLayer != null && !baseLayer.activeSelf)
+                baseLayer.SetActive(true);
         }
         // The close callback runs before the dialog object is destroyed.
         if(onCloseBtn!=null){
