@@ -201,10 +201,10 @@ namespace ZBTexasPoker
 					// Logs in with the parked payload. The field is cleared before the request, so
 					// a second connect event cannot send the same login twice.
 					if (loginAsSoonAsConnect != string.Empty) {
-						var name = loginAsSoonAsConnect;
+						var loginData = loginAsSoonAsConnect;
 						loginAsSoonAsConnect = string.Empty;
 						try {
-							loginRequest(name);
+							loginRequest(loginData);
 						}
 						catch (System.Exception) {
 						}
@@ -501,9 +501,9 @@ namespace ZBTexasPoker
 						return;
 					}
 					Debug.Log("update money succ");
-					TexasPokerAction enterRoomAction = new TexasPokerAction("GetSNGReward");
-					enterRoomAction.actionData = requestData;
-					messageQueue.Enqueue(enterRoomAction);
+					TexasPokerAction rewardAction = new TexasPokerAction("GetSNGReward");
+					rewardAction.actionData = requestData;
+					messageQueue.Enqueue(rewardAction);
 				});
 			}
 
@@ -583,9 +583,9 @@ namespace ZBTexasPoker
 					}
 					object friendsData;
 					if(data.TryGetValue("friends", out friendsData)) {
-						TexasPokerAction getFriends = new TexasPokerAction("GetUserInfo");
-						getFriends.actionData = friendsData.ToString();
-						messageQueue.Enqueue(getFriends);
+						TexasPokerAction getUserInfo = new TexasPokerAction("GetUserInfo");
+						getUserInfo.actionData = friendsData.ToString();
+						messageQueue.Enqueue(getUserInfo);
 						Debug.Log(friendsData);
 					}
 				});
@@ -615,9 +615,9 @@ namespace ZBTexasPoker
 					if(!isSuccess(data)) {
 						return;
 					}
-					TexasPokerAction acceptFriend = new TexasPokerAction("DelFriend");
-					acceptFriend.actionData = requestdata;
-					messageQueue.Enqueue(acceptFriend);
+					TexasPokerAction delFriend = new TexasPokerAction("DelFriend");
+					delFriend.actionData = requestdata;
+					messageQueue.Enqueue(delFriend);
 					Debug.Log(data);
 				});
 			} else if (action.actionName == "ChangeProfileImage") {
