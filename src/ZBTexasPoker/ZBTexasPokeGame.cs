@@ -1876,12 +1876,12 @@ namespace ZBTexasPoker {
 
         public void sendBuyIn(long buyin, int position)
         {
-            BuyinActionRequest del = new BuyinActionRequest();
-            del.buyIn = buyin;
-            del.position = position;
-            del.myseat = true;
+            BuyinActionRequest data = new BuyinActionRequest();
+            data.buyIn = buyin;
+            data.position = position;
+            data.myseat = true;
             TexasPokerAction action = new TexasPokerAction("BuyIn");
-            action.actionData = JsonUtility.ToJson(del);
+            action.actionData = JsonUtility.ToJson(data);
             client.sendAction(action);
         }
 
@@ -2101,10 +2101,10 @@ namespace ZBTexasPoker {
         public void sendGetSNGReward(long chips, string type)
         {
             TexasPokerAction action = new TexasPokerAction("GetSNGReward");
-            UpdateMoneyActionRequest del = new UpdateMoneyActionRequest();
-            del.chips = chips;
-            del.type = type;
-            action.actionData = JsonUtility.ToJson(del);
+            UpdateMoneyActionRequest data = new UpdateMoneyActionRequest();
+            data.chips = chips;
+            data.type = type;
+            action.actionData = JsonUtility.ToJson(data);
             client.sendAction(action);
             player.setActiveMoney(0);
             player.activeInfo.reset();
@@ -2439,46 +2439,46 @@ namespace ZBTexasPoker {
             {
                 return 0;
             }
-            int rer = 0;
+            int suitOffset = 0;
             char typechar = card[card.Length - 1];
             if (typechar == 'H')
             {
-                rer = 13;
+                suitOffset = 13;
             }
             else if (typechar == 'C')
             {
-                rer = 26;
+                suitOffset = 26;
             }
             else if (typechar == 'D')
             {
-                rer = 39;
+                suitOffset = 39;
             }
             int intValue;
             string intChar = card.Substring(0, 1);
             if (intChar == "T")
             {
-                return rer + 9;
+                return suitOffset + 9;
             }
             else if (intChar == "A")
             {
-                return rer;
+                return suitOffset;
             }
             else if (intChar == "J")
             {
-                return rer + 10;
+                return suitOffset + 10;
             }
             else if (intChar == "Q")
             {
-                return rer + 11;
+                return suitOffset + 11;
             }
             else if (intChar == "K")
             {
-                return rer + 12;
+                return suitOffset + 12;
             }
             else if (int.TryParse(intChar, out intValue))
             {
-                rer += intValue - 1;
-                return rer;
+                suitOffset += intValue - 1;
+                return suitOffset;
             }
             return 0;
         }
@@ -3131,13 +3131,13 @@ namespace ZBTexasPoker {
 
         public void sendReconnectJoinGameAction(long buyin, int position)
         {
-            BuyinActionRequest del = new BuyinActionRequest();
-            del.buyIn = buyin;
-            del.position = position;
-            del.myseat = true;
-            del.tid = tid;
+            BuyinActionRequest data = new BuyinActionRequest();
+            data.buyIn = buyin;
+            data.position = position;
+            data.myseat = true;
+            data.tid = tid;
             TexasPokerAction action = new TexasPokerAction("ReconnectJoinGame");
-            action.actionData = JsonUtility.ToJson(del);
+            action.actionData = JsonUtility.ToJson(data);
             client.sendAction(action);
         }
 
