@@ -345,8 +345,7 @@ namespace ZBTexasPoker {
                     Debug.LogError("Can't find Java class");
                     return false;
                 }
-                bool available = jo.Call<bool>("isAdAvailable");
-                return available;
+                return jo.Call<bool>("isAdAvailable");
             }
             if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
@@ -1431,7 +1430,7 @@ namespace ZBTexasPoker {
             {
                 return;
             }
-            GetChipsAlertDialog dialog = GetChipsAlertDialog.createAndShow(prefab.GetComponent<GetChipsAlertDialog>(), canvasobj.transform, chips);
+            GetChipsAlertDialog.createAndShow(prefab.GetComponent<GetChipsAlertDialog>(), canvasobj.transform, chips);
         }
 
         public void showGetChipsNew(string chips)
@@ -1475,7 +1474,7 @@ namespace ZBTexasPoker {
             {
                 return;
             }
-            SimpleAlertDialog dialog = SimpleAlertDialog.createAndAdd(prefab.GetComponent<SimpleAlertDialog>(), canvasobj.transform, title, msg);
+            SimpleAlertDialog.createAndAdd(prefab.GetComponent<SimpleAlertDialog>(), canvasobj.transform, title, msg);
         }
 
         private void showQuitAlert()
@@ -1715,8 +1714,7 @@ namespace ZBTexasPoker {
             }
             if (roomHolder != null && roomHolder.getPlayDate(playerid) != null)
             {
-                PlayerData temp = roomHolder.getPlayDate(playerid);
-                return temp;
+                return roomHolder.getPlayDate(playerid);
             }
             if (friends != null)
             {
@@ -2406,8 +2404,7 @@ namespace ZBTexasPoker {
             else
             {
                 yield return null;
-                Sprite texture = loadSpriteFromPrefab(texturename);
-                onSpriteLoaded(texture);
+                onSpriteLoaded(loadSpriteFromPrefab(texturename));
             }
         }
 
@@ -2873,7 +2870,6 @@ namespace ZBTexasPoker {
         {
             TexasPokerAction action = new TexasPokerAction("SyncChips");
             SyncChipsRequest data = new SyncChipsRequest();
-            long playerBeforeTotalMoney = player.basicInfo.money;
             player.returnActiveMoney();
             data.chips = player.getTotalMoney();
             if (data.chips < 0)
