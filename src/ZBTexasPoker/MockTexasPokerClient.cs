@@ -285,8 +285,7 @@ namespace ZBTexasPoker {
 					return actionTmp;
 				}
 			}
-			TexasPokerAction action = null;
-			action = createCheckAction (-1);
+			TexasPokerAction action = createCheckAction (-1);
 			logStatus ();
 			return action;
 

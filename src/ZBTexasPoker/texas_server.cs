@@ -78,9 +78,7 @@ public class AI : MonoBehaviour {
 		int number = card % 13 + 1;
 		number = number == 1 ? 14 : number;
 
-		CompareCard card1 = new CompareCard(){cardSuit = cardSuit, cardNumber = number};
-
-		return card1;
+		return new CompareCard(){cardSuit = cardSuit, cardNumber = number};
 	}
 
 	public static CompareCard[] sortCards(int[] cards)
@@ -1532,9 +1530,7 @@ public class BasicPlayerInfo
 			if (System.IO.File.Exists(CACHEROOT + url.GetHashCode()))
 			{
 				string file = CACHEROOT + url.GetHashCode();
-				WWW w = new WWW("file:///" + file);
-
-				return w;
+				return new WWW("file:///" + file);
 			}
 
 			return null;
