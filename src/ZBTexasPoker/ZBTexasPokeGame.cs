@@ -2295,15 +2295,15 @@ namespace ZBTexasPoker {
             }
         }
 
-        public int sendChat(string type, string str)
+        public int sendChat(string target, string str)
         {
             if (str == string.Empty || str == null)
             {
                 return -1;
             }
-            print("Send to +" + type + " msg " + str);
+            print("Send to +" + target + " msg " + str);
             ChatActionRequest data = new ChatActionRequest();
-            data.target = type;
+            data.target = target;
             data.content = str;
             TexasPokerAction action = new TexasPokerAction("SendChat");
             action.actionData = JsonUtility.ToJson(data);
