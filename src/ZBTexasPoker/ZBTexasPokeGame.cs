@@ -345,8 +345,7 @@ namespace ZBTexasPoker {
                     Debug.LogError("Can't find Java class");
                     return false;
                 }
-                bool available = jo.Call<bool>("isAdAvailable");
-                return available;
+                return jo.Call<bool>("isAdAvailable");
             }
             if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
@@ -1431,7 +1430,7 @@ namespace ZBTexasPoker {
             {
                 return;
             }
-            GetChipsAlertDialog dialog = GetChipsAlertDialog.createAndShow(prefab.GetComponent<GetChipsAlertDialog>(), canvasobj.transform, chips);
+            GetChipsAlertDialog.createAndShow(prefab.GetComponent<GetChipsAlertDialog>(), canvasobj.transform, chips);
         }
 
         public void showGetChipsNew(string chips)
@@ -1475,7 +1474,7 @@ namespace ZBTexasPoker {
             {
                 return;
             }
-            SimpleAlertDialog dialog = SimpleAlertDialog.createAndAdd(prefab.GetComponent<SimpleAlertDialog>(), canvasobj.transform, title, msg);
+            SimpleAlertDialog.createAndAdd(prefab.GetComponent<SimpleAlertDialog>(), canvasobj.transform, title, msg);
         }
 
         private void showQuitAlert()
@@ -1715,8 +1714,7 @@ namespace ZBTexasPoker {
             }
             if (roomHolder != null && roomHolder.getPlayDate(playerid) != null)
             {
-                PlayerData temp = roomHolder.getPlayDate(playerid);
-                return temp;
+                return roomHolder.getPlayDate(playerid);
             }
             if (friends != null)
             {
@@ -1876,12 +1874,12 @@ namespace ZBTexasPoker {
 
         public void sendBuyIn(long buyin, int position)
         {
-            BuyinActionRequest del = new BuyinActionRequest();
-            del.buyIn = buyin;
-            del.position = position;
-            del.myseat = true;
+            BuyinActionRequest data = new BuyinActionRequest();
+            data.buyIn = buyin;
+            data.position = position;
+            data.myseat = true;
             TexasPokerAction action = new TexasPokerAction("BuyIn");
-            action.actionData = JsonUtility.ToJson(del);
+            action.actionData = JsonUtility.ToJson(data);
             client.sendAction(action);
         }
 
@@ -2101,10 +2099,10 @@ namespace ZBTexasPoker {
         public void sendGetSNGReward(long chips, string type)
         {
             TexasPokerAction action = new TexasPokerAction("GetSNGReward");
-            UpdateMoneyActionRequest del = new UpdateMoneyActionRequest();
-            del.chips = chips;
-            del.type = type;
-            action.actionData = JsonUtility.ToJson(del);
+            UpdateMoneyActionRequest data = new UpdateMoneyActionRequest();
+            data.chips = chips;
+            data.type = type;
+            action.actionData = JsonUtility.ToJson(data);
             client.sendAction(action);
             player.setActiveMoney(0);
             player.activeInfo.reset();
@@ -2297,15 +2295,15 @@ namespace ZBTexasPoker {
             }
         }
 
-        public int sendChat(string type, string str)
+        public int sendChat(string target, string str)
         {
             if (str == string.Empty || str == null)
             {
                 return -1;
             }
-            print("Send to +" + type + " msg " + str);
+            print("Send to +" + target + " msg " + str);
             ChatActionRequest data = new ChatActionRequest();
-            data.target = type;
+            data.target = target;
             data.content = str;
             TexasPokerAction action = new TexasPokerAction("SendChat");
             action.actionData = JsonUtility.ToJson(data);
@@ -2406,8 +2404,7 @@ namespace ZBTexasPoker {
             else
             {
                 yield return null;
-                Sprite texture = loadSpriteFromPrefab(texturename);
-                onSpriteLoaded(texture);
+                onSpriteLoaded(loadSpriteFromPrefab(texturename));
             }
         }
 
@@ -2439,46 +2436,46 @@ namespace ZBTexasPoker {
             {
                 return 0;
             }
-            int rer = 0;
+            int suitOffset = 0;
             char typechar = card[card.Length - 1];
             if (typechar == 'H')
             {
-                rer = 13;
+                suitOffset = 13;
             }
             else if (typechar == 'C')
             {
-                rer = 26;
+                suitOffset = 26;
             }
             else if (typechar == 'D')
             {
-                rer = 39;
+                suitOffset = 39;
             }
             int intValue;
             string intChar = card.Substring(0, 1);
             if (intChar == "T")
             {
-                return rer + 9;
+                return suitOffset + 9;
             }
             else if (intChar == "A")
             {
-                return rer;
+                return suitOffset;
             }
             else if (intChar == "J")
             {
-                return rer + 10;
+                return suitOffset + 10;
             }
             else if (intChar == "Q")
             {
-                return rer + 11;
+                return suitOffset + 11;
             }
             else if (intChar == "K")
             {
-                return rer + 12;
+                return suitOffset + 12;
             }
             else if (int.TryParse(intChar, out intValue))
             {
-                rer += intValue - 1;
-                return rer;
+                suitOffset += intValue - 1;
+                return suitOffset;
             }
             return 0;
         }
@@ -2873,7 +2870,6 @@ namespace ZBTexasPoker {
         {
             TexasPokerAction action = new TexasPokerAction("SyncChips");
             SyncChipsRequest data = new SyncChipsRequest();
-            long playerBeforeTotalMoney = player.basicInfo.money;
             player.returnActiveMoney();
             data.chips = player.getTotalMoney();
             if (data.chips < 0)
@@ -3131,13 +3127,13 @@ namespace ZBTexasPoker {
 
         public void sendReconnectJoinGameAction(long buyin, int position)
         {
-            BuyinActionRequest del = new BuyinActionRequest();
-            del.buyIn = buyin;
-            del.position = position;
-            del.myseat = true;
-            del.tid = tid;
+            BuyinActionRequest data = new BuyinActionRequest();
+            data.buyIn = buyin;
+            data.position = position;
+            data.myseat = true;
+            data.tid = tid;
             TexasPokerAction action = new TexasPokerAction("ReconnectJoinGame");
-            action.actionData = JsonUtility.ToJson(del);
+            action.actionData = JsonUtility.ToJson(data);
             client.sendAction(action);
         }
 
