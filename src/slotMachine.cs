@@ -170,7 +170,7 @@ public class slotMachine : MonoBehaviour
 
 		// This is the number of whole seconds in the slot, since DateTime ticks are 100
 		// nanoseconds each.
-		long staySecond = (DateTime.Now.Ticks - enterTimeTicks) / (long)10000000;
+		long staySecond = (DateTime.Now.Ticks - enterTimeTicks) / TimeSpan.TicksPerSecond;
 	}
 		
 	public void AddEXToPlayerData()
@@ -352,23 +352,19 @@ public class slotMachine : MonoBehaviour
 
 	public void CleanTileFX() {
 		if (tileResults.Length > 0) {
-			Tile t;
 			foreach(Tile tile in tileResults) {
-				t = tile;
-				if (t == null) {
+				if (tile == null) {
 					continue;
 				}
-				t.Win = false;
+				tile.Win = false;
 			}
 		}
 	}
 
 	private void PauseTileFX() {
 		if (tileResults.Length > 0) {
-			Tile t;
 			foreach(Tile tile in tileResults) {
-				t = tile;
-				if (t == null) {
+				if (tile == null) {
 					continue;
 				}
 
@@ -376,17 +372,15 @@ public class slotMachine : MonoBehaviour
 					continue;
 				}
 
-				t.pause();
+				tile.pause();
 			}
 		}
 	}
 
 	private void ResumeTileFX() {
 		if (tileResults.Length > 0) {
-			Tile t;
 			foreach(Tile tile in tileResults) {
-				t = tile;
-				if (t == null) {
+				if (tile == null) {
 					continue;
 				}
 
@@ -394,7 +388,7 @@ public class slotMachine : MonoBehaviour
 					continue;
 				}
 
-				t.resumeTile();
+				tile.resumeTile();
 			}
 		}
 	}
@@ -410,8 +404,7 @@ public class slotMachine : MonoBehaviour
 			OnSlotFinishEnd.Invoke ();
 
 		foreach(Tile tile in tileResults) {
-			Tile t = tile;
-			t.Win = false;
+			tile.Win = false;
 		}
 	}
 
@@ -474,8 +467,7 @@ public class slotMachine : MonoBehaviour
 				// Tile idx values 2 to 4 are the three visible rows. They are mapped to result
 				// rows 0 to 2.
 				if (tile.idx >= 2 && tile.idx <= 4) {
-					UnityEngine.UI.Image image = tile.img;
-					strResults[tile.idx - 2, panelIndex] = image.sprite.name;
+					strResults[tile.idx - 2, panelIndex] = tile.img.sprite.name;
 					tileResults [tile.idx - 2, panelIndex] = tile;
 				}
 			}
@@ -1028,56 +1020,56 @@ public class slotMachine : MonoBehaviour
 		int one,int two, int three,int four,int five,
 		int six,int seven, int eight,int nine,int ten
 	){
-		int[] aList1 = new int[total];
-		int one2=one;
+		int[] values = new int[total];
+		int valueCount=one;
 		int numCount=0;
 		for (int i = 0; i < 10; i++) {
 			switch (i) {
 			case 0:
-				one2 = one;
+				valueCount = one;
 				break; 
 			case 1:
-				one2 = two;
+				valueCount = two;
 				break;
 			case 2:
-				one2 = three;
+				valueCount = three;
 				break;
 			case 3:
-				one2 = four;
+				valueCount = four;
 				break;
 			case 4:
-				one2 = five;
+				valueCount = five;
 				break;
 			case 5:
-				one2 = six;
+				valueCount = six;
 				break;
 			case 6:
-				one2 = seven;
+				valueCount = seven;
 				break;
 			case 7:
-				one2 = eight;
+				valueCount = eight;
 				break;
 			case 8:
-				one2 = nine;
+				valueCount = nine;
 				break;
 			case 9:
-				one2 = ten;
+				valueCount = ten;
 				break;
 			}
-			for (int j = 0; j < one2; j++) {
-				aList1 [numCount] = i;
+			for (int j = 0; j < valueCount; j++) {
+				values [numCount] = i;
 				numCount++;
 			}
 		}
 
-		int[] outArray = RandomArray (aList1);
-		string tmpp = "new int[]{";
+		int[] outArray = RandomArray (values);
+		string arrayText = "new int[]{";
 		for (int i = 0; i < outArray.Length; i++) {
-			tmpp += outArray [i];
-			tmpp += ",";
+			arrayText += outArray [i];
+			arrayText += ",";
 		}
-		tmpp += "}";
-		Debug.LogError (tmpp);
+		arrayText += "}";
+		Debug.LogError (arrayText);
 	}
 
 	public int[] RandomArray(int[] btns){
