@@ -267,64 +267,64 @@ public class BetController : MonoBehaviour
 	public void layoutBetButton () {
 		GameObject canvas = GameObject.Find ("Canvas");
 		for (int i = 0; i < 10; i++) {
-			GameObject go1 = GameObject.Instantiate (betButtonPrefab);
+			GameObject buttonObject = GameObject.Instantiate (betButtonPrefab);
 
-			go1.transform.SetParent (canvas.transform, false);
-			go1.transform.SetSiblingIndex (2);
-			go1.transform.localPosition = new Vector3 (-510, 235 - i * 52, 0);
-			go1.transform.localScale = Vector3.one;
-			ButtonPerperty bp = go1.GetComponent<ButtonPerperty> ();
+			buttonObject.transform.SetParent (canvas.transform, false);
+			buttonObject.transform.SetSiblingIndex (2);
+			buttonObject.transform.localPosition = new Vector3 (-510, 235 - i * 52, 0);
+			buttonObject.transform.localScale = Vector3.one;
+			ButtonPerperty bp = buttonObject.GetComponent<ButtonPerperty> ();
 			// Each button takes one index out of the pool, so the 20 buttons together cover
 			// indices 0 to 19 exactly once each.
 			int random = UnityEngine.Random.Range (0, indexList.Count);
 			bp.index = indexList [random];
 			indexList.RemoveAt (random);
-			Button button1 = go1.GetComponent<Button> ();
-			button1.onClick.AddListener (
+			Button button = buttonObject.GetComponent<Button> ();
+			button.onClick.AddListener (
 				() => setLinesPlayed (bp)
 			);
-			Image img = go1.transform.GetComponent<Image> ();
+			Image img = buttonObject.transform.GetComponent<Image> ();
 			betButtonArray [bp.index] = img;
 			bbpArray [bp.index] = bp;
 			if (SlotType.getInstance ().type == SlotType.PlayType.Three || SlotType.getInstance ().type == SlotType.PlayType.Five || SlotType.getInstance ().type == SlotType.PlayType.Six) {
 				img.sprite = SelImg [0];
-				go1.GetComponentInChildren<Text> ().text = (bp.index + 1).ToString ();
+				buttonObject.GetComponentInChildren<Text> ().text = (bp.index + 1).ToString ();
 			} else if (SlotType.getInstance ().type == SlotType.PlayType.Simple) {
 				img.sprite = SelImg [i % 2];
-				go1.GetComponentInChildren<Text> ().text = (bp.index + 1).ToString ();
+				buttonObject.GetComponentInChildren<Text> ().text = (bp.index + 1).ToString ();
 			} else {
 				img.sprite = SelImg [i % SelImg.Length];
-				go1.GetComponentInChildren<Text> ().text = (bp.index + 1).ToString ();
+				buttonObject.GetComponentInChildren<Text> ().text = (bp.index + 1).ToString ();
 			}
 		}
 		for (int i = 0; i < 10; i++) {
-			GameObject go1 = GameObject.Instantiate (betButtonPrefab);
+			GameObject buttonObject = GameObject.Instantiate (betButtonPrefab);
 
-			go1.transform.SetParent (canvas.transform, false);
-			go1.transform.SetSiblingIndex (2);
-			go1.transform.localPosition = new Vector3 (510, 235 - i * 52, 0);
-			go1.transform.localScale = Vector3.one;
-			ButtonPerperty bp = go1.GetComponent<ButtonPerperty> ();
+			buttonObject.transform.SetParent (canvas.transform, false);
+			buttonObject.transform.SetSiblingIndex (2);
+			buttonObject.transform.localPosition = new Vector3 (510, 235 - i * 52, 0);
+			buttonObject.transform.localScale = Vector3.one;
+			ButtonPerperty bp = buttonObject.GetComponent<ButtonPerperty> ();
 			int random = UnityEngine.Random.Range (0, indexList.Count);
 			bp.index = indexList [random];
 			indexList.RemoveAt (random);
-			Button button1 = go1.GetComponent<Button> ();
-			button1.onClick.AddListener (
+			Button button = buttonObject.GetComponent<Button> ();
+			button.onClick.AddListener (
 				() => setLinesPlayed (bp)
 			);
-			Image img = go1.transform.GetComponent<Image> ();
+			Image img = buttonObject.transform.GetComponent<Image> ();
 			betButtonArray [bp.index] = img;
 			bbpArray [bp.index] = bp;
 
 			if (SlotType.getInstance ().type == SlotType.PlayType.Three || SlotType.getInstance ().type == SlotType.PlayType.Five || SlotType.getInstance ().type == SlotType.PlayType.Six) {
 				img.sprite = SelImg [0];
-				go1.GetComponentInChildren<Text> ().text = (bp.index + 1).ToString ();
+				buttonObject.GetComponentInChildren<Text> ().text = (bp.index + 1).ToString ();
 			} else if (SlotType.getInstance ().type == SlotType.PlayType.Simple) {
 				img.sprite = SelImg [i % 2];
-				go1.GetComponentInChildren<Text> ().text = (bp.index + 1).ToString ();
+				buttonObject.GetComponentInChildren<Text> ().text = (bp.index + 1).ToString ();
 			} else {
 				img.sprite = SelImg [i % SelImg.Length];
-				go1.GetComponentInChildren<Text> ().text = (bp.index + 1).ToString ();
+				buttonObject.GetComponentInChildren<Text> ().text = (bp.index + 1).ToString ();
 			}
 		}
 	}
@@ -382,19 +382,19 @@ public class BetController : MonoBehaviour
 		sb.Append ("no");
 		string path = sb.ToString ();
 		//这是3个图Slot类型
-		int LCD = 0;
+		int spriteCount = 0;
 		if (SlotType.getInstance ().type == SlotType.PlayType.Three || SlotType.getInstance ().type == SlotType.PlayType.Five || SlotType.getInstance ().type == SlotType.PlayType.Six) {
-			LCD = 1;
+			spriteCount = 1;
 		} else if (SlotType.getInstance ().type == SlotType.PlayType.Simple) {
-			LCD = 2;
+			spriteCount = 2;
 		}
 		//不是3张图也不是2张图，那肯定10张图了
 		else {
-			// SelImg must have at least LCD entries, or the load loop goes out of range.
-			LCD = 10;
+			// SelImg must have at least spriteCount entries, or the load loop goes out of range.
+			spriteCount = 10;
 		}
 		//1,2,3
-		for (int i = 1; i <= LCD; i++) {
+		for (int i = 1; i <= spriteCount; i++) {
 			var sbBottomFolder = new StringBuilder ();
 			sbBottomFolder.Append (path);
 			sbBottomFolder.Append (i.ToString ());
