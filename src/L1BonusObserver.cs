@@ -14,12 +14,10 @@ public class L1BonusObserver:BonusObserver {
         bool haveBonus = false;
 
         int bonusCount = 0;
-        string test;
         // Counts bonus symbols anywhere on the grid, not only on played lines.
         foreach (string s in results)
         {
-            test = s;
-            if (string.Equals(test, BonusManager.BonusImgName))
+            if (string.Equals(s, BonusManager.BonusImgName))
             {
                 bonusCount++;
             }

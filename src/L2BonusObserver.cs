@@ -12,14 +12,14 @@ public class L2BonusObserver:BonusObserver {
 
             if (_pi == null)
             {
-                GameObject processIndicator = Resources.Load("prefab/game/L2_Bonus_Indicator") as GameObject;
-                GameObject n = GameObject.Instantiate(processIndicator) as GameObject;
-                Transform trans = n.GetComponent<Transform>();
+                GameObject prefab = Resources.Load("prefab/game/L2_Bonus_Indicator") as GameObject;
+                GameObject indicator = GameObject.Instantiate(prefab);
+                Transform trans = indicator.GetComponent<Transform>();
                 trans.localScale = Vector3.zero;
                 GameObject canvas = GameObject.Find("Canvas");
                 // false keeps the prefab's local layout instead of preserving its world position.
                 trans.SetParent(canvas.GetComponent<Transform>(), false);
-                _pi = n.GetComponent<L2BonusIndicator>();
+                _pi = indicator.GetComponent<L2BonusIndicator>();
 
             }
 
@@ -58,11 +58,9 @@ public class L2BonusObserver:BonusObserver {
         if (checkToAddBonus)
         {
 
-            string test;
             foreach (string s in results)
             {
-                test = s;
-                if (string.Equals(test, BonusManager.BonusImgName))
+                if (string.Equals(s, BonusManager.BonusImgName))
                 {
                     ProcessBonus();
                 }

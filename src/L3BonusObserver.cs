@@ -13,11 +13,9 @@ public class L3BonusObserver:BonusObserver {
         bool haveBonus = false;
 
         int bonusCount = 0;
-        string test;
         foreach (string s in results)
         {
-            test = s;
-            if (string.Equals(test, BonusManager.BonusImgName))
+            if (string.Equals(s, BonusManager.BonusImgName))
             {
                 bonusCount++;
             }

@@ -17,23 +17,21 @@ public class L4BonusObserver : BonusObserver {
         // indices, one per reel.
         for (int i = 0; i < BetController.PlayedLines; i++)
         {
-            int temp = 0;
+            int lineBonusCount = 0;
 
             int[] row = SlotPayTable.payRules[i];
 
             for (int j = 0; j < 5; j++)
             {
-                string test = results[row[j], j];
-
-                if (string.Equals(test, BonusManager.BonusImgName))
+                if (string.Equals(results[row[j], j], BonusManager.BonusImgName))
                 {
-                    temp++;
+                    lineBonusCount++;
                 }
                 // Counts matches anywhere on the line, not only consecutive ones; a later
                 // qualifying line overwrites bonusCount, even with a lower count.
-                if (temp >= 3)
+                if (lineBonusCount >= 3)
                 {
-                    bonusCount = temp;
+                    bonusCount = lineBonusCount;
                 }
 
 

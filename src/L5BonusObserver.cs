@@ -21,21 +21,19 @@ public class L5BonusObserver:BonusObserver {
         // more sets the count.
         for (int i = 0; i < BetController.PlayedLines; i++)
         {
-            int temp = 0;
+            int lineBonusCount = 0;
 
             int[] row = SlotPayTable.payRules[i];
 
             for (int j = 0; j < 5; j++)
             {
-                string test = results[row[j], j];
-
-                if (string.Equals(test, BonusManager.BonusImgName))
+                if (string.Equals(results[row[j], j], BonusManager.BonusImgName))
                 {
-                    temp++;
+                    lineBonusCount++;
                 }
-                if (temp >= 3)
+                if (lineBonusCount >= 3)
                 {
-                    bonusCount = temp;
+                    bonusCount = lineBonusCount;
                 }
 
 

@@ -16,21 +16,19 @@ public class L6BonusObserver:BonusObserver {
         // Same line scan as L4 and L5: the last line with three or more matches wins.
         for (int i = 0; i < BetController.PlayedLines; i++)
         {
-            int temp = 0;
+            int lineBonusCount = 0;
 
             int[] row = SlotPayTable.payRules[i];
 
             for (int j = 0; j < 5; j++)
             {
-                string test = results[row[j], j];
-
-                if (string.Equals(test, BonusManager.BonusImgName))
+                if (string.Equals(results[row[j], j], BonusManager.BonusImgName))
                 {
-                    temp++;
+                    lineBonusCount++;
                 }
-                if (temp >= 3)
+                if (lineBonusCount >= 3)
                 {
-                    bonusCount = temp;
+                    bonusCount = lineBonusCount;
                 }
 
 
