@@ -205,10 +205,10 @@ public class AnimateScoreTextScript : MonoBehaviour {
 		lightRect.DOScale (new Vector3 (4.0f, 1.5f, 1f), 1.0f);
 	}
 
-	IEnumerator distroy (GameObject ggg) {
+	IEnumerator distroy (GameObject coin) {
 		// Yielding a float waits only one frame, not 0.1 seconds.
 		yield return 0.1f;
-		Destroy (ggg);
+		Destroy (coin);
 		CoinCount++;
 	}
 
@@ -255,11 +255,11 @@ public class AnimateScoreTextScript : MonoBehaviour {
 	/// </summary>
 	void ScaleText () {
 		//这部分是整个文字每个冒出来的过程
-		var b1 = new Vector3 (1.15f, 1.15f, 1.15f);
-		var b2 = new Vector3 (0.85f, 0.85f, 0.85f);
+		var bigScale = new Vector3 (1.15f, 1.15f, 1.15f);
+		var smallScale = new Vector3 (0.85f, 0.85f, 0.85f);
 		Sequence seq = DOTween.Sequence ();
-		seq.Append (rect.DOScale (b1, 0.2f));
-		seq.Append (rect.DOScale (b2, 0.2f));
+		seq.Append (rect.DOScale (bigScale, 0.2f));
+		seq.Append (rect.DOScale (smallScale, 0.2f));
 		// Loops of two 0.2s steps, 100 times, about 40 seconds, unless the end of the count-up
 		// stops them first.
 		seq.SetLoops (100).SetTarget (rect);
@@ -305,14 +305,14 @@ public class AnimateScoreTextScript : MonoBehaviour {
 			FireWork.SetActive (true);
 		} else {
 			for (int i = 0; i < 10; i++) {
-				var go1 = GameObject.Instantiate (fireworkPrefab);
+				var firework = GameObject.Instantiate (fireworkPrefab);
 				// The large negative z scale is set before parenting; SetParent with false keeps
 				// the local values.
-				go1.transform.localScale = new Vector3 (1f, 1f, -1000f);
-				go1.transform.SetParent (this.transform, false);
+				firework.transform.localScale = new Vector3 (1f, 1f, -1000f);
+				firework.transform.SetParent (this.transform, false);
 				var randX = UnityEngine.Random.Range (-500f, 500f);
 				var randY = UnityEngine.Random.Range (-540f, -400f);
-				go1.GetComponent<RectTransform> ().anchoredPosition = new Vector2 (randX, randY);
+				firework.GetComponent<RectTransform> ().anchoredPosition = new Vector2 (randX, randY);
 				yield return new WaitForSeconds (0.5f);
 			}
 		}
