@@ -65,7 +65,7 @@ public class Line : MonoBehaviour
 
         for (int i = 0; i < setting.itemsPerLine; i++)
         {
-            GameObject instantiatedImage = GameObject.Instantiate(image) as GameObject;
+            GameObject instantiatedImage = GameObject.Instantiate(image);
             instantiatedImage.transform.SetParent(transform, false);
             var theStrBuilder = new System.Text.StringBuilder();
             theStrBuilder.Append(transform.name);
@@ -82,7 +82,7 @@ public class Line : MonoBehaviour
             // Tiles are spaced 165 units apart from y 495 downward.
             rect.localPosition = new Vector3(0, 495 - (i * 165), 10);
 
-            var item2 = instantiatedImage.GetComponent<UnityEngine.UI.Image>();
+            var tileImage = instantiatedImage.GetComponent<UnityEngine.UI.Image>();
 
             var iconScript = instantiatedImage.GetComponent<Tile>();
             iconScript.Win = false;
@@ -90,8 +90,8 @@ public class Line : MonoBehaviour
             iconScript.lineScript = this;
             iconScript.idx = i;
 
-            item2.sprite = Setting.iconsSprites[UnityEngine.Random.Range(0, Setting.iconsSprites.Count)];
-            iconScript.TileName = item2.sprite.name;
+            tileImage.sprite = Setting.iconsSprites[UnityEngine.Random.Range(0, Setting.iconsSprites.Count)];
+            iconScript.TileName = tileImage.sprite.name;
 
             // Only tiles 2 to 4 are shown; the others stay hidden as off-screen buffers while
             // spinning.

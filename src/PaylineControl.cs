@@ -40,7 +40,7 @@ public class PaylineControl : MonoBehaviour
     {
         foreach (Sprite sprites in wonLines)
         {
-            GameObject theNode = Instantiate(paylinePrefab) as GameObject;
+            GameObject theNode = Instantiate(paylinePrefab);
             theNode.transform.position = paylinePrefab.transform.position;
             theNode.SetActive(true);
             theNode.name = sprites.name;
@@ -64,7 +64,7 @@ public class PaylineControl : MonoBehaviour
     {
         if (eachWinLine == null)
         {
-            eachWinLine = Instantiate(paylinePrefab) as GameObject;
+            eachWinLine = Instantiate(paylinePrefab);
             eachWinLine.transform.position = paylinePrefab.transform.position;
             eachWinLine.SetActive(true);
             eachImage = eachWinLine.GetComponent<Image>();
@@ -86,7 +86,7 @@ public class PaylineControl : MonoBehaviour
     {
         if (eachWinLine == null)
         {
-            eachWinLine = Instantiate(paylinePrefab) as GameObject;
+            eachWinLine = Instantiate(paylinePrefab);
             eachWinLine.transform.position = paylinePrefab.transform.position;
             eachWinLine.SetActive(true);
             eachImage = eachWinLine.GetComponent<Image>();
@@ -152,7 +152,7 @@ public class PaylineControl : MonoBehaviour
     {
         foreach (Sprite sprites in allPlaylines)
         {
-            GameObject theNode = Instantiate(paylinePrefab) as GameObject;
+            GameObject theNode = Instantiate(paylinePrefab);
             theNode.transform.position = paylinePrefab.transform.position;
             theNode.SetActive(true);
             theNode.name = sprites.name;

@@ -172,19 +172,19 @@ public class Tile : MonoBehaviour {
                 if (round == lineScript.RoundToGo)
                 {
                     int ran = Random.Range(0, ICON_STRIP.Length);
-                    int idx = ICON_STRIP[ran];
+                    int finalIconIdx = ICON_STRIP[ran];
                     if (lineScript.previewResult != null)
                     {
                         if (this.idx >= 2 && this.idx <= 4)
-                            idx = lineScript.previewResult[this.idx - 2];
+                            finalIconIdx = lineScript.previewResult[this.idx - 2];
                     }
                     // Wild mode forces icon 8 and is used up by this landing.
                     if (wildMode)
                     {
-                        idx = 8;
+                        finalIconIdx = 8;
                         wildMode = false;
                     }
-                    img.sprite = Setting.iconsSprites[idx];
+                    img.sprite = Setting.iconsSprites[finalIconIdx];
                     TileName = img.sprite.name;
                 }
             }
