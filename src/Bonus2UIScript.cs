@@ -20,8 +20,7 @@ public class Bonus2UIScript : MonoBehaviour {
 		// times must be 10, 7 or 5, the keys set in Start; any other count throws.
 		rates = rateDic[times];
 		for (int i = 0; i < 3; i++) {
-			Text textt = ratesTexts[i];
-			textt.text = rates[i].ToString()+"X"; 
+			ratesTexts[i].text = rates[i].ToString()+"X"; 
 		}
 		rateTextPanel.SetActive(true);
 		Panel.SetActive(false);

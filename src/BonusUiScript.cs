@@ -96,12 +96,12 @@ public class BonusUIScript : MonoBehaviour {
         for (int n = btns.Length - 1; n >= 0; n--)
         {
           
-            // Unity's int Range excludes the max, so mm is from 0 to n and an element may stay in
+            // Unity's int Range excludes the max, so pick is from 0 to n and an element may stay in
             // place.
-            int mm = Random.Range(0, n + 1);
+            int pick = Random.Range(0, n + 1);
            
-            int temp = btns[mm];
-            btns[mm] = btns[n];
+            int temp = btns[pick];
+            btns[pick] = btns[n];
             btns[n] = temp;
 
         }

@@ -161,9 +161,9 @@ public class PlayerDataSlot: MonoSingletion<PlayerDataSlot> {
     }
 
     //启动金币
-    public void setStartUpMoney(long temp)
+    public void setStartUpMoney(long startUpMoney)
     {
-        money = temp;
+        money = startUpMoney;
     }
 
     public long Money
@@ -173,7 +173,6 @@ public class PlayerDataSlot: MonoSingletion<PlayerDataSlot> {
             return money;
         }
         set {
-            long i = money;
             // A decrease or an equal value is applied at once.
             if (value <= money)
             {
@@ -186,8 +185,8 @@ public class PlayerDataSlot: MonoSingletion<PlayerDataSlot> {
             }
             // An increase is split into 15 equal steps plus a remainder. Going from 100 to 132
             // gives steps of 2 and a remainder of 2.
-            long d = (value - i) / 15;
-            long m = (value - i) % 15;
+            long d = (value - money) / 15;
+            long m = (value - money) % 15;
             // The coroutine runs to its first yield right away, so after this set, Money already
             // reads start plus one step, not the target. Each step adds to the balance, so a
             // change made meanwhile is kept.
@@ -401,10 +400,9 @@ public class PlayerDataSlot: MonoSingletion<PlayerDataSlot> {
     //mega bonus
     public int MegaBonus()
     {
-        int temp = level - 1;
         // Integer division makes the bonus rise every second level: level 1 gives 150, level 3
         // gives 200, and level 35 reaches the 1000 cap.
-        int result = 150 + temp / 2 * 50;
+        int result = 150 + (level - 1) / 2 * 50;
         if (result >= 1000)
         {
             result = 1000;

@@ -216,9 +216,8 @@ public class PreSpinController : MonoBehaviour {
         return view;
     }
 
-    public static int[][] SimulateForReel(int[][] reel)
+    public static int[][] SimulateForReel(int[][] forceReel)
     {
-        var forceReel = reel;
         if (view == null)
         {
             view = new int[5][] { new[] { -1, -1, -1 }, new[] { -1, -1, -1 }, new[] { -1, -1, -1 }, new[] { -1, -1, -1 }, new[] { -1, -1, -1 } };
@@ -276,8 +275,6 @@ public class PreSpinController : MonoBehaviour {
         int first = PreviousResult[payline[0], 0];
         int second = PreviousResult[payline[1], 1];
 
-        var mFirst = first;
-
         // If the second symbol doesn't match the first and isn't wild, this line pays nothing.
         if (first == second || second == 8)
         {
@@ -285,7 +282,7 @@ public class PreSpinController : MonoBehaviour {
             //complete with 5 icons
             for (int i = 0; i < 5; i++)
             {
-                if (mFirst == PreviousResult[payline[i], i] || PreviousResult[payline[i], i] == 8)
+                if (first == PreviousResult[payline[i], i] || PreviousResult[payline[i], i] == 8)
                 {
                     concurrenceIconCount++;
                 }
@@ -296,7 +293,7 @@ public class PreSpinController : MonoBehaviour {
             }
 
             //get money of first-in-line's icon
-            string name = SceneInfoManager.Instance.iconList[mFirst];
+            string name = SceneInfoManager.Instance.iconList[first];
             int[] score = SlotPayTable.iconScore[name];
             // The pay table is indexed by the length of the match run, which is 2 to 5 here. The
             // pay is scaled per line, not by the total bet.

@@ -58,20 +58,20 @@ public class RandomController : MonoBehaviour
     //计算总和
     private float ArraySum(float[] prob)
     {
-        float num = 0;
+        float sum = 0;
 
         for (int i = 0, max = prob.Length; i < max; i++)
         {
-            num += prob[i];
+            sum += prob[i];
         }
-        return num;
+        return sum;
     }
 
-    //计算数组前num个元素的和
-    private float TakeSum(int num, float[] prob)
+    //计算数组前count个元素的和
+    private float TakeSum(int count, float[] prob)
     {
         float total = 0.0f;
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < count; i++)
         {
             total += prob[i];
         }
