@@ -68,10 +68,9 @@ public class BonusXML : MonoBehaviour {
 		//调用方法导xml配置文件
 		mNeedleDic = LoadXML (xml);
 		//从字典里获取AwardsData
-		AwardsData mNeedleData = mNeedleDic [top];
-		// The lookup above throws KeyNotFoundException when no record has this top, for example a
+		// The lookup throws KeyNotFoundException when no record has this top, for example a
 		// rank of 0.
-		return mNeedleData;
+		return mNeedleDic [top];
 	}
 
 	//对应的概率

@@ -184,8 +184,7 @@ public class GameHandler : MonoBehaviour
         bonusText.SetActive(true);
 
         ZBTexasPoker.ZBTexasPokeGame.getInstance().getSoundManager().playBonus4();
-        Animator anima = bonusText.GetComponent<Animator>();
-        anima.Play("BonusTextAnimation");
+        bonusText.GetComponent<Animator>().Play("BonusTextAnimation");
         yield return new WaitForSeconds(1.5f);
         bonusText.SetActive(false);
 

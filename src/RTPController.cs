@@ -51,10 +51,8 @@ public class RTPController : MonoBehaviour
     {
         TOTALPLAY = PlayerPrefs.GetInt("TOTALPLAYSLOT", 0);
         zeroSpinCount = PlayerPrefs.GetInt("zeroSpinCount", 0);
-        String ww = PlayerPrefs.GetString("TotalWin", "0");
-        String ll = PlayerPrefs.GetString("TotalLost", "0");
-        TotalWin = long.Parse(ww);
-        TotalLost = long.Parse(ll);
+        TotalWin = long.Parse(PlayerPrefs.GetString("TotalWin", "0"));
+        TotalLost = long.Parse(PlayerPrefs.GetString("TotalLost", "0"));
         // The int overload excludes the upper bound, so this is 5 or 6, never 7.
         MaxZeroLimited = UnityEngine.Random.Range(5, 7);
         if (TotalLost != 0)

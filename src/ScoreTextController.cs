@@ -21,8 +21,7 @@ public class ScoreTextController : MonoBehaviour
 	public static ScoreTextController Instance {
 		get {
 			if (mIns == null) {
-				GameObject obj = GameObject.FindGameObjectWithTag ("scoreText");
-				mIns = obj.GetComponent<ScoreTextController> ();
+				mIns = GameObject.FindGameObjectWithTag ("scoreText").GetComponent<ScoreTextController> ();
 
 			}
 			return mIns;

@@ -17,10 +17,10 @@ public class ShowUIBehaviour : BonusActionBehaviour {
     public override void StartBonus()
     {
         GameObject canvasObj = GameObject.Find("Canvas");
-        GameObject obj = Resources.Load(DestinationUI) as GameObject;
+        GameObject prefab = Resources.Load(DestinationUI) as GameObject;
         // A new instance is created on every start; FinishBonus only deactivates it and never
         // destroys it.
-        DisplayedUI = GameObject.Instantiate(obj);
+        DisplayedUI = GameObject.Instantiate(prefab);
         DisplayedUI.transform.SetParent(canvasObj.transform, false);
         DisplayedUI.transform.localScale = Vector3.one;
         DisplayedUI.SetActive(true);

@@ -30,8 +30,7 @@ public class SpinBehaviour : BonusActionBehaviour {
 
             if (slot == null)
             {
-                GameObject obj = GameObject.Find("slotMachine");
-                slot = obj.GetComponent<slotMachine>();
+                slot = GameObject.Find("slotMachine").GetComponent<slotMachine>();
 
             }
             return slot;
@@ -48,8 +47,7 @@ public class SpinBehaviour : BonusActionBehaviour {
 
             if (handler == null)
             {
-                GameObject obj = GameObject.Find("Player");
-                handler = obj.GetComponent<GameHandler>();
+                handler = GameObject.Find("Player").GetComponent<GameHandler>();
 
             }
             return handler;
@@ -325,8 +323,7 @@ public class SpinBehaviour : BonusActionBehaviour {
             // as panels.
             if (infos[i] != 0)
             {
-                Line l = Slot.panels[i].GetComponent<Line>();
-                l.TileAllWild();
+                Slot.panels[i].GetComponent<Line>().TileAllWild();
                  
             }
         }
