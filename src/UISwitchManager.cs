@@ -194,15 +194,15 @@ public class UISwitchManager : MonoBehaviour
         Setting.blurIcons.Clear();
         for (int i = 0; i < SceneInfoManager.Instance.iconList.Count; i++)
         {
-            StringBuilder sb = new StringBuilder();
-            StringBuilder sb2 = new StringBuilder();
-            sb.Append("icons/");
-            sb.Append(SceneInfoManager.Instance.iconList[i]);
-            sb2.Append("icons/");
-            sb2.Append(SceneInfoManager.Instance.blurIconList[i]);
-            var sprite = Resources.Load<Sprite>(sb.ToString());
+            StringBuilder iconPath = new StringBuilder();
+            StringBuilder blurIconPath = new StringBuilder();
+            iconPath.Append("icons/");
+            iconPath.Append(SceneInfoManager.Instance.iconList[i]);
+            blurIconPath.Append("icons/");
+            blurIconPath.Append(SceneInfoManager.Instance.blurIconList[i]);
+            var sprite = Resources.Load<Sprite>(iconPath.ToString());
             Setting.iconsSprites.Add(sprite);
-            var blurSprite = Resources.Load<Sprite>(sb2.ToString());
+            var blurSprite = Resources.Load<Sprite>(blurIconPath.ToString());
             Setting.blurIcons.Add(blurSprite);
         }
         BonusManager.BonusImgName = SceneInfoManager.Instance.bonusIcon;
