@@ -110,7 +110,7 @@ public class BetController : MonoBehaviour
 	public void setLinesPlayed (ButtonPerperty play) {
 		// Line and bet changes are only taken while the machine is READY, so a running spin is
 		// never repriced.
-		if (SlotState.getInstance ().State != SlotState.SlotEnum.READY) {
+		if (SlotState.getInstance ().State != SlotState.gameState.Normal) {
 			return;
 		}
 		LINE_PLAYED = play.index + 1;
@@ -122,7 +122,7 @@ public class BetController : MonoBehaviour
 	/// 触发Max
 	/// </summary>
 	public void betMax () {
-		if (SlotState.getInstance ().State != SlotState.SlotEnum.READY) {
+		if (SlotState.getInstance ().State != SlotState.gameState.Normal) {
 			return;
 		}
 		LINE_PLAYED = 20;
@@ -162,7 +162,7 @@ public class BetController : MonoBehaviour
 	}
 	//加线
 	public void addLinesPlayed () {
-		if (SlotState.getInstance ().State != SlotState.SlotEnum.READY) {
+		if (SlotState.getInstance ().State != SlotState.gameState.Normal) {
 			return;
 		}
 		if (LINE_PLAYED < 20) {
@@ -174,7 +174,7 @@ public class BetController : MonoBehaviour
 	}
 	//减线 
 	public void minusLinesPlayed () {
-		if (SlotState.getInstance ().State != SlotState.SlotEnum.READY) {
+		if (SlotState.getInstance ().State != SlotState.gameState.Normal) {
 			return;
 		}
 		if (LINE_PLAYED > 1) {
@@ -186,7 +186,7 @@ public class BetController : MonoBehaviour
 	}
 	//增加每条下注数 其实对应的就是10080至10140的下标
 	public void addBetPerline () {
-		if (SlotState.getInstance ().State != SlotState.SlotEnum.READY) {
+		if (SlotState.getInstance ().State != SlotState.gameState.Normal) {
 			return;
 		}
 		//增加下注额的时候把frequence置0方便下次spin的时候回归！
@@ -200,7 +200,7 @@ public class BetController : MonoBehaviour
 	}
 	//减少下注数
 	public void minusBetPerline () {
-		if (SlotState.getInstance ().State != SlotState.SlotEnum.READY) {
+		if (SlotState.getInstance ().State != SlotState.gameState.Normal) {
 			return;
 		}
 		if (bet_num_index > 0) {

@@ -75,7 +75,7 @@ public class Line : MonoBehaviour
 
             RectTransform rect = instantiatedImage.GetComponent<RectTransform>();
             rect.localScale = Vector3.one;
-            if (SlotType.getInstance().type == SlotType.STYPE.CLASSIC)
+            if (SlotType.getInstance().type == SlotType.PlayType.Simple)
             {
                 rect.localScale = new Vector3(1.15f, 1.15f, 1.15f);
             }

@@ -12,7 +12,7 @@ public class PaytableController : MonoBehaviour {
 	 */
 	public void openPaytable(GameObject pt){
 		//如果非游戏待机状态则不能做动作
-		if (SlotState.getInstance().State != SlotState.SlotGameState.IDLE){
+		if (SlotState.getInstance().State != SlotState.gameState.Normal){
 			return;
 		}
 		//gameObject的activeSelf
@@ -31,7 +31,7 @@ public class PaytableController : MonoBehaviour {
 
 	private void setTableImage(){
 		//如果非游戏待机状态则不能做动作
-		if (SlotState.getInstance().State != SlotState.SlotGameState.IDLE){
+		if (SlotState.getInstance().State != SlotState.gameState.Normal){
 			return;
 		}
 		// Sprite name is p plus sceneType, e.g. sceneType 2 loads p2.

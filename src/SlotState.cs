@@ -19,8 +19,6 @@ public class SlotState : MonoBehaviour {
         StopAutoSpin = 7,
         ADDEXAfterBonus = 8
     };
-    public static class SlotEnum { public const gameState READY = gameState.Normal; }
-    public static class SlotGameState { public const gameState IDLE = gameState.Normal; }
 
     gameState state;
     public delegate void StateDelegate();

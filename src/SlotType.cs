@@ -10,7 +10,6 @@ public class SlotType : MonoBehaviour {
     {
         One=0,Two,Three,Four,Five,Six,Simple,
     };
-    public static class STYPE { public const PlayType CLASSIC = PlayType.Simple; }
 
     private PlayType _type;
     private static SlotType mInsta = null;
