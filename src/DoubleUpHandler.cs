@@ -269,8 +269,7 @@ public class DoubleUpHandler : MonoBehaviour
     public void leaveDoubleUpPanel()
     {
         // Pays out the whole stake, even while its count-up is still showing a part of it.
-        long outMoney = moneyGetThisRoundToPlay;
-        MonoSingletion<PlayerDataSlot>.Instance.Money += outMoney;
+        MonoSingletion<PlayerDataSlot>.Instance.Money += moneyGetThisRoundToPlay;
 
         this.gameObject.SetActive(false);
         transform.SetAsFirstSibling();

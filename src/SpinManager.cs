@@ -49,10 +49,8 @@ public class SpinManager : MonoBehaviour {
             }
         }
 
-        slotMachine slotMechine = gameHandler.SlotMachine;
-
         gameHandler.SlotMachine.buttonGray();
-        slotMechine.spinPanels();
+        gameHandler.SlotMachine.spinPanels();
 
     }
 

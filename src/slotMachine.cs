@@ -56,7 +56,6 @@ public class slotMachine : MonoBehaviour
 			if (value > 0) {
 				long old = bonusGetCoin;
 				bonusGetCoin = value;
-				long start = old;
 				long delta = 0;
 				long range = ( value - old );
 
@@ -77,7 +76,7 @@ public class slotMachine : MonoBehaviour
 					long deltaForTextMoney = range / delta;
 					long left = range % delta;
 
-					StartCoroutine( jumpMoneyText( start, deltaForTextMoney, left, delta ) );
+					StartCoroutine( jumpMoneyText( old, deltaForTextMoney, left, delta ) );
 				} else {
 					bonusCoinText.text = ZBTexasPokeGame.getTotalStrForChips( value );
 				}
