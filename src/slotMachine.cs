@@ -264,7 +264,7 @@ public class slotMachine : MonoBehaviour
 
         // The last two reels spin longer only after three or more empty spins, and only when the
         // prepared result pays something.
-        if ( RTPController.zeroSpinCount >= 3 && PreSpinController.PreviousMoneyCanGet > 0 )
+        if ( RTPController.zeroSpinCount >= longRotateZeroCount && PreSpinController.PreviousMoneyCanGet > 0 )
         {
             Lines[3].LongRotate = true;
             Lines[4].LongRotate = true;
