@@ -53,7 +53,7 @@ public class ApplicationController : MonoBehaviour {
     /// </summary>
     private void ShowQuitAlertView()
     {
-        this.shownView = GameObject.Instantiate(MessageView) as GameObject;
+        this.shownView = GameObject.Instantiate(MessageView);
 
         GameObject canvas = GameObject.Find("Canvas");
         // Passing false keeps the prefab's local layout under Canvas rather than its world

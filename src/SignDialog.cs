@@ -52,7 +52,7 @@ public class SignDialog : MonoBehaviour
 
         for (int i = 0; i < 7; i++)
         {
-            SignItem item = GameObject.Instantiate(signItemPrefab) as SignItem;
+            SignItem item = GameObject.Instantiate(signItemPrefab);
             item.setup(i);
             item.transform.SetParent(content.transform, false);
             signItems[i] = item;

@@ -76,8 +76,7 @@ public class SoundManager : MonoBehaviour {
         {
             return;
         }
-        AudioClip ac = (AudioClip)Resources.Load<AudioClip>("audioclip/" + name);
-        _soundDictionary[name] = ac;
+        _soundDictionary[name] = Resources.Load<AudioClip>("audioclip/" + name);
     }
 
     /// <summary>

@@ -18,7 +18,7 @@ public class loadingHandler : MonoBehaviour {
 	void loadXML(){
 		// Loads the "loadingtips" text asset from Resources; its XML root must contain a "dict"
 		// element.
-		TextAsset target = (TextAsset)Resources.Load("loadingtips") as TextAsset;
+		TextAsset target = (TextAsset)Resources.Load("loadingtips");
 		XmlReader reader = XmlReader.Create(new StringReader(target.text));
 		XElement root = XElement.Load(reader);
 		XElement arrayNodes = root.Element("dict");
