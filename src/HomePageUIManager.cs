@@ -929,22 +929,19 @@ public class HomePageUIManager : MonoBehaviour
 	private int getYear(string date)
 	{
 		string[] parts = date.Split('/');
-		string part = parts[2];
-		return int.Parse(part);
+		return int.Parse(parts[2]);
 	}
 
 	private int getMonth(string date)
 	{
 		string[] parts = date.Split('/');
-		string part = parts[0];
-		return int.Parse(part);
+		return int.Parse(parts[0]);
 	}
 
 	private int getDay(string date)
 	{
 		string[] parts = date.Split('/');
-		string part = parts[1];
-		return int.Parse(part);
+		return int.Parse(parts[1]);
 	}
 
 	private bool leap(int year)
@@ -1018,10 +1015,8 @@ public class HomePageUIManager : MonoBehaviour
 			return false;
 		}
 		bool isContinuously = false;
-		string last = lastSignDate;
-		string today = todayDate;
 		// An empty last date (never signed) always breaks the streak.
-		if (lastSignDate != string.Empty && checkOneDayDiff(last, today))
+		if (lastSignDate != string.Empty && checkOneDayDiff(lastSignDate, todayDate))
 		{
 			isContinuously = true;
 		}

@@ -202,8 +202,7 @@ public class LodingPageUIManager : MonoBehaviour {
 			PlayerPrefs.SetInt (FACEBOOKLOGIN, 1);	
 		}
 		PlayerPrefs.SetString (LASTLOGINID, userid);
-		PlayerData p = ZBTexasPokeGame.getInstance ().player;
-		print (p.getName ());
+		print (ZBTexasPokeGame.getInstance ().player.getName ());
 		PlayerPrefs.SetInt (LASTLOGINTYPE, lastLoginType);
 		yield return SceneManager.LoadSceneAsync ("Home");
 	}

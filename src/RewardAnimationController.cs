@@ -29,8 +29,7 @@ public class RewardAnimationController : MonoBehaviour {
         set
         {
             getNumber = value;
-			string numberString = string.Format("+{0}", value);
-            NumberText.text = numberString;
+            NumberText.text = string.Format("+{0}", value);
         }
     }
     public string GetChipsNumber
@@ -42,8 +41,7 @@ public class RewardAnimationController : MonoBehaviour {
         set
         {
             getChipsNumber = value;
-            string tmpStr = string.Format("+{0}", value);
-            NumberText.text = tmpStr;
+            NumberText.text = string.Format("+{0}", value);
         }
     }
     private void OnEnable()
