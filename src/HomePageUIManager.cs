@@ -544,10 +544,10 @@ public class HomePageUIManager : MonoBehaviour
 	public void showDecorationShopInTab(int idx)
 	{
 		ZBTexasPokeGame.getInstance().getSoundManager().playButtonHitSound();
-		Transform transform = GameObject.Find("Canvas").transform;
+		Transform canvas = GameObject.Find("Canvas").transform;
 		DecorationShopHolder decorationShopHolder = UnityEngine.Object.Instantiate(decorationShopPrefab, Vector3.zero, Quaternion.identity);
 		decorationShopHolder.selectTab(idx);
-		decorationShopHolder.transform.SetParent(transform, false);
+		decorationShopHolder.transform.SetParent(canvas, false);
 	}
 
 	public void sendInAppPurchase(string key)
@@ -558,10 +558,10 @@ public class HomePageUIManager : MonoBehaviour
 	public void onOpenShopDialog()
 	{
 		ZBTexasPokeGame.getInstance().getSoundManager().playButtonHitSound();
-		Transform transform = GameObject.Find("Canvas").transform;
+		Transform canvas = GameObject.Find("Canvas").transform;
 		ShopDialog shopDialog = UnityEngine.Object.Instantiate(shopDialogPrefab, Vector3.zero, Quaternion.identity);
 		shopDialog.setFrom("home");
-		shopDialog.transform.SetParent(transform, false);
+		shopDialog.transform.SetParent(canvas, false);
 	}
 
 	public void openLocalPlayerInfoDialog()
@@ -574,8 +574,8 @@ public class HomePageUIManager : MonoBehaviour
 	{
 		PersonalPanelHolder personalPanelHolder = UnityEngine.Object.Instantiate(personalPrefab);
 		personalPanelHolder.setUserPlayerData(data);
-		Transform transform = GameObject.Find("Canvas").transform;
-		personalPanelHolder.transform.SetParent(transform, false);
+		Transform canvas = GameObject.Find("Canvas").transform;
+		personalPanelHolder.transform.SetParent(canvas, false);
 	}
 
 	/// <summary>
@@ -743,12 +743,12 @@ public class HomePageUIManager : MonoBehaviour
 		}
 		if (versionDiff >= update.maxDiffRecommendUpdate)
 		{
-			string title2 = LanguageService.Instance.GetStringByKey("Home.CheckUpdateTitle", "Update new version");
-			string message2 = LanguageService.Instance.GetStringByKey("Home.CheckUpdateContent", "Your game version is too low. Please go to the google play to download the latest version.");
-			SimpleAlertDialog simpleAlertDialog2 = SimpleAlertDialog.createAndAdd(alertDialogPrefab, mCanvas.transform, title2, message2);
-			simpleAlertDialog2.setButtons(LanguageService.Instance.GetStringByKey("NextTime", "Next Time"), LanguageService.Instance.GetStringByKey("Update", "Update"));
-			simpleAlertDialog2.setDontCloseOnClickBg();
-			simpleAlertDialog2.onButton = delegate(int idx)
+			string title = LanguageService.Instance.GetStringByKey("Home.CheckUpdateTitle", "Update new version");
+			string message = LanguageService.Instance.GetStringByKey("Home.CheckUpdateContent", "Your game version is too low. Please go to the google play to download the latest version.");
+			SimpleAlertDialog simpleAlertDialog = SimpleAlertDialog.createAndAdd(alertDialogPrefab, mCanvas.transform, title, message);
+			simpleAlertDialog.setButtons(LanguageService.Instance.GetStringByKey("NextTime", "Next Time"), LanguageService.Instance.GetStringByKey("Update", "Update"));
+			simpleAlertDialog.setDontCloseOnClickBg();
+			simpleAlertDialog.onButton = delegate(int idx)
 			{
 				if (idx == 0)
 				{
