@@ -64,21 +64,21 @@ public class BigBonusPanel : MonoBehaviour
     /// 转动转盘
     /// </summary>
     /// <param name="tr"></param>
-    /// <param name="radius"></param>
-    void RotationZhuanpan(Transform tr, float radius)
+    /// <param name="angle"></param>
+    void RotationZhuanpan(Transform tr, float angle)
     {
-        TweenRotation TRD = HiddenObject.GetComponent<TweenRotation>();
-        TweenRotation TR = zhuanpan.AddComponent<TweenRotation>();
+        TweenRotation template = HiddenObject.GetComponent<TweenRotation>();
+        TweenRotation tween = zhuanpan.AddComponent<TweenRotation>();
         // The start angle comes from the hidden template object, not from the wheel itself, and
         // the easing curve is copied from that template too.
-        TR.from = new Vector3(0, 0, TRD.transform.localEulerAngles.z);
-        TR.to = new Vector3(0f, 0f, radius);
-        TR.duration = 3f;//旋转3秒
-        TR.callWhenFinished = "DesTween";
-        TR.onFinished.Add(new EventDelegate(DesTween));
-        TR.animationCurve = TRD.animationCurve;
-        TR.Play(true);
-        mNowTween = TR;
+        tween.from = new Vector3(0, 0, template.transform.localEulerAngles.z);
+        tween.to = new Vector3(0f, 0f, angle);
+        tween.duration = 3f;//旋转3秒
+        tween.callWhenFinished = "DesTween";
+        tween.onFinished.Add(new EventDelegate(DesTween));
+        tween.animationCurve = template.animationCurve;
+        tween.Play(true);
+        mNowTween = tween;
     }
 
     /// <summary>

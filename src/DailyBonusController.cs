@@ -57,22 +57,22 @@ public class DailyBonusController : MonoBehaviour {
 		RotationZhuanpan (zhuanpan.transform, -dujirandom-360*5);
 	}
 
-	void RotationZhuanpan(Transform tr,float radius){
+	void RotationZhuanpan(Transform tr,float angle){
 
 	
-		TweenRotation b=this.HiddenRorateObject.GetComponent<TweenRotation> ();
+		TweenRotation template=this.HiddenRorateObject.GetComponent<TweenRotation> ();
 
-		TweenRotation a=zhuanpan.AddComponent<TweenRotation>();
+		TweenRotation tween=zhuanpan.AddComponent<TweenRotation>();
         // Starts from HiddenRorateObject's angle and copies its curve, so that object must carry a
         // TweenRotation.
-        a.from= new Vector3(0, 0, this.HiddenRorateObject.transform.localEulerAngles.z);
-        a.to=new Vector3(0, 0, radius);
-		a.duration = 3;
-		a.callWhenFinished = "DesTween";
-		a.onFinished.Add(new EventDelegate(DesTween));
-		a.animationCurve = b.animationCurve;
-		a.Play (true);
-        mNowTween = a;
+        tween.from= new Vector3(0, 0, this.HiddenRorateObject.transform.localEulerAngles.z);
+        tween.to=new Vector3(0, 0, angle);
+		tween.duration = 3;
+		tween.callWhenFinished = "DesTween";
+		tween.onFinished.Add(new EventDelegate(DesTween));
+		tween.animationCurve = template.animationCurve;
+		tween.Play (true);
+        mNowTween = tween;
 	
 	}
 
