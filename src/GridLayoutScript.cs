@@ -21,10 +21,10 @@ public class GridLayoutScript : MonoBehaviour
         cellCount = GetComponentsInChildren<RectTransform>().Length - 1;
         // The cells are split across two rows, so the number of columns is half the count, rounded
         // up. Example: 5 cells give 3 columns.
-        int huanghangzhuangpan = cellCount % 2 == 0 ? cellCount / 2 : (cellCount / 2) + 1;
+        int columnCount = cellCount % 2 == 0 ? cellCount / 2 : (cellCount / 2) + 1;
 
         float height = (rect.rect.height - gridLayoutGroup.padding.top - gridLayoutGroup.padding.bottom - gridLayoutGroup.spacing.y) / 2;
-        float width = (rect.rect.width - gridLayoutGroup.padding.left - gridLayoutGroup.padding.right - (huanghangzhuangpan - 1) * gridLayoutGroup.spacing.x) / huanghangzhuangpan;
+        float width = (rect.rect.width - gridLayoutGroup.padding.left - gridLayoutGroup.padding.right - (columnCount - 1) * gridLayoutGroup.spacing.x) / columnCount;
         // The smaller of the two fits is used so the square cells fit both the height and the
         // width.
         float finalsize = height > width ? width : height;

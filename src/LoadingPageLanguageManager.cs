@@ -25,17 +25,17 @@ public class LoadingPageLanguageManager : MonoBehaviour
         // Sets the global language before any other script reads it in Start or OnEnable.
         Language.LanguageService.Instance.Language = new Language.LanguageInfo(getCurrentLanguage());
 
-        var strFeildName = Language.LanguageService.Instance.Language.Name;
+        var langName = Language.LanguageService.Instance.Language.Name;
         Sprite[] tempResources = english;
-        if (strFeildName.Equals("Spanish"))
+        if (langName.Equals("Spanish"))
         {
             tempResources = spanish;
         }
-        else if (strFeildName.Equals("Russian"))
+        else if (langName.Equals("Russian"))
         {
             tempResources = russian;
         }
-        else if (strFeildName.Equals("Portuguese"))
+        else if (langName.Equals("Portuguese"))
         {
             tempResources = portuguese;
         }

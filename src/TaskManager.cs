@@ -73,10 +73,10 @@ public class TaskManager : MonoSingletion<TaskManager> {
 
 	private void setRootElement(){
 		//target type
-		string xmlString = LanguageService.Instance.Language.Name;
+		string languageName = LanguageService.Instance.Language.Name;
 
 		//load localiztion
-		TextAsset data = Resources.Load<TextAsset>(xmlString + "/Task");
+		TextAsset data = Resources.Load<TextAsset>(languageName + "/Task");
 		XmlReader reader = XmlReader.Create(new StringReader(data.text));
 		rootElement = XElement.Load(reader);
 
