@@ -34,7 +34,7 @@ public class FreeGiftCounter : MonoBehaviour {
 			// The countdown runs only in state 0 or 3; once openable it pauses until a spin resets
 			// it.
 			if (state == 0 || state == 3) {
-				long timespan = (System.DateTime.Now.Ticks - lastGiftTime) / 10000000;
+				long timespan = (System.DateTime.Now.Ticks - lastGiftTime) / System.TimeSpan.TicksPerSecond;
 				// 21600 s is six hours between free gifts; a stored time of 0 makes the gift
 				// available at once.
 				if (timespan >= 21600) {

@@ -163,7 +163,7 @@ public class TaskManager : MonoSingletion<TaskManager> {
 		string savedTicksString = PlayerPrefs.GetString (weekTaskDateString, "0");
 		long savedTicks = long.Parse (savedTicksString);
 		// Ticks are 100 ns, so 10,000,000 per second.
-		long passedSeconds = (nowTicks - savedTicks) / 10000000L;
+		long passedSeconds = (nowTicks - savedTicks) / TimeSpan.TicksPerSecond;
 
 		// A missing date ("0") or seven full days starts a new weekly task. It needs dailyWin set
 		// first, e.g. 700,000 gives target 7,000,000 and reward 1,400,000.
