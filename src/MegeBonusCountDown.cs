@@ -135,10 +135,10 @@ public class MegeBonusCountDown : MonoBehaviour
       
         if (nowCanGetSmallBonus)
         {
-            long prizeMoney = MonoSingletion<PlayerDataSlot>.Instance.Money;
+            long money = MonoSingletion<PlayerDataSlot>.Instance.Money;
 
-            prizeMoney += MonoSingletion<PlayerDataSlot>.Instance.MegaBonus();
-            MonoSingletion<PlayerDataSlot>.Instance.Money = prizeMoney;
+            money += MonoSingletion<PlayerDataSlot>.Instance.MegaBonus();
+            MonoSingletion<PlayerDataSlot>.Instance.Money = money;
             ZBTexasPoker.ZBTexasPokeGame.getInstance().sendUpdateMoneyForSlot(0, MonoSingletion<PlayerDataSlot>.Instance.MegaBonus());
 
             // MegaBonus() is called three times, so the amounts sent and shown match the amount added
