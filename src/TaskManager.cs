@@ -64,7 +64,7 @@ public class TaskManager : MonoSingletion<TaskManager> {
 	void Start () {
 		MesManager.Instance.checkEvent += CheckTask;
 		// Expects a TextAsset at Resources/<language name>/Task; if none loads, data is null and
-		// line 107 throws.
+		// setRootElement throws at data.text.
 		setRootElement ();
 	}
 
