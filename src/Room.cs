@@ -1939,30 +1939,30 @@ public class Room : MonoBehaviour {
 			Player player = playerDict [localeId];
 			ChatBubble bubble = getChatBubble ();
 			bubble.setTextMsg (chat.said);
-			RectTransform countTRect = player.GetComponent<RectTransform> ();
+			RectTransform playerRect = player.GetComponent<RectTransform> ();
 			RectTransform bubbleRect = bubble.GetComponent<RectTransform> ();
 			// The bubble opens toward the table centre: to the right of left-side seats and below
 			// top seats, offset 60 units from the seat.
-			if (countTRect.anchoredPosition.x < 0) {  //左边
-				float x = countTRect.anchoredPosition.x + bubbleRect.sizeDelta.x / 2;
-				if (countTRect.anchoredPosition.y < 0) { //左边的下面
+			if (playerRect.anchoredPosition.x < 0) {  //左边
+				float x = playerRect.anchoredPosition.x + bubbleRect.sizeDelta.x / 2;
+				if (playerRect.anchoredPosition.y < 0) { //左边的下面
 					bubble.setIdxDirection (2);
-					float y = countTRect.anchoredPosition.y + bubbleRect.sizeDelta.y / 2 + 60;
+					float y = playerRect.anchoredPosition.y + bubbleRect.sizeDelta.y / 2 + 60;
 					bubbleRect.anchoredPosition = new Vector2 (x, y);
 				} else {
 					bubble.setIdxDirection (1);
-					float y = countTRect.anchoredPosition.y - bubbleRect.sizeDelta.y / 2 - 60;
+					float y = playerRect.anchoredPosition.y - bubbleRect.sizeDelta.y / 2 - 60;
 					bubbleRect.anchoredPosition = new Vector2 (x, y);
 				}
 			} else {
-				float x = countTRect.anchoredPosition.x - bubbleRect.sizeDelta.x / 2;
-				if (countTRect.anchoredPosition.y < 0) { //右边的下面
+				float x = playerRect.anchoredPosition.x - bubbleRect.sizeDelta.x / 2;
+				if (playerRect.anchoredPosition.y < 0) { //右边的下面
 					bubble.setIdxDirection (4);
-					float y = countTRect.anchoredPosition.y + bubbleRect.sizeDelta.y / 2 + 60;
+					float y = playerRect.anchoredPosition.y + bubbleRect.sizeDelta.y / 2 + 60;
 					bubbleRect.anchoredPosition = new Vector2 (x, y);
 				} else {
 					bubble.setIdxDirection (3);
-					float y = countTRect.anchoredPosition.y - bubbleRect.sizeDelta.y / 2 - 60;
+					float y = playerRect.anchoredPosition.y - bubbleRect.sizeDelta.y / 2 - 60;
 					bubbleRect.anchoredPosition = new Vector2 (x, y);
 				}
 			}
